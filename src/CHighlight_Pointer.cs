@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class CHighlight_Pointer : MonoBehaviour {
+
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Shop item tagged with a decoration kind.
+/// </summary>
+[System.Serializable]
+public class CPotionDecoration : CPotionItem
+{
+	public EDecoration decorationType;
+}
