@@ -1102,7 +1102,7 @@ public class AreaButtonsController : MonoBehaviour
 
 	public bool IsTutorialBase()
 	{
-		if(selectedPotionBase == EPotionBase.BROWN)
+		if(selectedPotionBase == EPotionBase.RED)
 		{
 			return true;
 		}
@@ -1162,7 +1162,7 @@ public class AreaButtonsController : MonoBehaviour
 
 	public bool IsTutorialAmulet()
 	{
-		if(selectedAmulet == EAmulet.Amulet_01)
+		if(selectedAmulet == EAmulet.GARLIC)
 		{
 			return true;
 		}

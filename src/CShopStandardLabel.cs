@@ -242,23 +242,23 @@ public class CShopStandardLabel : MonoBehaviour
 			return CProfileManager.Instance().IsPet(item.petType);
 		case EShopItem.ESI_Spice:
 			// Spice fields are checked in a fixed order; the first non-Unknown one decides.
-			if (item.spiceMushrooms != ESpice_Mushrooms.ESM_Unknown)
+			if (item.spiceMushrooms != ESpice_Mushrooms.NONE)
 			{
 				return barItemsData.IsSpiceMushrooms(item.spiceMushrooms);
 			}
-			else if (item.spiceRoots != ESpice_Roots.ESR_Unknown)
+			else if (item.spiceRoots != ESpice_Roots.NONE)
 			{
 				return barItemsData.IsSpiceRoots(item.spiceRoots);
 			}
-			else if (item.spiceMonsters != ESpice_Monsters.ESMO_Unknown)
+			else if (item.spiceMonsters != ESpice_Monsters.NONE)
 			{
 				return barItemsData.IsSpiceMonsters(item.spiceMonsters);
 			}
-			else if (item.spiceBigPowder != ESpice_BigPowder.ESBP_Unknown)
+			else if (item.spiceBigPowder != ESpice_BigPowder.NONE)
 			{				
 				return barItemsData.IsSpiceBigPowder(item.spiceBigPowder);
 			}
-			else if (item.spiceSmallPowder != ESpice_SmallPowder.ESSP_Unknown)
+			else if (item.spiceSmallPowder != ESpice_SmallPowder.NONE)
 			{
 				return barItemsData.IsSpiceSmallPowder(item.spiceSmallPowder);
 			}

@@ -62,27 +62,27 @@ public class CShopUpgradeLabel : MonoBehaviour
 		int current = 0;
 		int asked = 0;
 			
-		if (itemBase.spiceMushrooms != ESpice_Mushrooms.ESM_Unknown)
+		if (itemBase.spiceMushrooms != ESpice_Mushrooms.NONE)
 		{
 			current = (int)barItemsData.spiceSlot_Mu;
 			asked = (int)itemBase.spiceMushrooms;
 		}
-		else if (itemBase.spiceRoots != ESpice_Roots.ESR_Unknown)
+		else if (itemBase.spiceRoots != ESpice_Roots.NONE)
 		{
 			current = (int)barItemsData.spiceSlot_Ro;
 			asked = (int)itemBase.spiceRoots;
 		}
-		else if (itemBase.spiceMonsters != ESpice_Monsters.ESMO_Unknown)
+		else if (itemBase.spiceMonsters != ESpice_Monsters.NONE)
 		{
 			current = (int)barItemsData.spiceSlot_Mo;
 			asked = (int)itemBase.spiceMonsters;
 		}
-		else if (itemBase.spiceBigPowder != ESpice_BigPowder.ESBP_Unknown)
+		else if (itemBase.spiceBigPowder != ESpice_BigPowder.NONE)
 		{
 			current = (int)barItemsData.spiceSlot_BP;
 			asked = (int)itemBase.spiceBigPowder;
 		}
-		else if (itemBase.spiceSmallPowder != ESpice_SmallPowder.ESSP_Unknown)
+		else if (itemBase.spiceSmallPowder != ESpice_SmallPowder.NONE)
 		{
 			current = (int)barItemsData.spiceSlot_SP;
 			asked = (int)itemBase.spiceSmallPowder;

@@ -393,19 +393,19 @@ public class CustomerController : MonoBehaviour
 		//	NIE UWZGLEDNIA STYLU PODANIA.!
 		float t_Ret = 0.0f;
 		float t_defaultTimeForIngredient;
-		EBootle bt = CGameData.Instance().GetBottle(EBootle.CLASSIC);
+		CPotionBottle bt = CGameData.Instance().GetBottle(EBootle.CLASSIC);
 		t_defaultTimeForIngredient = bt.boilTime;
 		
 		t_Ret += t_defaultTimeForIngredient;
-		if(customerOrder.potionSpice1 != ESpice_Roots.NONE)
+		if(customerOrder.potionSpice1 != ESpice_SmallPowder.NONE)
 		{
 			t_Ret += t_defaultTimeForIngredient;
 		}
-		if(customerOrder.potionSpice2 != ESpice_Roots.NONE)
+		if(customerOrder.potionSpice2 != ESpice_BigPowder.NONE)
 		{
 			t_Ret += t_defaultTimeForIngredient;
 		}
-		if(customerOrder.potionSpice3 != ESpice_Roots.NONE)
+		if(customerOrder.potionSpice3 != ESpice_Monsters.NONE)
 		{
 			t_Ret += t_defaultTimeForIngredient;
 		}
@@ -413,7 +413,7 @@ public class CustomerController : MonoBehaviour
 		{
 			t_Ret += t_defaultTimeForIngredient;
 		}
-		if(customerOrder.potionSpice5 != ESpice_Roots.NONE)
+		if(customerOrder.potionSpice5 != ESpice_Mushrooms.NONE)
 		{
 			t_Ret += t_defaultTimeForIngredient;
 		}

@@ -82,7 +82,7 @@ public class DialogBoxController : MonoBehaviour {
 		SetCloud();
 		
 	}
-	public void HideText(bool bDestroy)
+	public void HideText(bool bDestroy = false)
 	{
 		//Zakladamy ze tego context box nie kasujemy z poziomu Hide ( bDestroy ) jako ze bedzie wielokrotnego uzytku
 		

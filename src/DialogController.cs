@@ -142,7 +142,7 @@ public class DialogController : MonoBehaviour
 	/// The first segment's spawn and cat hiding happen here because Update only applies them on
 	/// advancing.
 	/// </summary>
-	public void StartDialog(List<DeskSlotController> deskSlots)
+	public void StartDialog(List<DeskSlotController> deskSlots = null)
 	{
 		this.current_cat = CatController.Instance();
 		this.currentDeskSlots = deskSlots;

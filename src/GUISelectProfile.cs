@@ -208,7 +208,7 @@ public class GUISelectProfile : GUIWindowBase
 		
 		switch (result)
 		{
-		case EAddProfileResult.AddProfileResult_OK:
+		case EAddProfileResult.EAPR_Ok:
 			
 			CProfileManager.Instance().CreateProfileName(window.GetProfileName());
 		

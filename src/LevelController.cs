@@ -811,7 +811,7 @@ public class LevelController : MonoBehaviour
 
     public void SetOwenSlot(bool b, Transform slot)
     {
-        slot.GetComponent<OwenSlotController>().SetOwenState((b ? EOwenState.EMPTY : EOwenState.UNAVAIBLE));
+        slot.GetComponent<OwenSlotController>().SetOwenState((b ? EOwenState.EMPTY : EOwenState.LOCKED));
     }
 
 
@@ -1217,7 +1217,7 @@ public class LevelController : MonoBehaviour
                 {
                     // Counts customers still being served: state before LEAVE and no pending
                     // free-up timer. This is compared against maxCustomersAtDesk.
-                    if (deskSlots[i].state < EDeskState.LEAVE && deskSlots[i].timeToFree < 0)
+                    if (deskSlots[i].state != EDeskState.EMPTY && deskSlots[i].timeToFree < 0)
                     {
                         customersQueue++;
                     }
@@ -1243,7 +1243,7 @@ public class LevelController : MonoBehaviour
 
                         for (int i = 0; i < this.deskSlots.Count; i++)
                         {
-                            if (deskSlots[i].state <= EDeskState.LEAVE || deskSlots[i].timeToFree > 0)
+                            if (deskSlots[i].state != EDeskState.EMPTY || deskSlots[i].timeToFree > 0)
                             {
                                 if (newDeskSlot == i)
                                 {

@@ -93,11 +93,11 @@ public class OrderGeneratorController : MonoBehaviour
 		int numberOfDecorations		= 0;
 		int	numberOfAmulets			= 0;
 		
-		if (barData.spiceSlot_BP != ESpiceType.ESPICE_NONE) ++numberOfAvailableSpices;
-		if (barData.spiceSlot_Mo != ESpiceType.ESPICE_NONE) ++numberOfAvailableSpices;
-		if (barData.spiceSlot_Mu != ESpiceType.ESPICE_NONE) ++numberOfAvailableSpices;
-		if (barData.spiceSlot_Ro != ESpiceType.ESPICE_NONE) ++numberOfAvailableSpices;
-		if (barData.spiceSlot_SP != ESpiceType.ESPICE_NONE) ++numberOfAvailableSpices;
+		if (barData.spiceSlot_BP != ESpice_BigPowder.NONE) ++numberOfAvailableSpices;
+		if (barData.spiceSlot_Mo != ESpice_Monsters.NONE) ++numberOfAvailableSpices;
+		if (barData.spiceSlot_Mu != ESpice_Mushrooms.NONE) ++numberOfAvailableSpices;
+		if (barData.spiceSlot_Ro != ESpice_Roots.NONE) ++numberOfAvailableSpices;
+		if (barData.spiceSlot_SP != ESpice_SmallPowder.NONE) ++numberOfAvailableSpices;
 		
 		if (barData.decorationSlot0 != EDecoration.NONE)	++numberOfDecorations;
 		if (barData.decorationSlot1 != EDecoration.NONE)	++numberOfDecorations;
@@ -135,11 +135,11 @@ public class OrderGeneratorController : MonoBehaviour
 			
 			// Maps a rank among unlocked spices to a slot index in the order Mu 0, Ro 1, Mo 2, BP
 			// 3, SP 4, skipping locked slots. Example: with Mu locked, rank 0 becomes 1 (Ro).
-			if (barData.spiceSlot_Mu == ESpiceType.ESPICE_NONE && values[counter] >= 0)	values[counter] += 1;
-			if (barData.spiceSlot_Ro == ESpiceType.ESPICE_NONE && values[counter] >= 1)	values[counter] += 1;
-			if (barData.spiceSlot_Mo == ESpiceType.ESPICE_NONE && values[counter] >= 2)	values[counter] += 1;
-			if (barData.spiceSlot_BP == ESpiceType.ESPICE_NONE && values[counter] >= 3)	values[counter] += 1;
-			if (barData.spiceSlot_SP == ESpiceType.ESPICE_NONE && values[counter] >= 4)	values[counter] += 1;
+			if (barData.spiceSlot_Mu == ESpice_Mushrooms.NONE && values[counter] >= 0)	values[counter] += 1;
+			if (barData.spiceSlot_Ro == ESpice_Roots.NONE && values[counter] >= 1)	values[counter] += 1;
+			if (barData.spiceSlot_Mo == ESpice_Monsters.NONE && values[counter] >= 2)	values[counter] += 1;
+			if (barData.spiceSlot_BP == ESpice_BigPowder.NONE && values[counter] >= 3)	values[counter] += 1;
+			if (barData.spiceSlot_SP == ESpice_SmallPowder.NONE && values[counter] >= 4)	values[counter] += 1;
 			
 			generated.Add(values[counter]);
 		}

@@ -748,23 +748,23 @@ public class ShopController : MonoBehaviour
         {
           if(!fromRestore)
           {
-            if (itemBase.spiceMushrooms != ESpiceMushrooms.NONE)
+            if (itemBase.spiceMushrooms != ESpice_Mushrooms.NONE)
             {
               barData.UnlockSpiceMushrooms(itemBase.spiceMushrooms);
             }
-            else if (itemBase.spiceRoots != ESpiceRoots.NONE)
+            else if (itemBase.spiceRoots != ESpice_Roots.NONE)
             {
               barData.UnlockSpiceRoots(itemBase.spiceRoots);
             }
-            else if (itemBase.spiceMonsters != ESpiceMonsters.NONE)
+            else if (itemBase.spiceMonsters != ESpice_Monsters.NONE)
             {
               barData.UnlockSpiceMonsters(itemBase.spiceMonsters);
             }
-            else if (itemBase.spiceBigPowder != ESpiceBigPowder.NONE)
+            else if (itemBase.spiceBigPowder != ESpice_BigPowder.NONE)
             {
               barData.UnlockSpiceBigPowder(itemBase.spiceBigPowder);
             }
-            else if (itemBase.spiceSmallPowder != ESpiceSmallPowder.NONE)
+            else if (itemBase.spiceSmallPowder != ESpice_SmallPowder.NONE)
             {
               barData.UnlockSpiceSmallPowder(itemBase.spiceSmallPowder);
             }
@@ -922,23 +922,23 @@ public class ShopController : MonoBehaviour
 		        {
 			          if(!fromRestore)
 			          {
-			            if (itemBase.spiceMushrooms != ESpiceMushrooms.NONE)
+			            if (itemBase.spiceMushrooms != ESpice_Mushrooms.NONE)
 			            {
 			              barData.UnlockSpiceMushrooms(itemBase.spiceMushrooms);
 			            }
-			            else if (itemBase.spiceRoots != ESpiceRoots.NONE)
+			            else if (itemBase.spiceRoots != ESpice_Roots.NONE)
 			            {
 			              barData.UnlockSpiceRoots(itemBase.spiceRoots);
 			            }
-			            else if (itemBase.spiceMonsters != ESpiceMonsters.NONE)
+			            else if (itemBase.spiceMonsters != ESpice_Monsters.NONE)
 			            {
 			              barData.UnlockSpiceMonsters(itemBase.spiceMonsters);
 			            }
-			            else if (itemBase.spiceBigPowder != ESpiceBigPowder.NONE)
+			            else if (itemBase.spiceBigPowder != ESpice_BigPowder.NONE)
 			            {
 			              barData.UnlockSpiceBigPowder(itemBase.spiceBigPowder);
 			            }
-			            else if (itemBase.spiceSmallPowder != ESpiceSmallPowder.NONE)
+			            else if (itemBase.spiceSmallPowder != ESpice_SmallPowder.NONE)
 			            {
 			              barData.UnlockSpiceSmallPowder(itemBase.spiceSmallPowder);
 			            }

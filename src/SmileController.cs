@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Shows one mood icon at a time; each mood state is the index of a child transform, and states at
-/// or past CMS_Undecided have no icon.
+/// or past LEAVING have no icon.
 /// </summary>
 public class SmileController : MonoBehaviour 
 {
@@ -38,7 +38,7 @@ public class SmileController : MonoBehaviour
 			{
 				fOldAnim = 1.0f;
 				bOldAnim = false;
-				if(iOldState >= 0 && iOldState < (int)ECharacterMoodState.CMS_Undecided) 
+				if(iOldState >= 0 && iOldState < (int)ECharacterMoodState.LEAVING) 
 				{
 					transform.GetChild(iOldState).gameObject.SetActiveRecursively(false);
 				}
@@ -47,7 +47,7 @@ public class SmileController : MonoBehaviour
 				{
 					iNewState = -1;
 				}
-				else if(iNewState >= 0 && iNewState < (int)ECharacterMoodState.CMS_Undecided) 
+				else if(iNewState >= 0 && iNewState < (int)ECharacterMoodState.LEAVING) 
 				{
 					bNewAnim = true;
 					transform.GetChild(iNewState).gameObject.SetActiveRecursively(true);
@@ -55,7 +55,7 @@ public class SmileController : MonoBehaviour
 			}
 			else
 			{
-				if(iOldState >= 0 && iOldState < (int)ECharacterMoodState.CMS_Undecided) 
+				if(iOldState >= 0 && iOldState < (int)ECharacterMoodState.LEAVING) 
 				{
 					transform.GetChild(iOldState).localScale = Vector3.one*(1.0f-fOldAnim);
 				}
@@ -69,7 +69,7 @@ public class SmileController : MonoBehaviour
 				fNewAnim = 1.0f;
 				bNewAnim = false;
 			}
-			if(iNewState >= 0 && iNewState < (int)ECharacterMoodState.CMS_Undecided) 
+			if(iNewState >= 0 && iNewState < (int)ECharacterMoodState.LEAVING) 
 			{
 				transform.GetChild(iNewState).localScale = Vector3.one*fNewAnim;
 			}
@@ -148,7 +148,7 @@ public class SmileController : MonoBehaviour
 			fNewAnim = 0.0f;
 			iNewState = newState;
 			bNewAnim = true;
-			if(iNewState >= 0 && iNewState < (int)ECharacterMoodState.CMS_Undecided) 
+			if(iNewState >= 0 && iNewState < (int)ECharacterMoodState.LEAVING) 
 			{
 				transform.GetChild(iNewState).gameObject.SetActiveRecursively(true);
 				transform.GetChild(iNewState).localScale = Vector3.zero;

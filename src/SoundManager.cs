@@ -85,7 +85,7 @@ public class SoundManager : MonoBehaviour
         }
     }
 
-    public void PlaySound(AudioClip sound, float volume)
+    public void PlaySound(AudioClip sound, float volume = 1f)
     {
         // One shared source means the latest call's volume applies to every one-shot still
         // playing.
