@@ -13,11 +13,30 @@ public static class Harness
 {
 	public static StringWriter Log = new StringWriter();
 
-	/// <summary>A new empty save folder, and the game started at its first scene (or the one named).</summary>
-	public static void Start(string scene = null)
+	/// <summary>A new empty save folder, and the game started at that scene (through 00_Loading).</summary>
+	public static void Start(string scene = "01_MainMenu")
 	{
 		Fresh();
 		Player.Start(scene);
+	}
+
+	/// <summary>The player as its own process, from the splash: what it printed for these commands.</summary>
+	public static string RunPlayer(params string[] commands)
+	{
+		System.Diagnostics.ProcessStartInfo start = new System.Diagnostics.ProcessStartInfo("dotnet");
+		start.ArgumentList.Add(Path.Combine(System.AppContext.BaseDirectory, "Player.dll"));
+		start.ArgumentList.Add("--data");
+		start.ArgumentList.Add(Directory.CreateTempSubdirectory("game-test").FullName);
+		start.RedirectStandardInput = start.RedirectStandardOutput = start.RedirectStandardError = true;
+		using (System.Diagnostics.Process player = System.Diagnostics.Process.Start(start))
+		{
+			player.StandardInput.Write(string.Join("\n", commands) + "\n");
+			player.StandardInput.Close();
+			string error = player.StandardError.ReadToEndAsync().Result;
+			string output = player.StandardOutput.ReadToEnd();
+			player.WaitForExit();
+			return output + error;
+		}
 	}
 
 	public static void Fresh()
