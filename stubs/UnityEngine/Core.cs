@@ -583,7 +583,7 @@ namespace UnityEngine
 				bool engineType = t.Assembly == typeof(Engine).Assembly;
 				foreach (FieldInfo f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
 				{
-					if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && !engineType) || typeof(Delegate).IsAssignableFrom(f.FieldType))
+					if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute)) || (!f.IsPublic && !engineType) || typeof(Delegate).IsAssignableFrom(f.FieldType))
 						continue;
 					object value;
 					if (CopyValue(f.GetValue(source), map, out value))
@@ -628,7 +628,7 @@ namespace UnityEngine
 				copy = list;
 				return true;
 			}
-			if (type.IsSerializable && !typeof(Delegate).IsAssignableFrom(type))
+			if (type.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(type))
 			{
 				copy = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
 				ConstructorInfo ctor = type.GetConstructor(Type.EmptyTypes);
