@@ -217,6 +217,8 @@ public class TrophyController
 	
 	public void NewEpisode()
 	{
+		sinkCounter = 0;
+		endedChaptersWithExpert = 0;
 	}
 
 	public void EndEpisode()
