@@ -17,6 +17,7 @@ public static class GameStart
 		Application.RegisterLevel("Splash", Scenes.Splash);
 		Application.RegisterLevel("00_Loading", Scenes.Loading);
 		Application.RegisterLevel("01_MainMenu", Scenes.MainMenu);
+		Application.RegisterLevel("06_minigame_puzzle", Scenes.Puzzle);
 	}
 }
 
