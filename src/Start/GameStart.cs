@@ -17,6 +17,9 @@ public static class GameStart
 		Application.RegisterLevel("Splash", Scenes.Splash);
 		Application.RegisterLevel("00_Loading", Scenes.Loading);
 		Application.RegisterLevel("01_MainMenu", Scenes.MainMenu);
+		Application.RegisterLevel("02_Map", Scenes.Map);
+		Application.RegisterLevel("05_minigame_hob", Scenes.Hob);
+		Application.RegisterLevel("07_Intro", Scenes.Intro);
 	}
 }
 
