@@ -18,6 +18,9 @@ public static class GameStart
 		Application.RegisterLevel("00_Loading", Scenes.Loading);
 		Application.RegisterLevel("01_MainMenu", Scenes.MainMenu);
 		Application.RegisterLevel("06_minigame_puzzle", Scenes.Puzzle);
+		Application.RegisterLevel("02_Map", Scenes.Map);
+		Application.RegisterLevel("05_minigame_hob", Scenes.Hob);
+		Application.RegisterLevel("07_Intro", Scenes.Intro);
 	}
 }
 
