@@ -17,6 +17,9 @@ public static class GameStart
 		Application.RegisterLevel("Splash", Scenes.Splash);
 		Application.RegisterLevel("00_Loading", Scenes.Loading);
 		Application.RegisterLevel("01_MainMenu", Scenes.MainMenu);
+		Application.RegisterLevel("04_Shop", Scenes.Shop);
+		Application.RegisterLevel("BuyController", Scenes.Buy);
+		Application.RegisterLevel("BuyScreen", Scenes.BuyScreen);
 	}
 }
 
