@@ -46,7 +46,7 @@ public static partial class Scenes
 		foreach (string name in categories)
 		{
 			Checkbox checkbox = Button<Checkbox>(name, bar, Vector3.zero, size);
-			SelectedMark(checkbox.transform, new Vector3(-0.6f, 0f, -0.01f));
+			ShopSelectedMark(checkbox.transform, new Vector3(-0.6f, 0f, -0.01f));
 		}
 		Button<ButtonShared>("06_ButtonQuit", bar, Vector3.zero, size).SetButtonTitle(LocKit.Get("MUI_TEXT_BUTTON_LABEL_QUIT"));
 
@@ -92,7 +92,7 @@ public static partial class Scenes
 	}
 
 	/// <summary>A checkbox's tick (Checkbox shows its child "Selected" while selected): a text, so that it shows on screen without art.</summary>
-	static void SelectedMark(Transform checkbox, Vector3 localPosition)
+	static void ShopSelectedMark(Transform checkbox, Vector3 localPosition)
 	{
 		Text("Selected", checkbox, localPosition, "\u2713");
 	}
@@ -139,7 +139,7 @@ public static partial class Scenes
 			GameObject label = Node("CShopStandardLabel", null, Vector3.zero);
 			Transform t = label.transform;
 			Checkbox checkbox = Button<Checkbox>("Checkbox", t, new Vector3(-3.9f, 0f, -0.1f), new Vector3(0.6f, 0.6f, 0.1f));
-			SelectedMark(checkbox.transform, new Vector3(0f, 0f, -0.01f));
+			ShopSelectedMark(checkbox.transform, new Vector3(0f, 0f, -0.01f));
 
 			Transform thumbnail = Node("Thumbnail", t, new Vector3(-2.5f, 0f, 0f)).transform;
 			Sprite("BackgroundOn", thumbnail, new Vector3(0f, 0f, 0.05f));
