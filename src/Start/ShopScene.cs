@@ -40,13 +40,14 @@ public static partial class Scenes
 		GameObject go = Node("ShopController", null, Vector3.zero);
 		Transform t = go.transform;
 
+		// The quit button lies 1.12 right of 05_CategoryOther: the bar's buttons are 1.1 wide.
 		Transform bar = Node("CategoryBar", t, new Vector3(0f, 0f, -2f)).transform;
-		Vector3 size = new Vector3(1.5f, 0.6f, 0.1f);
+		Vector3 size = new Vector3(1.1f, 0.6f, 0.1f);
 		string[] categories = { "01_CategoryBottles", "02_CategoryDecorations", "03_CategoryAmulets", "04_CategorySpices", "05_CategoryOther", "07_CategoryEpisodes", "08_CategoryMoney" };
 		foreach (string name in categories)
 		{
 			Checkbox checkbox = Button<Checkbox>(name, bar, Vector3.zero, size);
-			ShopSelectedMark(checkbox.transform, new Vector3(-0.6f, 0f, -0.01f));
+			ShopSelectedMark(checkbox.transform, new Vector3(-0.45f, 0f, -0.01f));
 		}
 		Button<ButtonShared>("06_ButtonQuit", bar, Vector3.zero, size).SetButtonTitle(LocKit.Get("MUI_TEXT_BUTTON_LABEL_QUIT"));
 
@@ -62,7 +63,7 @@ public static partial class Scenes
 		Transform money = Node("MoneyCounter", t, new Vector3(1.9f, 2.45f, -2f)).transform;
 		Sprite("Coin", money, new Vector3(-0.8f, 0f, 0f));
 		Text("MoneyLabel", money, Vector3.zero, string.Empty);
-		Button<ButtonShared>("RestoreButton", t, new Vector3(3.8f, 2.45f, -2f), size);
+		Button<ButtonShared>("RestoreButton", t, new Vector3(3.8f, 2.45f, -2f), new Vector3(1.5f, 0.6f, 0.1f));
 
 		Sprite("Background_iPad", t, new Vector3(0f, 0f, 5f));
 		Sprite("Background_iPad2", t, new Vector3(0f, 0f, 4.9f));
