@@ -15,8 +15,7 @@ using System.Collections.Generic;
 public class InputController : MonoBehaviour
 {
 	// Set to false by PuzzleController. Nothing reads it: ShopController's MoveScroll,
-	// ScrollStarted and ScrollEnded (swipe scrolling, which it must have gated) have no callers,
-	// and the shop scrolls with its slider and its up and down buttons.
+	// ScrollStarted and ScrollEnded (swipe scrolling, which it must have gated) have no callers.
 	public bool IsScrollAllowed = true;
 
 	private static InputController instance;

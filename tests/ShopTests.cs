@@ -169,7 +169,7 @@ public class ShopTests
 		Tap(BuyButton("SHOP_ITEM_PET_BEAR"));
 		Harness.Do("tap 07_CategoryEpisodes");
 		Tap(BuyButton("SHOP_ITEM_UNLOCK_EPISODE_2"));
-		Harness.Do("tap RestoreButton");
+		Harness.Do("tap RestoreButton", "wait 1");
 
 		Assert.Contains("[IAB] purchaseProduct com.dalvetra.potionbar.shop_coins_small: cancelled", Harness.Log.ToString());
 		Assert.Contains("[IAB] restoreTransactions", Harness.Log.ToString());
@@ -219,7 +219,7 @@ public class ShopTests
 		Assert.Equal("01_MainMenu", Application.loadedLevelName);
 
 		Player.Start("BuyController");
-		Harness.Do("tap ButtonRestore");
+		Harness.Do("tap ButtonRestore", "wait 1");
 		Assert.Equal(0, CProfileManager.Instance().unlocked);
 		AssertLoadAsked("02_Map");
 	}
@@ -230,7 +230,7 @@ public class ShopTests
 		NewProfile(0);
 		Player.Start("BuyScreen");
 
-		Harness.Do("tap RestoreButton");
+		Harness.Do("tap RestoreButton", "wait 1");
 		Assert.Equal("BuyScreen", Application.loadedLevelName);
 		Harness.Do("tap BackButton");
 		Assert.Equal("01_MainMenu", Application.loadedLevelName);

@@ -1,7 +1,7 @@
 // Stand-in for the Android in-app billing plug-in (IABAndroid, IABAndroidManager): there is no
-// store, so it answers unpaid. Billing is reported as supported, every purchase is cancelled, a
-// restore restores nothing. Events are raised at once, inside the call. Only a test may make a
-// purchase succeed, through IABAndroidManager.RaisePurchaseSucceeded.
+// store, so it answers unpaid. Billing is reported as supported at once; every purchase is
+// cancelled and a restore restores nothing, each answered a second later, as a store answers.
+// Only a test may make a purchase succeed, through IABAndroidManager.RaisePurchaseSucceeded.
 using System;
 using UnityEngine;
 
@@ -45,6 +45,8 @@ public static class IABAndroidManager
 
 public static class IABAndroid
 {
+	const float StoreDelay = 1f;
+
 	public static void init(string publicKey)
 	{
 		Debug.Log("[IAB] init");
@@ -60,19 +62,19 @@ public static class IABAndroid
 	public static void purchaseProduct(string productId)
 	{
 		Debug.Log("[IAB] purchaseProduct " + productId + ": cancelled (no store)");
-		IABAndroidManager.RaisePurchaseCancelled(productId);
+		Engine.Later(StoreDelay, delegate { IABAndroidManager.RaisePurchaseCancelled(productId); });
 	}
 
 	public static void testPurchaseProduct()
 	{
 		Debug.Log("[IAB] testPurchaseProduct: cancelled (no store)");
-		IABAndroidManager.RaisePurchaseCancelled("android.test.purchased");
+		Engine.Later(StoreDelay, delegate { IABAndroidManager.RaisePurchaseCancelled("android.test.purchased"); });
 	}
 
 	public static void restoreTransactions()
 	{
 		Debug.Log("[IAB] restoreTransactions: nothing to restore");
-		IABAndroidManager.RaiseTransactionsRestored();
+		Engine.Later(StoreDelay, delegate { IABAndroidManager.RaiseTransactionsRestored(); });
 	}
 
 	public static void stopBillingService() { Debug.Log("[IAB] stopBillingService"); }

@@ -361,6 +361,10 @@ namespace UnityEngine
 		/// <summary>Exceptions thrown by the game's scripts; the frame goes on, as in Unity.</summary>
 		public static List<Exception> exceptions = new List<Exception>();
 		public static bool quit;
+		static List<KeyValuePair<float, Action>> later = new List<KeyValuePair<float, Action>>();
+
+		/// <summary>Runs in the first frame that many seconds on: a device's answers (a store's) come that way.</summary>
+		public static void Later(float seconds, Action action) { later.Add(new KeyValuePair<float, Action>(Time.time + seconds, action)); }
 
 		public static void RunFrame(float deltaTime)
 		{
@@ -372,6 +376,12 @@ namespace UnityEngine
 				{
 					mb.started = true;
 					Call(mb, "Start");
+				}
+			foreach (KeyValuePair<float, Action> answer in later.ToArray())
+				if (answer.Key <= Time.time)
+				{
+					later.Remove(answer);
+					answer.Value();
 				}
 			foreach (string phase in new string[] { "FixedUpdate", "Update", "LateUpdate" })
 				foreach (MonoBehaviour mb in Live())
