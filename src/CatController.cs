@@ -206,12 +206,12 @@ public class CatController : MonoBehaviour
 
     public void OnMoneyExpert()
     {
-        SayThis(LocKit.Instance().Get("TEXTS_ACHIEVE_MASTER", 0), 2f);
+        SayThis(LocKit.Instance().Get("TEXTS_ACHIEVE_EXPERT", 0), 2f);
     }
 
     public void OnMoneyMaster()
     {
-        SayThis(LocKit.Instance().Get("TEXTS_ACHIEVE_EXPERT", 0), 2f);
+        SayThis(LocKit.Instance().Get("TEXTS_ACHIEVE_MASTER", 0), 2f);
     }
 
     public void OnMoneyNotEnough()

@@ -17,6 +17,8 @@ public static class GameStart
 		Application.RegisterLevel("Splash", Scenes.Splash);
 		Application.RegisterLevel("00_Loading", Scenes.Loading);
 		Application.RegisterLevel("01_MainMenu", Scenes.MainMenu);
+		Scenes.RegisterPrefabs();
+		Application.RegisterLevel("03_Location", Scenes.Location);
 	}
 }
 
