@@ -13,7 +13,7 @@ public static partial class Scenes
 	public static readonly string[] catPrefabNames = { "Cat01", "Cat02", "Cat03", "Cat04", "Cat05" };
 
 	static readonly Vector3 baseSize = new Vector3(0.45f, 0.6f, 0.1f);
-	static readonly Vector3 shelfSize = new Vector3(0.4f, 0.4f, 0.1f);
+	static readonly Vector3 shelfSize = new Vector3(0.4f, 0.3f, 0.1f);
 	static readonly Vector3 amuletSize = new Vector3(0.9f, 0.5f, 0.1f);
 
 	static void RegisterBarPrefabs()

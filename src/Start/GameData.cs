@@ -116,7 +116,7 @@ public static partial class Scenes
 			box.sizeCenter = new Vector2(160f, 40f);
 			TextMesh text = Text("Text", t, new Vector3(0f, 0f, -0.01f), string.Empty);
 			box.wraper = text.gameObject.AddComponent<TextWrapper>();
-			box.wraper.size = new Vector2(300f, 100f);
+			box.wraper.size = new Vector2(400f, 100f);
 			return go;
 		}).GetComponent<DialogBoxController>();
 	}

@@ -8,8 +8,10 @@ using UnityEngine;
 ///   menu button at the right (the tutorial's skip button beside it);
 ///   Desk0..Desk3 (x -3, -1, 1, 3; y 0.3..2.7): the customers, their order clouds, moods and coins;
 ///   Amulet0..Amulet3: a column at the right of the desks;
-///   Bottle0..Bottle3 (2 x 2 at the left), Oven0..Oven3 (x -3, -1, 1, 3; y -1.1..-0.1), Trash right;
-///   Spice0..Spice4 (left) and Decoration0..Decoration3 (right) on a shelf at y -1.8;
+///   Bottle0..Bottle3 (2 x 2 at the left), Oven0..Oven3 (x -3, -1, 1, 3; y -1..-0.2), Trash right;
+///   Spice0..Spice4 (x -4.6..-0.6) and Decoration0..Decoration3 (x 0.6..3.6) on a shelf at y -1.8,
+///   a unit apart, so that a drag from a shelf to an oven or from an oven to a desk passes over
+///   no other slot;
 ///   Base0..Base5 at the bottom left; the cat at the bottom middle and the pet at the bottom right.
 /// Nothing in the bar takes touches in the band where the hidden options window keeps its slider
 /// colliders (x -1.6..2.0, y -3.3..-2.1). Each area's collider lies behind its slots' colliders;
@@ -156,7 +158,7 @@ public static partial class Scenes
 		slots.SlotsDesk.slot2 = Desk(2, areaDesk.transform);
 		slots.SlotsDesk.slot3 = Desk(3, areaDesk.transform);
 
-		AreaButton areaOwen = Area("AreaOwen", bar, new Vector3(0f, -0.6f, 0f), new Vector3(8f, 1f, 0.1f));
+		AreaButton areaOwen = Area("AreaOwen", bar, new Vector3(0f, -0.6f, 0f), new Vector3(8f, 0.8f, 0.1f));
 		slots.SlotsOwen = new LevelController.Slots4();
 		slots.SlotsOwen.slot0 = Oven(0, areaOwen.transform);
 		slots.SlotsOwen.slot1 = Oven(1, areaOwen.transform);
@@ -170,20 +172,20 @@ public static partial class Scenes
 		slots.SlotsBottles.slot2 = Bottle(2, areaBottles.transform, new Vector3(-4.85f, -0.95f, -0.1f));
 		slots.SlotsBottles.slot3 = Bottle(3, areaBottles.transform, new Vector3(-4.35f, -0.95f, -0.1f));
 
-		AreaButton areaSpices = Area("AreaSpices", bar, new Vector3(-3.7f, -1.8f, 0f), new Vector3(2.5f, 0.4f, 0.1f));
+		AreaButton areaSpices = Area("AreaSpices", bar, new Vector3(-2.6f, -1.8f, 0f), new Vector3(4.4f, 0.3f, 0.1f));
 		slots.SlotsSpices = new LevelController.Slots5();
-		slots.SlotsSpices.slot0 = Slot("Spice0", areaSpices.transform, new Vector3(-4.7f, -1.8f, -0.1f));
-		slots.SlotsSpices.slot1 = Slot("Spice1", areaSpices.transform, new Vector3(-4.2f, -1.8f, -0.1f));
-		slots.SlotsSpices.slot2 = Slot("Spice2", areaSpices.transform, new Vector3(-3.7f, -1.8f, -0.1f));
-		slots.SlotsSpices.slot3 = Slot("Spice3", areaSpices.transform, new Vector3(-3.2f, -1.8f, -0.1f));
-		slots.SlotsSpices.slot4 = Slot("Spice4", areaSpices.transform, new Vector3(-2.7f, -1.8f, -0.1f));
+		slots.SlotsSpices.slot0 = Slot("Spice0", areaSpices.transform, new Vector3(-4.6f, -1.8f, -0.1f));
+		slots.SlotsSpices.slot1 = Slot("Spice1", areaSpices.transform, new Vector3(-3.6f, -1.8f, -0.1f));
+		slots.SlotsSpices.slot2 = Slot("Spice2", areaSpices.transform, new Vector3(-2.6f, -1.8f, -0.1f));
+		slots.SlotsSpices.slot3 = Slot("Spice3", areaSpices.transform, new Vector3(-1.6f, -1.8f, -0.1f));
+		slots.SlotsSpices.slot4 = Slot("Spice4", areaSpices.transform, new Vector3(-0.6f, -1.8f, -0.1f));
 
-		AreaButton areaDecorations = Area("AreaDecorations", bar, new Vector3(3.45f, -1.8f, 0f), new Vector3(2f, 0.4f, 0.1f));
+		AreaButton areaDecorations = Area("AreaDecorations", bar, new Vector3(2.1f, -1.8f, 0f), new Vector3(3.4f, 0.3f, 0.1f));
 		slots.SlotsDecorations = new LevelController.Slots4();
-		slots.SlotsDecorations.slot0 = Slot("Decoration0", areaDecorations.transform, new Vector3(2.7f, -1.8f, -0.1f));
-		slots.SlotsDecorations.slot1 = Slot("Decoration1", areaDecorations.transform, new Vector3(3.2f, -1.8f, -0.1f));
-		slots.SlotsDecorations.slot2 = Slot("Decoration2", areaDecorations.transform, new Vector3(3.7f, -1.8f, -0.1f));
-		slots.SlotsDecorations.slot3 = Slot("Decoration3", areaDecorations.transform, new Vector3(4.2f, -1.8f, -0.1f));
+		slots.SlotsDecorations.slot0 = Slot("Decoration0", areaDecorations.transform, new Vector3(0.6f, -1.8f, -0.1f));
+		slots.SlotsDecorations.slot1 = Slot("Decoration1", areaDecorations.transform, new Vector3(1.6f, -1.8f, -0.1f));
+		slots.SlotsDecorations.slot2 = Slot("Decoration2", areaDecorations.transform, new Vector3(2.6f, -1.8f, -0.1f));
+		slots.SlotsDecorations.slot3 = Slot("Decoration3", areaDecorations.transform, new Vector3(3.6f, -1.8f, -0.1f));
 
 		AreaButton areaAmulets = Area("AreaAmulets", bar, new Vector3(4.6f, 1.5f, 0f), new Vector3(0.9f, 2.3f, 0.1f));
 		slots.SlotsAmulets = new LevelController.Slots4();
@@ -333,7 +335,7 @@ public static partial class Scenes
 	{
 		GameObject go = Node("Oven" + index, area, new Vector3(columns[index], -0.6f, -0.1f));
 		Transform t = go.transform;
-		go.AddComponent<BoxCollider>().size = new Vector3(1.6f, 1f, 0.1f);
+		go.AddComponent<BoxCollider>().size = new Vector3(1.2f, 0.8f, 0.1f);
 		PotionController potion = Potion("Potion", t, new Vector3(0f, 0.1f, -0.05f), 1f);
 		MeshRenderer ovenLock = Sprite("Lock", t, new Vector3(0f, 0f, -0.1f));
 		Text("Label", ovenLock.transform, new Vector3(0f, 0f, -0.01f), "locked");
