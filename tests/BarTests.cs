@@ -4,11 +4,11 @@ using Xunit;
 /// <summary>
 /// The bar (03_Location): a chapter played (J11), the pause menu (J12), the pet, and the rules a
 /// chapter rests on. Each test starts the bar for a new profile at a plain chapter (episode 0,
-/// chapter 1: one spice an order, RED or VIOLET, LILY, GARLIC; expert 80 and master 160 coins).
+/// chapter 1: one spice an order, RED or VIOLET, LILY, GARLIC; expert 125 and master 250 coins).
 /// </summary>
 public class BarTests
 {
-	const int Expert = 80, Master = 160;
+	const int Expert = 125, Master = 250;
 
 	static SProfile StartBar(EPetType pet = EPetType.NONE)
 	{

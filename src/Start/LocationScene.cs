@@ -377,7 +377,9 @@ public static partial class Scenes
 		Transform t = go.transform;
 		go.AddComponent<BoxCollider>().size = new Vector3(1.8f, 2.4f, 0.1f);
 		CustomerController customer = Node("Customer", t, new Vector3(0f, -0.1f, 0.3f)).AddComponent<CustomerController>();
-		FadeController cloud = Sprite("Cloud", t, new Vector3(0f, 1.2f, 0.2f)).gameObject.AddComponent<FadeController>();
+		MeshRenderer cloudSprite = Sprite("Cloud", t, new Vector3(0f, 1.2f, 0.2f));
+		Text("Label", cloudSprite.transform, new Vector3(0f, 0.4f, -0.01f), "order");
+		FadeController cloud = cloudSprite.gameObject.AddComponent<FadeController>();
 		PotionController potion = Potion("Order", t, new Vector3(0f, 1.2f, 0.1f), 0.6f);
 		GameObject amulets = Node("Amulets", t, new Vector3(0f, 1.2f, 0.1f));
 		List<FadeController> amuletList = new List<FadeController>();
