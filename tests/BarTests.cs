@@ -4,11 +4,11 @@ using Xunit;
 /// <summary>
 /// The bar (03_Location): a chapter played (J11), the pause menu (J12), the pet, and the rules a
 /// chapter rests on. Each test starts the bar for a new profile at a plain chapter (episode 0,
-/// chapter 1: one spice an order, RED or VIOLET, LILY, GARLIC; expert 125 and master 250 coins).
+/// chapter 1: one spice an order, RED or VIOLET, LILY, GARLIC; expert 120 and master 240 coins).
 /// </summary>
 public class BarTests
 {
-	const int Expert = 125, Master = 250;
+	const int Expert = 120, Master = 240;
 
 	static SProfile StartBar(EPetType pet = EPetType.NONE)
 	{
