@@ -10,8 +10,8 @@ using UnityEngine;
 ///   Amulet0..Amulet3: a column at the right of the desks;
 ///   Bottle0..Bottle3 (2 x 2 at the left), Oven0..Oven3 (x -3, -1, 1, 3; y -1..-0.2), Trash right;
 ///   Spice0..Spice4 (x -4.6..-0.6) and Decoration0..Decoration3 (x 0.6..3.6) on a shelf at y -1.8,
-///   a unit apart, so that a drag from a shelf to an oven or from an oven to a desk passes over
-///   no other slot;
+///   a unit apart, so that a drag from a shelf to an oven, or of a potion from an oven to a desk,
+///   does not pass over another slot that would change what the player holds;
 ///   Base0..Base5 at the bottom left; the cat at the bottom middle and the pet at the bottom right.
 /// Nothing in the bar takes touches in the band where the hidden options window keeps its slider
 /// colliders (x -1.6..2.0, y -3.3..-2.1). Each area's collider lies behind its slots' colliders;
@@ -55,7 +55,7 @@ public static partial class Scenes
 		slots.slotPlayer = Node("SlotPlayer", null, new Vector3(-2f, -1.3f, -2f)).transform;
 		slots.slotCustomer = Node("SlotCustomer", null, new Vector3(0f, 1f, -2f)).transform;
 		slots.nullClicker = nullClicker;
-		AreaButtonsController areas = Bar(slots);
+		Bar(slots);
 
 		CatController cat = Cat();
 		Node("OrderGenerator", null, Vector3.zero).AddComponent<OrderGeneratorController>();
