@@ -18,12 +18,14 @@ public static class GameStart
 		Application.RegisterLevel("00_Loading", Scenes.Loading);
 		Application.RegisterLevel("01_MainMenu", Scenes.MainMenu);
 		Application.RegisterLevel("02_Map", Scenes.Map);
+		Application.RegisterLevel("03_Location", Scenes.Location);
 		Application.RegisterLevel("04_Shop", Scenes.Shop);
 		Application.RegisterLevel("05_minigame_hob", Scenes.Hob);
 		Application.RegisterLevel("06_minigame_puzzle", Scenes.Puzzle);
 		Application.RegisterLevel("07_Intro", Scenes.Intro);
 		Application.RegisterLevel("BuyController", Scenes.Buy);
 		Application.RegisterLevel("BuyScreen", Scenes.BuyScreen);
+		Scenes.RegisterPrefabs();
 	}
 }
 
