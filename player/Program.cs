@@ -36,8 +36,15 @@ public static class Player
 			if (line.Trim().Length == 0 || line.TrimStart().StartsWith("#"))
 				continue;
 			Console.WriteLine("> " + line.Trim());
-			if (!Run(line.Trim(), Console.Out))
-				break;
+			try
+			{
+				if (!Run(line.Trim(), Console.Out))
+					break;
+			}
+			catch (ArgumentException e)
+			{
+				Console.WriteLine(e.Message);
+			}
 		}
 		UnityEngine.Debug.output.Flush();
 		return 0;
