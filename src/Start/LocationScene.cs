@@ -466,6 +466,7 @@ public static partial class Scenes
 		Transform t = go.transform;
 		ButtonShared noteAtDesk = Button<ButtonShared>("NoteAtDesk", t, new Vector3(-3f, 0.6f, -0.6f), new Vector3(0.6f, 0.4f, 0.1f));
 		Highlight(noteAtDesk.gameObject, null);
+		Text("Label", noteAtDesk.transform, new Vector3(0f, 0f, -0.01f), "note");
 		ButtonShared noteOnScreen = Button<ButtonShared>("NoteOnScreen", t, new Vector3(0f, 0.5f, -3f), new Vector3(5f, 3.5f, 0.1f));
 		TextWrapper[] lines = new TextWrapper[4];
 		for (int i = 0; i < 4; i++)
@@ -475,12 +476,19 @@ public static partial class Scenes
 		}
 		ButtonShared catFigure = Button<ButtonShared>("CatFigure", t, new Vector3(-4.6f, 0.9f, -0.6f), new Vector3(0.6f, 0.6f, 0.1f));
 		Highlight(catFigure.gameObject, null);
+		Text("Label", catFigure.transform, new Vector3(0f, 0f, -0.01f), "cat");
 		ButtonShared buttonSkip = Button<ButtonShared>("ButtonSkip", t, new Vector3(3.3f, 3.4f, -1f), new Vector3(1.1f, 0.5f, 0.1f));
 		buttonSkip.gameObject.AddComponent<FadeController>();
 		buttonSkip.gameObject.SetActiveRecursively(false);
 		Transform slotBottom = Node("SlotBottom", t, new Vector3(0f, -2.5f, -2f)).transform;
 		DialogController dialogBegining = TutorialDialog("DialogBegining", t, nullClicker);
 		DialogController dialogCatBegining = TutorialDialog("DialogCatBegining", t, nullClicker);
+		// The opening: the player finds the bar (then the note on the desk); the cat, once it has
+		// flown in, introduces itself (then the first customer comes).
+		for (int i = 0; i < LocKit.Instance().GetGroupLength("TUTORIAL_BEGINING"); i++)
+			dialogBegining.AddDialogStatement("TUTORIAL_BEGINING", i, DialogController.EDialogType.EDPlayer);
+		for (int i = 0; i < LocKit.Instance().GetGroupLength("TUTORIAL_CAT_BEGINING"); i++)
+			dialogCatBegining.AddDialogStatement("TUTORIAL_CAT_BEGINING", i, DialogController.EDialogType.EDCat);
 
 		TutorialController tutorial = go.AddComponent<TutorialController>();
 		tutorial.cat = cat;
