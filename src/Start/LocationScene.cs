@@ -477,7 +477,9 @@ public static partial class Scenes
 		ButtonShared catFigure = Button<ButtonShared>("CatFigure", t, new Vector3(-4.6f, 0.9f, -0.6f), new Vector3(0.6f, 0.6f, 0.1f));
 		Highlight(catFigure.gameObject, null);
 		Text("Label", catFigure.transform, new Vector3(0f, 0f, -0.01f), "cat");
-		ButtonShared buttonSkip = Button<ButtonShared>("ButtonSkip", t, new Vector3(3.3f, 3.4f, -1f), new Vector3(1.1f, 0.5f, 0.1f));
+		// The skip button lies in front of the null clicker (which takes the taps of every dialog)
+		// and behind the windows.
+		ButtonShared buttonSkip = Button<ButtonShared>("ButtonSkip", t, new Vector3(3.3f, 3.4f, -4.8f), new Vector3(1.1f, 0.5f, 0.1f));
 		buttonSkip.gameObject.AddComponent<FadeController>();
 		buttonSkip.gameObject.SetActiveRecursively(false);
 		Transform slotBottom = Node("SlotBottom", t, new Vector3(0f, -2.5f, -2f)).transform;
