@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using System.Text.Json;
-using System.Text.Json.Serialization;
 using UnityEngine;
 
 /// <summary>The shop's 13 item lists, as Resources/Data/shop.json holds them (named as ShopController's fields).</summary>
@@ -72,11 +70,7 @@ public static partial class Scenes
 		shop.templateStandardLabel = ShopStandardLabel();
 		shop.templateUpgradeLabel = ShopUpgradeLabel();
 
-		TextAsset asset = Resources.Load("Data/shop", typeof(TextAsset)) as TextAsset;
-		JsonSerializerOptions options = new JsonSerializerOptions();
-		options.IncludeFields = true;
-		options.Converters.Add(new JsonStringEnumConverter());
-		ShopData data = JsonSerializer.Deserialize<ShopData>(asset.text, options);
+		ShopData data = ReadData<ShopData>("Data/shop");
 		shop.shopItemsBottle = ShopItems(data.shopItemsBottle);
 		shop.shopItemsAmulets = ShopItems(data.shopItemsAmulets);
 		shop.shopItemsDecorations = ShopItems(data.shopItemsDecorations);
