@@ -174,15 +174,12 @@ public class CProfileManager
 		return profileList.Count;
 	}
 	
-	/// <summary>
-	/// Saves before selecting, so the written file still holds the earlier current index.
-	/// </summary>
 	public void CreateProfileName( string name ) {
 		SProfile profile = new SProfile();
 		profile.strName = name;
 		profileList.Add( profile );
-		Save();	
 		SetCurrentProfileNumber( profileList.Count - 1 );
+		Save();	
 	}
 	
 	public bool IsProfileExist( string name ) {

@@ -218,14 +218,8 @@ public class GUISelectProfile : GUIWindowBase
 		UpdateLabels();
 	}
 	
-	/// <summary>
-	/// Save runs before the result is checked, so it also runs on Cancel and happens before the
-	/// profile is removed.
-	/// </summary>
 	private void OnRemoveProfileClicked( GUIWindowMessageBox window, EGUIWindowMessageBoxResult result )
 	{
-		CProfileManager.Instance().Save();
-		
 		Show();
 		
 		switch ( result )
@@ -241,6 +235,7 @@ public class GUISelectProfile : GUIWindowBase
 			break;
 		}
 		
+		CProfileManager.Instance().Save();
 		UpdateLabels();
 	}
 }

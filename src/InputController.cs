@@ -10,18 +10,22 @@ using System.Collections.Generic;
 /// Moved/Stationary: the button now under the touch is told so (a drag reaches the area it is
 /// over); a slider on which the touch began follows the touch while it moves.
 /// Ended: the button under the touch gets the up, and a click if the touch began on it too.
+/// A touch that begins on no button or slider while a ShopController is in the scene scrolls the
+/// shop: ScrollStarted on Began, MoveScroll with the touch's move in world units (y only) on
+/// Moved, ScrollEnded on Ended or Canceled.
 /// It only reads the touches and casts rays, so the puzzle's own raycasts are not disturbed.
 /// </summary>
 public class InputController : MonoBehaviour
 {
-	// Set to false by PuzzleController. Nothing reads it: ShopController's MoveScroll,
-	// ScrollStarted and ScrollEnded (swipe scrolling, which it must have gated) have no callers.
+	// Set to false by PuzzleController, and back by nothing; the shop's scrolling does not read it.
 	public bool IsScrollAllowed = true;
 
 	private static InputController instance;
 
 	private Dictionary<int, ButtonShared> pressedButtons = new Dictionary<int, ButtonShared>();
 	private Dictionary<int, UISlider> draggedSliders = new Dictionary<int, UISlider>();
+	// The last world point of each touch that scrolls the shop.
+	private Dictionary<int, Vector3> scrollPoints = new Dictionary<int, Vector3>();
 
 	public static InputController Instance()
 	{
@@ -71,6 +75,7 @@ public class InputController : MonoBehaviour
 		}
 
 		int finger = touch.fingerId;
+		ShopController shop = FindObjectOfType(typeof(ShopController)) as ShopController;
 		switch (touch.phase)
 		{
 		case TouchPhase.Began:
@@ -83,6 +88,11 @@ public class InputController : MonoBehaviour
 				// picks up the item under the touch here).
 				button.OnRaycastHit(hit.point);
 			}
+			else if (slider == null && shop != null)
+			{
+				scrollPoints[finger] = ray.origin;
+				shop.ScrollStarted();
+			}
 			break;
 
 		case TouchPhase.Moved:
@@ -92,6 +102,12 @@ public class InputController : MonoBehaviour
 			{
 				dragged.OnSliderDrag(ray.origin);
 			}
+			Vector3 last;
+			if (touch.phase == TouchPhase.Moved && scrollPoints.TryGetValue(finger, out last) && shop != null)
+			{
+				shop.MoveScroll(new Vector3(0f, ray.origin.y - last.y, 0f));
+				scrollPoints[finger] = ray.origin;
+			}
 			if (button != null)
 			{
 				button.OnRaycastHit(hit.point);
@@ -99,11 +115,16 @@ public class InputController : MonoBehaviour
 			break;
 
 		case TouchPhase.Ended:
+		case TouchPhase.Canceled:
+			if (scrollPoints.Remove(finger) && shop != null)
+			{
+				shop.ScrollEnded();
+			}
 			ButtonShared pressed;
 			pressedButtons.TryGetValue(finger, out pressed);
 			pressedButtons.Remove(finger);
 			draggedSliders.Remove(finger);
-			if (button != null)
+			if (button != null && touch.phase == TouchPhase.Ended)
 			{
 				button.OnButtonUp();
 				if (button == pressed)
@@ -111,11 +132,6 @@ public class InputController : MonoBehaviour
 					button.OnButton();
 				}
 			}
-			break;
-
-		case TouchPhase.Canceled:
-			pressedButtons.Remove(finger);
-			draggedSliders.Remove(finger);
 			break;
 		}
 	}

@@ -4,7 +4,8 @@ using UnityEngine;
 /// A slider on a BoxCollider with a value from 0 to 1 along the collider's longer side: left to
 /// right, or top to bottom for an upright one. Its child "Thumb" (if any) shows the value.
 /// Dragging (a touch that begins on it and moves, passed on by InputController) sets the value
-/// and raises OnSliderValueChange; SetValue does not raise it.
+/// and raises OnSliderValueChange; SetValue does not raise it. While its renderer is off (its
+/// window hidden) its collider is off too, so it takes no touch.
 /// </summary>
 public class UISlider : MonoBehaviour
 {
@@ -17,6 +18,11 @@ public class UISlider : MonoBehaviour
 	private void Awake()
 	{
 		InputController.Instance();
+	}
+
+	private void Update()
+	{
+		collider.enabled = renderer.enabled;
 	}
 
 	/// <summary>

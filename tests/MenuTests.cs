@@ -46,6 +46,7 @@ public class MenuTests
 		FirstProfile("Ann");
 		Harness.Do("tap ButtonChangeProfile", "tap GUISelectProfile(Clone)/ButtonAdd", "type Bob", "tap GUIAddProfile(Clone)/ButtonAdd");
 		Assert.Contains("Checkbox1/Title: Bob", Harness.Screen());
+		Assert.Equal("Bob", CProfileManager.Load(CProfileManager.ConfigPath).CurrentProfile().strName);
 		Harness.Do("tap Checkbox1", "tap GUISelectProfile(Clone)/ButtonOk");
 		Assert.Contains("textWelcome: Welcome, Bob", Harness.Screen());
 		Assert.Equal(2, CProfileManager.Load(CProfileManager.ConfigPath).GetProfilesCount());
@@ -59,8 +60,9 @@ public class MenuTests
 		Assert.False(Harness.Find<Collider>("GUISelectProfile(Clone)/ButtonRemove").enabled);
 		Harness.Do("tap GUISelectProfile(Clone)/ButtonAdd", "type Bob", "tap GUIAddProfile(Clone)/ButtonAdd", "tap Checkbox1", "tap ButtonRemove");
 		Assert.Contains(LocKit.Get("MUI_TEXTS_DIALOG_DELETE_PROFILE_BODY"), Harness.Screen());
-		Harness.Do("tap GUIWindowMessageBox(Clone)/ButtonOk", "tap GUISelectProfile(Clone)/ButtonOk");
-		Assert.Equal(1, CProfileManager.Instance().GetProfilesCount());
+		Harness.Do("tap GUIWindowMessageBox(Clone)/ButtonOk");
+		Assert.Equal(1, CProfileManager.Load(CProfileManager.ConfigPath).GetProfilesCount());
+		Harness.Do("tap GUISelectProfile(Clone)/ButtonOk");
 		Assert.Contains("textWelcome: Welcome, Ann", Harness.Screen());
 	}
 
@@ -70,6 +72,9 @@ public class MenuTests
 		FirstProfile("Ann");
 		Harness.Do("tap ButtonOptions", "drag MusicVolume/Thumb MusicVolume", "tap ButtonClose");
 		Assert.Equal(0.5f, SoundManager.Instance().GetMusicVolume(), 2);
+		Assert.Equal(0.5f, PlayerPrefs.GetFloat("musicVolume", 0f), 2);
+		// The closed window's slider takes no drag.
+		Harness.Do("drag MusicVolume TextMusicVolume");
 		Assert.Equal(0.5f, PlayerPrefs.GetFloat("musicVolume", 0f), 2);
 	}
 

@@ -133,6 +133,18 @@ public class ShopTests
 		Assert.True(BuyButton("SHOP_ITEM_SPICE_MUSHROOMS_3").collider.enabled);
 	}
 
+	// The lists longer than the screen scroll with a drag that begins on no button.
+	[Fact]
+	public void ADragOnNoButtonScrollsTheOtherList()
+	{
+		NewProfile(0);
+		Player.Start("04_Shop");
+		Harness.Do("tap 05_CategoryOther");
+		Assert.DoesNotContain("Candles:", Harness.Screen());
+		Harness.Do("drag Background_iPad 05_CategoryOther", "wait 2");
+		Assert.Contains("Candles:", Harness.Screen());
+	}
+
 	[Fact]
 	public void J15_TheActivePetIsChosenAmongTheOwnedPets()
 	{

@@ -60,6 +60,7 @@ public class TutorialTests
 		Harness.Do("drag Oven0 Desk0", "wait 5.5");
 		CatSays(11);
 		Harness.Do("drag Amulet0 Desk0", "wait 3", "tap Desk0");
+		CatSays(14);
 		Assert.DoesNotContain(ETrophyType.ETT_Tutorial, profile.trophyController.unlockedTrophies);
 		Harness.Do("wait 6");
 		Assert.False(LevelController.Instance().IsTutorial());

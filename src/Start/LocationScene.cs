@@ -13,8 +13,7 @@ using UnityEngine;
 ///   a unit apart, so that a drag from a shelf to an oven, or of a potion from an oven to a desk,
 ///   does not pass over another slot that would change what the player holds;
 ///   Base0..Base5 at the bottom left; the cat at the bottom middle and the pet at the bottom right.
-/// Nothing in the bar takes touches in the band where the hidden options window keeps its slider
-/// colliders (x -1.6..2.0, y -3.3..-2.1). Each area's collider lies behind its slots' colliders;
+/// Each area's collider lies behind its slots' colliders;
 /// the bar items are put into the slots by LevelController. Every LevelController,
 /// AreaButtonsController and slot controller is added after the objects it drives, so that their
 /// highlights and faders are started before them.

@@ -6,8 +6,7 @@ using UnityEngine;
 /// camera's orthographic size 3.84, so 100 pixels a world unit, x -5.12..5.12, y -3.84..3.84.
 /// Windows are centred at the GUIAnchor (z -5, in front of the scene); each window's own
 /// BoxCollider covers the screen and blocks the touches behind it while it is shown; its buttons
-/// sit 0.1 in front of it. Every window button lies within y -1.9..1.9, and the option sliders
-/// (whose colliders stay on while the window is hidden) lie below y -2.0.
+/// sit 0.1 in front of it.
 /// </summary>
 public static partial class Scenes
 {
