@@ -458,13 +458,6 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Sends OnApplicationPause to every live script, as the device does.</summary>
-		public static void SendApplicationPause(bool paused)
-		{
-			foreach (MonoBehaviour mb in Live())
-				Call(mb, "OnApplicationPause", paused);
-		}
-
 		internal static void DestroyNow(Object o)
 		{
 			if (!o)
@@ -904,7 +897,6 @@ namespace UnityEngine
 
 		public static int seed { set { random = new System.Random(value); } }
 		public static int Range(int min, int max) { return max <= min ? min : random.Next(min, max); }
-		public static float Range(float min, float max) { return min + (float)random.NextDouble() * (max - min); }
 		public static float value { get { return (float)random.NextDouble(); } }
 	}
 
@@ -975,7 +967,6 @@ namespace UnityEngine
 		public Vector3 point { get; internal set; }
 		public Collider collider { get; internal set; }
 		public Transform transform { get { return collider != null ? collider.transform : null; } }
-		public float distance { get; internal set; }
 	}
 
 	public class Collider : Component
@@ -1055,7 +1046,7 @@ namespace UnityEngine
 					if (t >= 0f && t <= distance && t < best)
 					{
 						best = t;
-						hitInfo = new RaycastHit { point = ray.GetPoint(t), collider = col, distance = t };
+						hitInfo = new RaycastHit { point = ray.GetPoint(t), collider = col };
 					}
 				}
 			}
