@@ -362,6 +362,7 @@ namespace UnityEngine
 		public static List<Exception> exceptions = new List<Exception>();
 		public static bool quit;
 		static List<KeyValuePair<float, Action>> later = new List<KeyValuePair<float, Action>>();
+		static float fixedTime;
 
 		/// <summary>Runs in the first frame that many seconds on: a device's answers (a store's) come that way.</summary>
 		public static void Later(float seconds, Action action) { later.Add(new KeyValuePair<float, Action>(Time.time + seconds, action)); }
@@ -383,7 +384,12 @@ namespace UnityEngine
 					later.Remove(answer);
 					answer.Value();
 				}
-			foreach (string phase in new string[] { "FixedUpdate", "Update", "LateUpdate" })
+			// FixedUpdate runs once for each fixedDeltaTime that has passed, as in Unity.
+			for (; fixedTime + Time.fixedDeltaTime <= Time.time; fixedTime += Time.fixedDeltaTime)
+				foreach (MonoBehaviour mb in Live())
+					if (mb.started)
+						Call(mb, "FixedUpdate");
+			foreach (string phase in new string[] { "Update", "LateUpdate" })
 				foreach (MonoBehaviour mb in Live())
 					if (mb.started)
 						Call(mb, phase);
@@ -770,6 +776,8 @@ namespace UnityEngine
 			// Art and sound the repository does not hold: a blank placeholder named after the path.
 			if (systemTypeInstance == typeof(AudioClip) || (systemTypeInstance == null && (path.Contains("Audio") || path.Contains("Sound"))))
 				return new AudioClip { name = path };
+			if (systemTypeInstance == typeof(TextAsset))
+				return null;
 			return new Texture2D(1, 1) { name = path };
 		}
 
