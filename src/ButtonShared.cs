@@ -19,9 +19,6 @@ public class ButtonShared : MonoBehaviour, IButton
 
 	public TextMesh buttonTitle;
 
-	// The title of a button without a TextMesh, so GetButtonTitle still returns it.
-	private string title = string.Empty;
-
 	private bool isButtonDisabled;
 
 	// The collider the current touch's ray hits (this button's own, or a child's), set by
@@ -45,7 +42,6 @@ public class ButtonShared : MonoBehaviour, IButton
 
 	public void SetButtonTitle(string newTitle)
 	{
-		title = newTitle;
 		FindTitle();
 		if (buttonTitle != null)
 		{
@@ -56,11 +52,7 @@ public class ButtonShared : MonoBehaviour, IButton
 	public string GetButtonTitle()
 	{
 		FindTitle();
-		if (buttonTitle != null)
-		{
-			return buttonTitle.text;
-		}
-		return title;
+		return buttonTitle.text;
 	}
 
 	public void SetButtonDisabled(bool disabled)

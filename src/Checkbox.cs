@@ -1,17 +1,13 @@
 using UnityEngine;
 
 /// <summary>
-/// A button that shows a selection: its child "Selected" (or "On") is shown while it is selected.
+/// A button that shows a selection: its child "Selected" is shown while it is selected.
 /// </summary>
 public class Checkbox : ButtonShared
 {
 	public void SetCheckboxSelected(bool selected)
 	{
 		Transform mark = transform.FindChild("Selected");
-		if (mark == null)
-		{
-			mark = transform.FindChild("On");
-		}
 		if (mark != null)
 		{
 			mark.gameObject.SetActiveRecursively(selected);

@@ -3,30 +3,16 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// Plays the game's sounds by type. The clips come from the SoundListManager in the scene (its
-/// list of CSoundPair); without one, from Resources "Sounds/&lt;type&gt;" for every ESoundType.
-/// Played through SoundManager.
+/// Plays the game's sounds by type. The clips come from Resources "Sounds/&lt;type&gt;" for every
+/// ESoundType. Played through SoundManager.
 /// </summary>
 public class SoundListManager : MonoBehaviour
 {
-	public List<CSoundPair> sounds = new List<CSoundPair>();
-
 	private static List<CSoundPair> defaultSounds;
 
 	public static void PlaySound(ESoundType type, float volume = 1f)
 	{
-		List<CSoundPair> list;
-		SoundListManager manager = FindObjectOfType(typeof(SoundListManager)) as SoundListManager;
-		if (manager != null)
-		{
-			list = manager.sounds;
-		}
-		else
-		{
-			list = GetDefaultSounds();
-		}
-
-		foreach (CSoundPair pair in list)
+		foreach (CSoundPair pair in GetDefaultSounds())
 		{
 			if (pair.sound_type == type)
 			{
