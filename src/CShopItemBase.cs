@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Serializable so shop entries can be set up in the inspector; only the type field that matches
-/// shopItemType is read, and spice items use whichever spice field is not Unknown.
+/// shopItemType is read, and spice items use whichever spice field is not NONE.
 /// </summary>
 [System.Serializable]
 public class CShopItemBase

@@ -241,7 +241,7 @@ public class CShopStandardLabel : MonoBehaviour
 		case EShopItem.ESI_Pet:
 			return CProfileManager.Instance().IsPet(item.petType);
 		case EShopItem.ESI_Spice:
-			// Spice fields are checked in a fixed order; the first non-Unknown one decides.
+			// Spice fields are checked in a fixed order; the first one not NONE decides.
 			if (item.spiceMushrooms != ESpice_Mushrooms.NONE)
 			{
 				return barItemsData.IsSpiceMushrooms(item.spiceMushrooms);

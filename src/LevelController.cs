@@ -1215,7 +1215,7 @@ public class LevelController : MonoBehaviour
                 int deskFullSlots = 0;
                 for (int i = 0; i < this.deskSlots.Count; i++)
                 {
-                    // Counts customers still being served: state before LEAVE and no pending
+                    // Counts customers still being served: a desk that is not EMPTY and no pending
                     // free-up timer. This is compared against maxCustomersAtDesk.
                     if (deskSlots[i].state != EDeskState.EMPTY && deskSlots[i].timeToFree < 0)
                     {
