@@ -18,7 +18,7 @@ public static partial class Scenes
 
 	static void RegisterBarPrefabs()
 	{
-		ItemLists lists = Items();
+		CGameData lists = (CGameData)Resources.Load("_GameData", typeof(CGameData));
 		foreach (CPotionBaseType item in lists.listOfBaseTypes)
 			BarItemPrefab(item.prefab, item.baseType.ToString(), baseSize);
 		foreach (CPotionSpice_Mushrooms item in lists.listOfSpices_Mushrooms)

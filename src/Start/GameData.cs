@@ -1,4 +1,4 @@
-using System.Collections.Generic;
+using System.Reflection;
 using System.Text.Json;
 using System.Text.Json.Serialization;
 using UnityEngine;
@@ -7,7 +7,7 @@ using UnityEngine;
 /// The game data, kept in one place: the "_GameData" prefab (CGameData.Instance() instantiates it
 /// when the scene holds none) with the item lists read from Resources/Data/items.json and the
 /// three dialog box prefabs; and the reader of the data files (Resources/Data/*.json, plain JSON
-/// with enums by name) into the game's own [Serializable] classes.
+/// with enums by name) into the game's own [Serializable] classes and objects.
 /// </summary>
 public static partial class Scenes
 {
@@ -37,52 +37,20 @@ public static partial class Scenes
 		return JsonSerializer.Deserialize<T>(asset.text, jsonOptions);
 	}
 
-	/// <summary>The lists of Data/items.json, named as CGameData's fields.</summary>
-	class ItemLists
+	/// <summary>A data file of the game's Resources (a JSON object) read into the fields of target that it names.</summary>
+	public static void ReadData(string path, object target)
 	{
-		public List<CPotionBottle> listOfBottles;
-		public List<CPotionBaseType> listOfBaseTypes;
-		public List<CPotionSpice_SPowder> listOfSpices_SPowder;
-		public List<CPotionSpice_BPowder> listOfSpices_BPowder;
-		public List<CPotionSpice_Monsters> listOfSpices_Monsters;
-		public List<CPotionSpice_Roots> listOfSpices_Roots;
-		public List<CPotionSpice_Mushrooms> listOfSpices_Mushrooms;
-		public List<CPotionDecoration> listOfDecorations;
-		public List<CPotionAmulet> listOfAmulets;
-		public List<CCharacter> listOfCharacters;
-		public List<CPetHelper> listOfPets;
-		public List<CItemHelper> listOfHelpers;
-		public List<CInAPP> listOfInAPPs;
-		public List<COwenItem> listOfOwens;
-	}
-
-	static ItemLists items;
-
-	static ItemLists Items()
-	{
-		if (items == null)
-			items = ReadData<ItemLists>("Data/items");
-		return items;
+		foreach (JsonProperty property in ReadData<JsonElement>(path).EnumerateObject())
+		{
+			FieldInfo field = target.GetType().GetField(property.Name);
+			field.SetValue(target, property.Value.Deserialize(field.FieldType, jsonOptions));
+		}
 	}
 
 	static GameObject GameDataPrefab()
 	{
-		ItemLists lists = Items();
 		CGameData data = Node("_GameData", null, Vector3.zero).AddComponent<CGameData>();
-		data.listOfBottles = lists.listOfBottles;
-		data.listOfBaseTypes = lists.listOfBaseTypes;
-		data.listOfSpices_SPowder = lists.listOfSpices_SPowder;
-		data.listOfSpices_BPowder = lists.listOfSpices_BPowder;
-		data.listOfSpices_Monsters = lists.listOfSpices_Monsters;
-		data.listOfSpices_Roots = lists.listOfSpices_Roots;
-		data.listOfSpices_Mushrooms = lists.listOfSpices_Mushrooms;
-		data.listOfDecorations = lists.listOfDecorations;
-		data.listOfAmulets = lists.listOfAmulets;
-		data.listOfCharacters = lists.listOfCharacters;
-		data.listOfPets = lists.listOfPets;
-		data.listOfHelpers = lists.listOfHelpers;
-		data.listOfInAPPs = lists.listOfInAPPs;
-		data.listOfOwens = lists.listOfOwens;
+		ReadData("Data/items", data);
 		data.prefabCat = DialogBoxPrefab("DialogBoxCat");
 		data.prefabPlayer = DialogBoxPrefab("DialogBoxPlayer");
 		data.prefabCustomer = DialogBoxPrefab("DialogBoxCustomer");

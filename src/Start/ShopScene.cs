@@ -1,24 +1,6 @@
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
-
-/// <summary>The shop's 13 item lists, as Resources/Data/shop.json holds them (named as ShopController's fields).</summary>
-[System.Serializable]
-public class ShopData
-{
-	public List<CShopItemBase> shopItemsBottle;
-	public List<CShopItemBase> shopItemsAmulets;
-	public List<CShopItemBase> shopItemsDecorations;
-	public List<CShopItemBase> shopItemsSpicesMushrooms;
-	public List<CShopItemBase> shopItemsSpicesRoots;
-	public List<CShopItemBase> shopItemsSpicesMonsters;
-	public List<CShopItemBase> shopItemsSpicesBigPowder;
-	public List<CShopItemBase> shopItemsSpicesSmallPowder;
-	public List<CShopItemBase> shopItemsHelpers;
-	public List<CShopItemBase> shopItemsPets;
-	public List<CShopItemBase> shopItemsMoney;
-	public List<CShopItemBase> shopItemsBurners;
-	public List<CShopItemBase> shopItemsUnlockers;
-}
 
 public static partial class Scenes
 {
@@ -70,20 +52,11 @@ public static partial class Scenes
 		shop.templateStandardLabel = ShopStandardLabel();
 		shop.templateUpgradeLabel = ShopUpgradeLabel();
 
-		ShopData data = ReadData<ShopData>("Data/shop");
-		shop.shopItemsBottle = ShopItems(data.shopItemsBottle);
-		shop.shopItemsAmulets = ShopItems(data.shopItemsAmulets);
-		shop.shopItemsDecorations = ShopItems(data.shopItemsDecorations);
-		shop.shopItemsSpicesMushrooms = ShopItems(data.shopItemsSpicesMushrooms);
-		shop.shopItemsSpicesRoots = ShopItems(data.shopItemsSpicesRoots);
-		shop.shopItemsSpicesMonsters = ShopItems(data.shopItemsSpicesMonsters);
-		shop.shopItemsSpicesBigPowder = ShopItems(data.shopItemsSpicesBigPowder);
-		shop.shopItemsSpicesSmallPowder = ShopItems(data.shopItemsSpicesSmallPowder);
-		shop.shopItemsHelpers = ShopItems(data.shopItemsHelpers);
-		shop.shopItemsPets = ShopItems(data.shopItemsPets);
-		shop.shopItemsMoney = ShopItems(data.shopItemsMoney);
-		shop.shopItemsBurners = ShopItems(data.shopItemsBurners);
-		shop.shopItemsUnlockers = ShopItems(data.shopItemsUnlockers);
+		// Resources/Data/shop.json holds the 13 item lists, named as ShopController's fields.
+		ReadData("Data/shop", shop);
+		foreach (FieldInfo field in typeof(ShopController).GetFields())
+			if (field.FieldType == typeof(List<CShopItemBase>))
+				ShopItems((List<CShopItemBase>)field.GetValue(shop));
 	}
 
 	/// <summary>A checkbox's tick (Checkbox shows its child "Selected" while selected): a text, so that it shows on screen without art.</summary>
@@ -98,7 +71,7 @@ public static partial class Scenes
 	/// A spice's picture carries its name too: the upgrade label has no text of its own. An
 	/// episode unlocker's picture has the children Locked and Unlocked that the label switches.
 	/// </summary>
-	static List<CShopItemBase> ShopItems(List<CShopItemBase> items)
+	static void ShopItems(List<CShopItemBase> items)
 	{
 		foreach (CShopItemBase item in items)
 		{
@@ -119,7 +92,6 @@ public static partial class Scenes
 				return picture;
 			});
 		}
-		return items;
 	}
 
 	/// <summary>
