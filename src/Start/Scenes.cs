@@ -102,6 +102,14 @@ public static partial class Scenes
 		return go.AddComponent<T>();
 	}
 
+	/// <summary>A window template: built the first time it is asked for, then the same prefab.</summary>
+	static GameObject WindowTemplate(ref GameObject template, System.Func<GameObject> build)
+	{
+		if (template == null)
+			template = Resources.Prefab(null, build);
+		return template;
+	}
+
 	static readonly Vector3 windowButton = new Vector3(2f, 0.6f, 0.1f);
 
 	static void MessageBoxParts(Transform window)
@@ -115,30 +123,22 @@ public static partial class Scenes
 
 	public static GameObject WindowMessageBox()
 	{
-		if (windowMessageBox == null)
+		return WindowTemplate(ref windowMessageBox, delegate
 		{
-			windowMessageBox = Resources.Prefab(null, delegate
-			{
-				GUIWindowMessageBox window = Window<GUIWindowMessageBox>("GUIWindowMessageBox");
-				MessageBoxParts(window.transform);
-				return window.gameObject;
-			});
-		}
-		return windowMessageBox;
+			GUIWindowMessageBox window = Window<GUIWindowMessageBox>("GUIWindowMessageBox");
+			MessageBoxParts(window.transform);
+			return window.gameObject;
+		});
 	}
 
 	public static GameObject WindowShopMessage()
 	{
-		if (windowShopMessage == null)
+		return WindowTemplate(ref windowShopMessage, delegate
 		{
-			windowShopMessage = Resources.Prefab(null, delegate
-			{
-				GUIWindowShopMessage window = Window<GUIWindowShopMessage>("GUIWindowShopMessage");
-				MessageBoxParts(window.transform);
-				return window.gameObject;
-			});
-		}
-		return windowShopMessage;
+			GUIWindowShopMessage window = Window<GUIWindowShopMessage>("GUIWindowShopMessage");
+			MessageBoxParts(window.transform);
+			return window.gameObject;
+		});
 	}
 
 	static UISlider Slider(string name, Transform parent, Vector3 localPosition)
@@ -151,62 +151,50 @@ public static partial class Scenes
 
 	public static GameObject WindowOptions()
 	{
-		if (windowOptions == null)
+		return WindowTemplate(ref windowOptions, delegate
 		{
-			windowOptions = Resources.Prefab(null, delegate
-			{
-				GUIWindowOptions window = Window<GUIWindowOptions>("GUIWindowOptions");
-				Transform t = window.transform;
-				Text("DialogTitle", t, new Vector3(0f, 1.5f, -0.1f), string.Empty);
-				Button<ButtonShared>("ButtonClose", t, new Vector3(0f, -1.3f, -0.1f), windowButton);
-				Text("TextMusicVolume", t, new Vector3(-2.8f, -2.3f, -0.1f), string.Empty);
-				Slider("MusicVolume", t, new Vector3(0.2f, -2.3f, -0.1f));
-				Text("TextSoundVolume", t, new Vector3(-2.8f, -3.1f, -0.1f), string.Empty);
-				Slider("SoundVolume", t, new Vector3(0.2f, -3.1f, -0.1f));
-				return window.gameObject;
-			});
-		}
-		return windowOptions;
+			GUIWindowOptions window = Window<GUIWindowOptions>("GUIWindowOptions");
+			Transform t = window.transform;
+			Text("DialogTitle", t, new Vector3(0f, 1.5f, -0.1f), string.Empty);
+			Button<ButtonShared>("ButtonClose", t, new Vector3(0f, -1.3f, -0.1f), windowButton);
+			Text("TextMusicVolume", t, new Vector3(-2.8f, -2.3f, -0.1f), string.Empty);
+			Slider("MusicVolume", t, new Vector3(0.2f, -2.3f, -0.1f));
+			Text("TextSoundVolume", t, new Vector3(-2.8f, -3.1f, -0.1f), string.Empty);
+			Slider("SoundVolume", t, new Vector3(0.2f, -3.1f, -0.1f));
+			return window.gameObject;
+		});
 	}
 
 	public static GameObject WindowInGameMenu()
 	{
-		if (windowInGameMenu == null)
+		return WindowTemplate(ref windowInGameMenu, delegate
 		{
-			windowInGameMenu = Resources.Prefab(null, delegate
-			{
-				GUIWindowInGameMenu window = Window<GUIWindowInGameMenu>("GUIWindowInGameMenu");
-				Transform t = window.transform;
-				Vector3 size = new Vector3(2.6f, 0.6f, 0.1f);
-				Text("DialogTitle", t, new Vector3(0f, 1.8f, -0.1f), string.Empty);
-				Button<ButtonShared>("ButtonResume", t, new Vector3(0f, 1.0f, -0.1f), size);
-				Button<ButtonShared>("ButtonOptions", t, new Vector3(0f, 0.3f, -0.1f), size);
-				Button<ButtonShared>("ButtonRestart", t, new Vector3(0f, -0.4f, -0.1f), size);
-				Button<ButtonShared>("ButtonQuit", t, new Vector3(0f, -1.1f, -0.1f), size);
-				return window.gameObject;
-			});
-		}
-		return windowInGameMenu;
+			GUIWindowInGameMenu window = Window<GUIWindowInGameMenu>("GUIWindowInGameMenu");
+			Transform t = window.transform;
+			Vector3 size = new Vector3(2.6f, 0.6f, 0.1f);
+			Text("DialogTitle", t, new Vector3(0f, 1.8f, -0.1f), string.Empty);
+			Button<ButtonShared>("ButtonResume", t, new Vector3(0f, 1.0f, -0.1f), size);
+			Button<ButtonShared>("ButtonOptions", t, new Vector3(0f, 0.3f, -0.1f), size);
+			Button<ButtonShared>("ButtonRestart", t, new Vector3(0f, -0.4f, -0.1f), size);
+			Button<ButtonShared>("ButtonQuit", t, new Vector3(0f, -1.1f, -0.1f), size);
+			return window.gameObject;
+		});
 	}
 
 	/// <summary>The name dialog; shown, it moves up by menuMain_addProfileOffset (1) while the keyboard is open.</summary>
 	public static GameObject WindowAddProfile()
 	{
-		if (windowAddProfile == null)
+		return WindowTemplate(ref windowAddProfile, delegate
 		{
-			windowAddProfile = Resources.Prefab(null, delegate
-			{
-				GUIAddProfile window = Window<GUIAddProfile>("GUIAddProfile");
-				Transform t = window.transform;
-				Text("DialogTitle", t, new Vector3(0f, 0.6f, -0.1f), string.Empty);
-				Button<ButtonShared>("ButtonName", t, new Vector3(0f, -0.4f, -0.1f), new Vector3(4f, 0.6f, 0.1f));
-				Button<ButtonShared>("ButtonAdd", t, new Vector3(-1.2f, -1.5f, -0.1f), windowButton);
-				Button<ButtonShared>("ButtonCancel", t, new Vector3(1.2f, -1.5f, -0.1f), windowButton);
-				window.templateMessageBoxProfileExist = WindowMessageBox();
-				return window.gameObject;
-			});
-		}
-		return windowAddProfile;
+			GUIAddProfile window = Window<GUIAddProfile>("GUIAddProfile");
+			Transform t = window.transform;
+			Text("DialogTitle", t, new Vector3(0f, 0.6f, -0.1f), string.Empty);
+			Button<ButtonShared>("ButtonName", t, new Vector3(0f, -0.4f, -0.1f), new Vector3(4f, 0.6f, 0.1f));
+			Button<ButtonShared>("ButtonAdd", t, new Vector3(-1.2f, -1.5f, -0.1f), windowButton);
+			Button<ButtonShared>("ButtonCancel", t, new Vector3(1.2f, -1.5f, -0.1f), windowButton);
+			window.templateMessageBoxProfileExist = WindowMessageBox();
+			return window.gameObject;
+		});
 	}
 
 	/// <summary>
@@ -215,26 +203,22 @@ public static partial class Scenes
 	/// </summary>
 	public static GameObject WindowSelectProfile()
 	{
-		if (windowSelectProfile == null)
+		return WindowTemplate(ref windowSelectProfile, delegate
 		{
-			windowSelectProfile = Resources.Prefab(null, delegate
+			GUISelectProfile window = Window<GUISelectProfile>("GUISelectProfile");
+			Transform t = window.transform;
+			Text("DialogTitle", t, new Vector3(0f, 2.3f, -0.1f), string.Empty);
+			for (int i = 0; i < 4; i++)
 			{
-				GUISelectProfile window = Window<GUISelectProfile>("GUISelectProfile");
-				Transform t = window.transform;
-				Text("DialogTitle", t, new Vector3(0f, 2.3f, -0.1f), string.Empty);
-				for (int i = 0; i < 4; i++)
-				{
-					Checkbox checkbox = Button<Checkbox>("Checkbox" + i, t, new Vector3(-1.0f, 1.5f - 0.7f * i, -0.1f), new Vector3(3f, 0.6f, 0.1f));
-					Sprite("Selected", checkbox.transform, new Vector3(-1.3f, 0f, -0.01f));
-				}
-				Button<ButtonShared>("ButtonAdd", t, new Vector3(1.9f, 1.5f, -0.1f), new Vector3(1.6f, 0.6f, 0.1f));
-				Button<ButtonShared>("ButtonOk", t, new Vector3(-1.2f, -1.6f, -0.1f), windowButton);
-				Button<ButtonShared>("ButtonRemove", t, new Vector3(1.2f, -1.6f, -0.1f), windowButton);
-				window.templateWindowAddProfile = WindowAddProfile();
-				window.templateWindowRemoveProfile = WindowMessageBox();
-				return window.gameObject;
-			});
-		}
-		return windowSelectProfile;
+				Checkbox checkbox = Button<Checkbox>("Checkbox" + i, t, new Vector3(-1.0f, 1.5f - 0.7f * i, -0.1f), new Vector3(3f, 0.6f, 0.1f));
+				Sprite("Selected", checkbox.transform, new Vector3(-1.3f, 0f, -0.01f));
+			}
+			Button<ButtonShared>("ButtonAdd", t, new Vector3(1.9f, 1.5f, -0.1f), new Vector3(1.6f, 0.6f, 0.1f));
+			Button<ButtonShared>("ButtonOk", t, new Vector3(-1.2f, -1.6f, -0.1f), windowButton);
+			Button<ButtonShared>("ButtonRemove", t, new Vector3(1.2f, -1.6f, -0.1f), windowButton);
+			window.templateWindowAddProfile = WindowAddProfile();
+			window.templateWindowRemoveProfile = WindowMessageBox();
+			return window.gameObject;
+		});
 	}
 }
