@@ -362,6 +362,7 @@ namespace UnityEngine
 		public static List<Exception> exceptions = new List<Exception>();
 		public static bool quit;
 		static List<KeyValuePair<float, Action>> later = new List<KeyValuePair<float, Action>>();
+		static float fixedTime;
 
 		/// <summary>Runs in the first frame that many seconds on: a device's answers (a store's) come that way.</summary>
 		public static void Later(float seconds, Action action) { later.Add(new KeyValuePair<float, Action>(Time.time + seconds, action)); }
@@ -383,7 +384,12 @@ namespace UnityEngine
 					later.Remove(answer);
 					answer.Value();
 				}
-			foreach (string phase in new string[] { "FixedUpdate", "Update", "LateUpdate" })
+			// FixedUpdate runs once for each fixedDeltaTime that has passed, as in Unity.
+			for (; fixedTime + Time.fixedDeltaTime <= Time.time; fixedTime += Time.fixedDeltaTime)
+				foreach (MonoBehaviour mb in Live())
+					if (mb.started)
+						Call(mb, "FixedUpdate");
+			foreach (string phase in new string[] { "Update", "LateUpdate" })
 				foreach (MonoBehaviour mb in Live())
 					if (mb.started)
 						Call(mb, phase);
@@ -456,13 +462,6 @@ namespace UnityEngine
 				exceptions.Add(e.InnerException);
 				Debug.LogError(mb.GetType().Name + "." + method + ": " + e.InnerException);
 			}
-		}
-
-		/// <summary>Sends OnApplicationPause to every live script, as the device does.</summary>
-		public static void SendApplicationPause(bool paused)
-		{
-			foreach (MonoBehaviour mb in Live())
-				Call(mb, "OnApplicationPause", paused);
 		}
 
 		internal static void DestroyNow(Object o)
@@ -777,6 +776,8 @@ namespace UnityEngine
 			// Art and sound the repository does not hold: a blank placeholder named after the path.
 			if (systemTypeInstance == typeof(AudioClip) || (systemTypeInstance == null && (path.Contains("Audio") || path.Contains("Sound"))))
 				return new AudioClip { name = path };
+			if (systemTypeInstance == typeof(TextAsset))
+				return null;
 			return new Texture2D(1, 1) { name = path };
 		}
 
@@ -904,7 +905,6 @@ namespace UnityEngine
 
 		public static int seed { set { random = new System.Random(value); } }
 		public static int Range(int min, int max) { return max <= min ? min : random.Next(min, max); }
-		public static float Range(float min, float max) { return min + (float)random.NextDouble() * (max - min); }
 		public static float value { get { return (float)random.NextDouble(); } }
 	}
 
@@ -975,7 +975,6 @@ namespace UnityEngine
 		public Vector3 point { get; internal set; }
 		public Collider collider { get; internal set; }
 		public Transform transform { get { return collider != null ? collider.transform : null; } }
-		public float distance { get; internal set; }
 	}
 
 	public class Collider : Component
@@ -1055,7 +1054,7 @@ namespace UnityEngine
 					if (t >= 0f && t <= distance && t < best)
 					{
 						best = t;
-						hitInfo = new RaycastHit { point = ray.GetPoint(t), collider = col, distance = t };
+						hitInfo = new RaycastHit { point = ray.GetPoint(t), collider = col };
 					}
 				}
 			}
