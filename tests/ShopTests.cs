@@ -4,7 +4,7 @@ using Xunit;
 /// <summary>The shop (04_Shop) and the buy screens (BuyController, BuyScreen), through the player's touches.</summary>
 public class ShopTests
 {
-	const string BearId = "com.dalvetra.potionbar.shop_pet_bear";
+	const string BearId = "shop_pet_bear";
 
 	/// <summary>A fresh save with one profile holding that many coins (a new profile has none).</summary>
 	static CBarItemsData NewProfile(int coins)
@@ -171,7 +171,7 @@ public class ShopTests
 		Tap(BuyButton("SHOP_ITEM_UNLOCK_EPISODE_2"));
 		Harness.Do("tap RestoreButton", "wait 1");
 
-		Assert.Contains("[IAB] purchaseProduct com.dalvetra.potionbar.shop_coins_small: cancelled", Harness.Log.ToString());
+		Assert.Contains("[IAB] purchaseProduct shop_coins_small: cancelled", Harness.Log.ToString());
 		Assert.Contains("[IAB] restoreTransactions", Harness.Log.ToString());
 		Assert.Equal(100, bar.money);
 		Assert.False(CProfileManager.Instance().IsPet(EPetType.BEAR));

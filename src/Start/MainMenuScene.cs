@@ -28,10 +28,10 @@ public static partial class Scenes
 		Button<ButtonShared>("ButtonRestore", t, new Vector3(3.8f, -1.2f, -0.1f), size);
 		Button<ButtonShared>("ButtonGameCenter", t, new Vector3(-4.6f, -3.3f, -0.1f), new Vector3(0.8f, 0.8f, 0.1f));
 		Button<ButtonShared>("ButtonOpenFeint", t, new Vector3(-3.4f, -3.3f, -0.1f), new Vector3(0.8f, 0.8f, 0.1f));
-		GameObject dalvetra = Node("ButtonsDalvetra", t, ResolutionManager.Instance().menuMain_dialogDalvetraPosition);
-		Button<ButtonShared>("ButtonMoreGames", dalvetra.transform, new Vector3(-0.7f, 0f, -0.1f), new Vector3(1.2f, 0.5f, 0.1f));
-		Button<ButtonShared>("ButtonNewsletter", dalvetra.transform, new Vector3(0.7f, 0f, -0.1f), new Vector3(1.2f, 0.5f, 0.1f));
-		dalvetra.AddComponent<FadeController>();
+		GameObject moreButtons = Node("ButtonsDalvetra", t, ResolutionManager.Instance().menuMain_dialogDalvetraPosition);
+		Button<ButtonShared>("ButtonMoreGames", moreButtons.transform, new Vector3(-0.7f, 0f, -0.1f), new Vector3(1.2f, 0.5f, 0.1f));
+		Button<ButtonShared>("ButtonNewsletter", moreButtons.transform, new Vector3(0.7f, 0f, -0.1f), new Vector3(1.2f, 0.5f, 0.1f));
+		moreButtons.AddComponent<FadeController>();
 
 		DialogWelcome welcome = t.gameObject.AddComponent<DialogWelcome>();
 		welcome.templateWindowAddProfile = WindowAddProfile();

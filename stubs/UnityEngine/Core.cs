@@ -679,7 +679,7 @@ namespace UnityEngine
 				{
 					dataPath = Environment.GetEnvironmentVariable("PERSISTENT_DATA_PATH");
 					if (string.IsNullOrEmpty(dataPath))
-						dataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "potion-bar");
+						dataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "game-saves");
 				}
 				Directory.CreateDirectory(dataPath);
 				return dataPath;
