@@ -20,11 +20,10 @@ public class MapTests
 		return profile;
 	}
 
-	/// <summary>The level was asked for: loaded, or refused while no helper has built it yet.</summary>
+	/// <summary>The level was loaded.</summary>
 	static bool Requested(string level)
 	{
-		string log = Harness.Log.ToString();
-		return log.Contains("Loaded level " + level) || log.Contains("Level '" + level + "' is not in the list of levels");
+		return Harness.Log.ToString().Contains("Loaded level " + level);
 	}
 
 	/// <summary>Whether that part of an episode's photo is shown (a star by its chapter, or the photo's child of that name).</summary>

@@ -16,6 +16,7 @@ public class MenuTests
 	{
 		string run = Harness.RunPlayer("show");
 		Assert.Contains("Loaded level Splash", run);
+		Assert.Contains("[GREE] sent 0 properties from GamePreferences/", run);
 		Assert.Contains("Loaded level 00_Loading", run);
 		Assert.Contains("scene: 01_MainMenu", run);
 		Assert.Contains(LocKit.Get("MUI_TEXT_NAME_DIALOG_TITLE"), run);
@@ -78,7 +79,7 @@ public class MenuTests
 	{
 		FirstProfile("Ann");
 		Harness.Do("tap ButtonCredits", "wait 2");
-		Assert.Contains(LocKit.Instance().Get("MUI_TEXTS_CREDITS", 0), Harness.Screen());
+		Assert.Contains(LocKit.Instance().Get("MUI_TEXTS_CREDITS", 1), Harness.Screen());
 	}
 
 	[Fact]
@@ -98,7 +99,7 @@ public class MenuTests
 		Harness.Do("tap ButtonOpenFeint", "tap ButtonPlay");
 		string log = Harness.Log.ToString();
 		Assert.Contains("LaunchDashboard", log);
-		Assert.Contains("StartGame", log);
+		Assert.Matches(@"\[Flurry\] logEvent \S+start_game timed=True", log);
 	}
 
 	[Fact]

@@ -55,12 +55,6 @@ public class ShopTests
 		Assert.Empty(Engine.exceptions);
 	}
 
-	/// <summary>The level was asked for (02_Map is built by another part of the start: loaded, or refused as not in the list).</summary>
-	static void AssertLoadAsked(string level)
-	{
-		Assert.Matches("Loaded level " + level + "|Level '" + level + "' is not in the list", Harness.Log.ToString());
-	}
-
 	[Fact]
 	public void J14_AnUpgradeBoughtWithCoinsIsPaidUnlockedAndSaved()
 	{
@@ -180,7 +174,7 @@ public class ShopTests
 		Assert.True(BuyButton("SHOP_ITEM_UNLOCK_EPISODE_2").collider.enabled);
 
 		Harness.Do("tap 06_ButtonQuit");
-		AssertLoadAsked("02_Map");
+		Assert.Equal("02_Map", Application.loadedLevelName);
 	}
 
 	[Fact]
@@ -221,7 +215,7 @@ public class ShopTests
 		Player.Start("BuyController");
 		Harness.Do("tap ButtonRestore", "wait 1");
 		Assert.Equal(0, CProfileManager.Instance().unlocked);
-		AssertLoadAsked("02_Map");
+		Assert.Equal("02_Map", Application.loadedLevelName);
 	}
 
 	[Fact]
@@ -238,6 +232,6 @@ public class ShopTests
 		Player.Start("BuyScreen");
 		Harness.Do("tap BuyButton");
 		Assert.Equal(10, CProfileManager.Instance().unlocked);
-		AssertLoadAsked("02_Map");
+		Assert.Equal("02_Map", Application.loadedLevelName);
 	}
 }

@@ -23,7 +23,7 @@ namespace GreeNative
 		/// <summary>
 		/// Reads the text asset PropertiesDirectory + "properties" (lines "key=value"; no file: no
 		/// properties), lets the customizer change them, and logs "[GREE] send key=value" for each,
-		/// in key order.
+		/// in key order, then "[GREE] sent N properties from DIRECTORY".
 		/// </summary>
 		public static void LoadAndSendPropertiesToNative()
 		{
@@ -51,6 +51,7 @@ namespace GreeNative
 			keys.Sort(System.StringComparer.Ordinal);
 			foreach (string key in keys)
 				Debug.Log("[GREE] send " + key + "=" + properties[key]);
+			Debug.Log("[GREE] sent " + keys.Count + " properties from " + customizer.PropertiesDirectory);
 		}
 	}
 }
