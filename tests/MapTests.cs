@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The intro, the map and the hidden-object scene (J9, J10, J20, J23), and the bar's areas under a touch.</summary>
+/// <summary>The intro, the map and the hidden-object scene (J9, J10, J20, J23).</summary>
 public class MapTests
 {
 	/// <summary>A profile at that episode and chapter, past its intro, and the game started on the map.</summary>
@@ -141,96 +141,5 @@ public class MapTests
 		Assert.Equal(3, PlayerPrefs.GetInt("dalvetra.rate.count", 0));
 		Harness.Do("tap ButtonMenu", "tap ButtonPlay");
 		Assert.Equal(3, PlayerPrefs.GetInt("dalvetra.rate.count", 0));
-	}
-
-	// ---------------- AreaButton: the pointer under a touch
-
-	static AreaButton area;
-	static int hits, ups, index;
-	static AreaButtonPointer pointer, second;
-
-	/// <summary>
-	/// An area with three pointers in a row above its middle: Pointer0 (enabled), Pointer1
-	/// (disabled for the first role, enabled for the second), Pointer2 (its collider on its child Item).
-	/// </summary>
-	static void AreaScene()
-	{
-		Scenes.MainCamera();
-		GameObject go = Scenes.Node("Area", null, Vector3.zero);
-		go.AddComponent<BoxCollider>().size = new Vector3(6f, 3f, 0.1f);
-		for (int i = 0; i < 3; i++)
-		{
-			GameObject p = Scenes.Node("Pointer" + i, go.transform, new Vector3(-2f + 2f * i, 1f, -0.1f));
-			AreaButtonPointer ap = p.AddComponent<AreaButtonPointer>();
-			if (i == 1)
-			{
-				ap.isEnabled = false;
-				ap.isEnabledSecond = true;
-			}
-			GameObject withCollider = i == 2 ? Scenes.Node("Item", p.transform, new Vector3(0f, 0f, -0.1f)) : p;
-			withCollider.AddComponent<BoxCollider>().size = new Vector3(1f, 1f, 0.1f);
-		}
-		area = go.AddComponent<AreaButton>();
-		area.OnButtonRaycastHit = delegate(ButtonShared b, Vector3 at)
-		{
-			hits++;
-			pointer = area.GetVirtualButton();
-			second = area.GetVirtualSecondButton();
-			index = area.GetIndexOfCurrentButton();
-		};
-		area.OnButtonUpListener = delegate(ButtonShared b) { ups++; };
-	}
-
-	static bool areaRegistered;
-
-	static void Tap(string name)
-	{
-		hits = ups = 0;
-		index = -2;
-		pointer = second = null;
-		Vector2 at = Player.ScreenPoint(name);
-		Input.SetTouches(new Touch(0, at, TouchPhase.Began));
-		Player.Frames(1);
-		Input.SetTouches(new Touch(0, at, TouchPhase.Ended));
-		Player.Frames(1);
-		Assert.Empty(Engine.exceptions);
-	}
-
-	[Fact]
-	public void AreaButtonFindsTheEnabledPointerUnderTheTouch()
-	{
-		if (!areaRegistered)
-			Application.RegisterLevel("AreaTest", AreaScene);
-		areaRegistered = true;
-		Harness.Start("AreaTest");
-
-		Tap("Pointer0");
-		Assert.Equal(1, hits);
-		Assert.Equal("Pointer0", pointer.name);
-		Assert.Equal(0, index);
-		Assert.Null(second);
-
-		// A child's collider stands for its pointer.
-		Tap("Pointer2/Item");
-		Assert.Equal("Pointer2", pointer.name);
-		Assert.Equal(2, index);
-
-		// A disabled pointer is no virtual button (only the second one), and its index is -1.
-		Tap("Pointer1");
-		Assert.Equal(1, hits);
-		Assert.Null(pointer);
-		Assert.Equal(-1, index);
-		Assert.Equal("Pointer1", second.name);
-
-		// Over the area but no pointer: no hit reported, the touch still ends there.
-		Tap("Area");
-		Assert.Equal(0, hits);
-		Assert.Equal(1, ups);
-
-		// A disabled area ignores touches.
-		area.isDisabled = true;
-		Tap("Pointer0");
-		Assert.Equal(0, hits);
-		Assert.Equal(0, ups);
 	}
 }

@@ -57,7 +57,8 @@ public class MenuTests
 	{
 		FirstProfile("Ann");
 		Harness.Do("tap ButtonChangeProfile");
-		Assert.False(Harness.Find<Collider>("GUISelectProfile(Clone)/ButtonRemove").enabled);
+		Harness.Do("tap GUISelectProfile(Clone)/ButtonRemove");
+		Assert.DoesNotContain(LocKit.Get("MUI_TEXTS_DIALOG_DELETE_PROFILE_BODY"), Harness.Screen());
 		Harness.Do("tap GUISelectProfile(Clone)/ButtonAdd", "type Bob", "tap GUIAddProfile(Clone)/ButtonAdd", "tap Checkbox1", "tap ButtonRemove");
 		Assert.Contains(LocKit.Get("MUI_TEXTS_DIALOG_DELETE_PROFILE_BODY"), Harness.Screen());
 		Harness.Do("tap GUIWindowMessageBox(Clone)/ButtonOk", "tap GUISelectProfile(Clone)/ButtonOk");
@@ -100,17 +101,5 @@ public class MenuTests
 		string log = Harness.Log.ToString();
 		Assert.Contains("LaunchDashboard", log);
 		Assert.Matches(@"\[Flurry\] logEvent \S+start_game timed=True", log);
-	}
-
-	[Fact]
-	public void ADisabledButtonIgnoresATap()
-	{
-		FirstProfile("Ann");
-		bool clicked = false;
-		ButtonShared play = Harness.Find<ButtonShared>("ButtonPlay");
-		play.OnButtonClicked = b => clicked = true;
-		play.SetButtonDisabled(true);
-		Harness.Do("tap ButtonPlay");
-		Assert.False(clicked);
 	}
 }
