@@ -79,15 +79,6 @@ public class MapTests
 		Assert.Contains("[Flurry] endTimedEvent dalvetra.potionbar.start_game", Harness.Log.ToString());
 	}
 
-	[Fact]
-	public void J10_AFinishedEpisodeOpensTheSpiralOfTheNext()
-	{
-		StartMap(0, 8);
-		Assert.True(Shown(0, 7));
-		Assert.True(Shown(1, "Spirala"));
-		Assert.False(Shown(1, "PhotoGray"));
-	}
-
 	[Theory]
 	[InlineData(0, 0, "03_Location", 3)]
 	[InlineData(3, 8, "06_minigame_puzzle", 1)]

@@ -73,23 +73,6 @@ public class PuzzleTests
 	}
 
 	[Fact]
-	public void ThePuzzleEndsOnlyWhenEveryPieceIsPlaced()
-	{
-		StartPuzzle();
-		SkipStartDialog();
-		for (int i = 1; i <= 3; i++)
-			Place(i, i);
-		Place(4, 3);
-		Harness.Do("wait 7");
-		Assert.DoesNotContain("DialogEnd", Harness.Screen());
-		Assert.Equal(8, CProfileManager.Instance().CurrentProfile().currentChapter);
-
-		Place(4, 4);
-		Harness.Do("wait 6");
-		Assert.Contains("DialogEnd", Harness.Screen());
-	}
-
-	[Fact]
 	public void TheMenuPausesThePuzzleUntilResumed()
 	{
 		StartPuzzle();

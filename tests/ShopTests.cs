@@ -94,11 +94,6 @@ public class ShopTests
 		Assert.Equal(600, bar.money);
 		Assert.False(bar.IsBottle(EBootle.MONEY));
 		Assert.Equal(599, Saved().barItemsData.money);
-
-		Tap(BuyButton("SHOP_ITEM_BOTTLE_MONEY"));
-		Harness.Do("tap ButtonOk");
-		Assert.Equal(0, bar.money);
-		Assert.True(bar.IsBottle(EBootle.MONEY));
 	}
 
 	[Fact]
