@@ -77,15 +77,11 @@ public static class Player
 		switch (words[0])
 		{
 			case "tap":
-				Vector2 at = ScreenPoint(arg);
-				Input.SetTouches(new Touch(0, at, TouchPhase.Began));
-				Frames(1);
-				Input.SetTouches(new Touch(0, at, TouchPhase.Ended));
-				Frames(15);
+				Tap(Find(arg));
 				break;
 			case "drag":
 				string[] names = arg.Split(' ');
-				Vector2 from = ScreenPoint(names[0]), to = ScreenPoint(names[1]);
+				Vector2 from = ScreenPoint(Find(names[0])), to = ScreenPoint(Find(names[1]));
 				Input.SetTouches(new Touch(0, from, TouchPhase.Began));
 				Frames(1);
 				for (int step = 1; step <= 10; step++)
@@ -154,11 +150,21 @@ public static class Player
 		return go.transform.TransformPoint(box != null ? box.center : sphere != null ? sphere.center : Vector3.zero);
 	}
 
+	/// <summary>A touch that begins and ends at that object's screen point.</summary>
+	public static void Tap(GameObject target)
+	{
+		Vector2 at = ScreenPoint(target);
+		Input.SetTouches(new Touch(0, at, TouchPhase.Began));
+		Frames(1);
+		Input.SetTouches(new Touch(0, at, TouchPhase.Ended));
+		Frames(15);
+	}
+
 	/// <summary>Where that object's collider centre is on the screen, for the orthographic camera.</summary>
-	public static Vector2 ScreenPoint(string name)
+	public static Vector2 ScreenPoint(GameObject target)
 	{
 		Camera camera = Camera.main;
-		Vector3 offset = Quaternion.Inverse(camera.transform.rotation) * (Centre(Find(name)) - camera.transform.position);
+		Vector3 offset = Quaternion.Inverse(camera.transform.rotation) * (Centre(target) - camera.transform.position);
 		float aspect = (float)Screen.width / Screen.height;
 		return new Vector2((offset.x / (2f * camera.orthographicSize * aspect) + 0.5f) * Screen.width, (offset.y / (2f * camera.orthographicSize) + 0.5f) * Screen.height);
 	}

@@ -10,23 +10,6 @@ public class BarTests
 {
 	const int Expert = 120, Master = 240;
 
-	static SProfile StartBar(EPetType pet = EPetType.NONE)
-	{
-		Harness.Fresh();
-		UnityEngine.Random.seed = 7;
-		CProfileManager.Instance().CreateProfileName("Ann");
-		SProfile profile = CProfileManager.Instance().CurrentProfile();
-		profile.currentChapter = 1;
-		if (pet != EPetType.NONE)
-		{
-			CProfileManager.Instance().UnlockPet(pet);
-			profile.barItemsData.currentPet = pet;
-		}
-		Player.Start("03_Location");
-		Assert.Equal("03_Location", Application.loadedLevelName);
-		return profile;
-	}
-
 	static LevelController Level { get { return LevelController.Instance(); } }
 
 	/// <summary>The first desk whose customer shows an order, once one does.</summary>
@@ -65,7 +48,7 @@ public class BarTests
 	[Fact]
 	public void ServingACustomerEarnsTheCoinsShownOnTheInfoPanel()
 	{
-		StartBar();
+		Harness.StartBar(1);
 		int desk = WaitForOrder();
 		COrder order = Order(desk);
 		int price = order.GetPotionValue();
@@ -91,7 +74,7 @@ public class BarTests
 	[Fact]
 	public void TheMenuPausesAndItsButtonsDoWhatTheirBoxesSay()
 	{
-		StartBar();
+		Harness.StartBar(1);
 		int desk = WaitForOrder();
 		Harness.Do("tap ButtonMenu", "wait 40");
 		Assert.True(Level.GetPause());
@@ -120,7 +103,7 @@ public class BarTests
 	[Fact]
 	public void APetChosenInTheShopServesAMatchingPotion()
 	{
-		StartBar(EPetType.BEAR);
+		Harness.StartBar(1, EPetType.BEAR);
 		Assert.NotNull(Harness.Find<Transform>("PetSlot").GetComponentInChildren<PetHelperController>());
 		int desk = WaitForOrder();
 		Brew(Order(desk), Order(desk).potionBase, 1);
@@ -165,7 +148,7 @@ public class BarTests
 	[Fact]
 	public void AWrongOrUnreadyPotionIsRefused()
 	{
-		StartBar();
+		Harness.StartBar(1);
 		int desk = WaitForOrder();
 		COrder order = Order(desk);
 		Brew(order, order.potionBase == EPotionBase.RED ? EPotionBase.VIOLET : EPotionBase.RED, 0);
@@ -183,7 +166,7 @@ public class BarTests
 	[Fact]
 	public void APotionLeftPastItsLimitBurnsAndGoesToTheTrash()
 	{
-		StartBar();
+		Harness.StartBar(1);
 		Harness.Do("tap Bottle0", "tap Base0", "tap Oven0");
 		float limit = CGameData.Instance().GetBottle(EBootle.CLASSIC).boilLimit;
 		Harness.Do("wait " + (limit - 1f));
@@ -206,7 +189,7 @@ public class BarTests
 	[Fact]
 	public void ACustomerWhoWaitsTooLongLeavesAngry()
 	{
-		StartBar();
+		Harness.StartBar(1);
 		int desk = WaitForOrder();
 		DeskSlotController slot = Level.GetDeskSlots()[desk];
 		Harness.Do("wait 16");
@@ -232,7 +215,7 @@ public class BarTests
 	[InlineData(Master, "MASTER")]
 	public void TheChapterIsWonAtTheLimitsAndSavedWithTheCoins(int coins, string result)
 	{
-		SProfile profile = StartBar();
+		SProfile profile = Harness.StartBar(1);
 		EndChapterWith(coins);
 		Assert.Contains("end result :" + result, Harness.Log.ToString());
 		Assert.Equal(coins, profile.barItemsData.money);
@@ -250,7 +233,7 @@ public class BarTests
 	[InlineData("ButtonCancel", "01_MainMenu")]
 	public void TheChapterIsLostBelowTheExpertLimit(string button, string scene)
 	{
-		SProfile profile = StartBar();
+		SProfile profile = Harness.StartBar(1);
 		EndChapterWith(Expert - 1);
 		Assert.Contains("DialogBody: " + LocKit.Get("MUI_TEXTS_DIALOG_LOST_RESTART"), Harness.Screen());
 		Assert.Equal(0, profile.barItemsData.money);
@@ -263,7 +246,7 @@ public class BarTests
 	[Fact]
 	public void TheCatCheersTheExpertGoalThenTheMasterGoal()
 	{
-		StartBar();
+		Harness.StartBar(1);
 		Level.OnMoneyTaken(Expert + 1);
 		Harness.Do("wait 0.5");
 		Assert.Contains("Cat/DialogSlot/DialogBoxCat(Clone)/Text: " + LocKit.Get("TEXTS_ACHIEVE_EXPERT"), Harness.Screen());

@@ -39,6 +39,24 @@ public static class Harness
 		}
 	}
 
+	/// <summary>A new profile at that chapter of episode 0 (with that pet), and the game started in the bar.</summary>
+	public static SProfile StartBar(int chapter, EPetType pet = EPetType.NONE)
+	{
+		Fresh();
+		UnityEngine.Random.seed = 7;
+		CProfileManager.Instance().CreateProfileName("Ann");
+		SProfile profile = CProfileManager.Instance().CurrentProfile();
+		profile.currentChapter = chapter;
+		if (pet != EPetType.NONE)
+		{
+			CProfileManager.Instance().UnlockPet(pet);
+			profile.barItemsData.currentPet = pet;
+		}
+		Player.Start("03_Location");
+		Assert.Equal("03_Location", Application.loadedLevelName);
+		return profile;
+	}
+
 	public static void Fresh()
 	{
 		Application.persistentDataPath = Directory.CreateTempSubdirectory("game-test").FullName;

@@ -41,17 +41,10 @@ public class ShopTests
 		return button != null ? button : label.Find("ButtonBuy");
 	}
 
-	/// <summary>A tap on that object, as the player's tap does (the touch at its screen point).</summary>
+	/// <summary>The player's tap on that object.</summary>
 	static void Tap(Transform target)
 	{
-		Camera camera = Camera.main;
-		Vector3 offset = target.position - camera.transform.position;
-		float aspect = (float)Screen.width / Screen.height;
-		Vector2 at = new Vector2((offset.x / (2f * camera.orthographicSize * aspect) + 0.5f) * Screen.width, (offset.y / (2f * camera.orthographicSize) + 0.5f) * Screen.height);
-		Input.SetTouches(new Touch(0, at, TouchPhase.Began));
-		Player.Frames(1);
-		Input.SetTouches(new Touch(0, at, TouchPhase.Ended));
-		Player.Frames(15);
+		Player.Tap(target.gameObject);
 		Assert.Empty(Engine.exceptions);
 	}
 

@@ -8,18 +8,6 @@ using Xunit;
 /// </summary>
 public class TutorialTests
 {
-	static SProfile StartBar(int chapter)
-	{
-		Harness.Fresh();
-		UnityEngine.Random.seed = 7;
-		CProfileManager.Instance().CreateProfileName("Ann");
-		SProfile profile = CProfileManager.Instance().CurrentProfile();
-		profile.currentChapter = chapter;
-		Player.Start("03_Location");
-		Assert.Equal("03_Location", Application.loadedLevelName);
-		return profile;
-	}
-
 	/// <summary>The opening: the player's lines, the note, the cat flying in and its lines, the first customer.</summary>
 	static void Opening()
 	{
@@ -37,7 +25,7 @@ public class TutorialTests
 	[Fact]
 	public void TheTutorialPlayedThroughTheBarWinsItsTrophy()
 	{
-		SProfile profile = StartBar(0);
+		SProfile profile = Harness.StartBar(0);
 		Opening();
 		CatSays(0);
 		Harness.Do("tap NullClicker", "wait 1");
@@ -72,7 +60,7 @@ public class TutorialTests
 	[Fact]
 	public void SkipEndsTheTutorialWithNoTrophy()
 	{
-		SProfile profile = StartBar(0);
+		SProfile profile = Harness.StartBar(0);
 		Opening();
 		Harness.Do("tap ButtonSkip", "wait 0.5");
 		Assert.False(LevelController.Instance().IsTutorial());
@@ -85,7 +73,7 @@ public class TutorialTests
 	[Fact]
 	public void AChapterEndedWithNoCustomerServedWinsTheSecretTrophy()
 	{
-		SProfile profile = StartBar(1);
+		SProfile profile = Harness.StartBar(1);
 		Harness.Do("key O", "wait 60");
 		Assert.Equal("02_Map", Application.loadedLevelName);
 		Assert.Contains(ETrophyType.ETT_Secret, profile.trophyController.unlockedTrophies);
@@ -100,7 +88,7 @@ public class TutorialTests
 	[Fact]
 	public void TheDebugKeysMoveSaveReloadAndEndTheChapter()
 	{
-		StartBar(2);
+		Harness.StartBar(2);
 		Harness.Do("key A", "key Q", "key X");
 		SProfile saved = CProfileManager.Load(CProfileManager.ConfigPath).CurrentProfile();
 		Assert.Equal(1, saved.currentLevel);
