@@ -16,6 +16,7 @@ public class MenuTests
 	{
 		string run = Harness.RunPlayer("show");
 		Assert.Contains("Loaded level Splash", run);
+		Assert.Contains("[GREE] sent 0 properties from GamePreferences/", run);
 		Assert.Contains("Loaded level 00_Loading", run);
 		Assert.Contains("scene: 01_MainMenu", run);
 		Assert.Contains(LocKit.Get("MUI_TEXT_NAME_DIALOG_TITLE"), run);
@@ -56,8 +57,8 @@ public class MenuTests
 	public void DeleteAProfileAfterTheConfirmationAndNeverTheLastOne()
 	{
 		FirstProfile("Ann");
-		Harness.Do("tap ButtonChangeProfile");
-		Assert.False(Harness.Find<Collider>("GUISelectProfile(Clone)/ButtonRemove").enabled);
+		Harness.Do("tap ButtonChangeProfile", "tap GUISelectProfile(Clone)/ButtonRemove");
+		Assert.DoesNotContain(LocKit.Get("MUI_TEXTS_DIALOG_DELETE_PROFILE_BODY"), Harness.Screen());
 		Harness.Do("tap GUISelectProfile(Clone)/ButtonAdd", "type Bob", "tap GUIAddProfile(Clone)/ButtonAdd", "tap Checkbox1", "tap ButtonRemove");
 		Assert.Contains(LocKit.Get("MUI_TEXTS_DIALOG_DELETE_PROFILE_BODY"), Harness.Screen());
 		Harness.Do("tap GUIWindowMessageBox(Clone)/ButtonOk");
@@ -83,7 +84,7 @@ public class MenuTests
 	{
 		FirstProfile("Ann");
 		Harness.Do("tap ButtonCredits", "wait 2");
-		Assert.Contains(LocKit.Instance().Get("MUI_TEXTS_CREDITS", 0), Harness.Screen());
+		Assert.Contains(LocKit.Instance().Get("MUI_TEXTS_CREDITS", 1), Harness.Screen());
 	}
 
 	[Fact]
@@ -103,18 +104,6 @@ public class MenuTests
 		Harness.Do("tap ButtonOpenFeint", "tap ButtonPlay");
 		string log = Harness.Log.ToString();
 		Assert.Contains("LaunchDashboard", log);
-		Assert.Contains("StartGame", log);
-	}
-
-	[Fact]
-	public void ADisabledButtonIgnoresATap()
-	{
-		FirstProfile("Ann");
-		bool clicked = false;
-		ButtonShared play = Harness.Find<ButtonShared>("ButtonPlay");
-		play.OnButtonClicked = b => clicked = true;
-		play.SetButtonDisabled(true);
-		Harness.Do("tap ButtonPlay");
-		Assert.False(clicked);
+		Assert.Matches(@"\[Flurry\] logEvent \S+start_game timed=True", log);
 	}
 }

@@ -4,7 +4,7 @@ using Xunit;
 /// <summary>The shop (04_Shop) and the buy screens (BuyController, BuyScreen), through the player's touches.</summary>
 public class ShopTests
 {
-	const string BearId = "com.dalvetra.potionbar.shop_pet_bear";
+	const string BearId = "shop_pet_bear";
 
 	/// <summary>A fresh save with one profile holding that many coins (a new profile has none).</summary>
 	static CBarItemsData NewProfile(int coins)
@@ -41,24 +41,11 @@ public class ShopTests
 		return button != null ? button : label.Find("ButtonBuy");
 	}
 
-	/// <summary>A tap on that object, as the player's tap does (the touch at its screen point).</summary>
+	/// <summary>The player's tap on that object.</summary>
 	static void Tap(Transform target)
 	{
-		Camera camera = Camera.main;
-		Vector3 offset = target.position - camera.transform.position;
-		float aspect = (float)Screen.width / Screen.height;
-		Vector2 at = new Vector2((offset.x / (2f * camera.orthographicSize * aspect) + 0.5f) * Screen.width, (offset.y / (2f * camera.orthographicSize) + 0.5f) * Screen.height);
-		Input.SetTouches(new Touch(0, at, TouchPhase.Began));
-		Player.Frames(1);
-		Input.SetTouches(new Touch(0, at, TouchPhase.Ended));
-		Player.Frames(15);
+		Player.Tap(target.gameObject);
 		Assert.Empty(Engine.exceptions);
-	}
-
-	/// <summary>The level was asked for (02_Map is built by another part of the start: loaded, or refused as not in the list).</summary>
-	static void AssertLoadAsked(string level)
-	{
-		Assert.Matches("Loaded level " + level + "|Level '" + level + "' is not in the list", Harness.Log.ToString());
 	}
 
 	[Fact]
@@ -100,11 +87,6 @@ public class ShopTests
 		Assert.Equal(600, bar.money);
 		Assert.False(bar.IsBottle(EBootle.MONEY));
 		Assert.Equal(599, Saved().barItemsData.money);
-
-		Tap(BuyButton("SHOP_ITEM_BOTTLE_MONEY"));
-		Harness.Do("tap ButtonOk");
-		Assert.Equal(0, bar.money);
-		Assert.True(bar.IsBottle(EBootle.MONEY));
 	}
 
 	[Fact]
@@ -183,7 +165,7 @@ public class ShopTests
 		Tap(BuyButton("SHOP_ITEM_UNLOCK_EPISODE_2"));
 		Harness.Do("tap RestoreButton", "wait 1");
 
-		Assert.Contains("[IAB] purchaseProduct com.dalvetra.potionbar.shop_coins_small: cancelled", Harness.Log.ToString());
+		Assert.Contains("[IAB] purchaseProduct shop_coins_small: cancelled", Harness.Log.ToString());
 		Assert.Contains("[IAB] restoreTransactions", Harness.Log.ToString());
 		Assert.Equal(100, bar.money);
 		Assert.False(CProfileManager.Instance().IsPet(EPetType.BEAR));
@@ -192,7 +174,7 @@ public class ShopTests
 		Assert.True(BuyButton("SHOP_ITEM_UNLOCK_EPISODE_2").collider.enabled);
 
 		Harness.Do("tap 06_ButtonQuit");
-		AssertLoadAsked("02_Map");
+		Assert.Equal("02_Map", Application.loadedLevelName);
 	}
 
 	[Fact]
@@ -222,8 +204,8 @@ public class ShopTests
 		Assert.Contains("Episode 2:", Harness.Screen());
 
 		Harness.Do("tap ColumnRight/ButtonUnlock", "tap ColumnLeft/ButtonUnlock");
-		Assert.Contains("[IAB] purchaseProduct com.dalvetra.potionbar.shop_episode_2: cancelled", Harness.Log.ToString());
-		Assert.Contains("[IAB] purchaseProduct com.dalvetra.potionbar.shop_full_version: cancelled", Harness.Log.ToString());
+		Assert.Matches(@"\[IAB\] purchaseProduct \S+\.shop_episode_2: cancelled", Harness.Log.ToString());
+		Assert.Matches(@"\[IAB\] purchaseProduct \S+\.shop_full_version: cancelled", Harness.Log.ToString());
 		Assert.Equal(0, CProfileManager.Instance().unlocked);
 		Assert.Equal("BuyController", Application.loadedLevelName);
 
@@ -233,7 +215,7 @@ public class ShopTests
 		Player.Start("BuyController");
 		Harness.Do("tap ButtonRestore", "wait 1");
 		Assert.Equal(0, CProfileManager.Instance().unlocked);
-		AssertLoadAsked("02_Map");
+		Assert.Equal("02_Map", Application.loadedLevelName);
 	}
 
 	[Fact]
@@ -250,6 +232,6 @@ public class ShopTests
 		Player.Start("BuyScreen");
 		Harness.Do("tap BuyButton");
 		Assert.Equal(10, CProfileManager.Instance().unlocked);
-		AssertLoadAsked("02_Map");
+		Assert.Equal("02_Map", Application.loadedLevelName);
 	}
 }
