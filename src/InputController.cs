@@ -75,7 +75,10 @@ public class InputController : MonoBehaviour
 		}
 
 		int finger = touch.fingerId;
-		ShopController shop = FindObjectOfType(typeof(ShopController)) as ShopController;
+		// The shop is looked up only for a touch that scrolls it or may start to.
+		ShopController shop = null;
+		if (scrollPoints.ContainsKey(finger) || (touch.phase == TouchPhase.Began && button == null && slider == null))
+			shop = FindObjectOfType(typeof(ShopController)) as ShopController;
 		switch (touch.phase)
 		{
 		case TouchPhase.Began:
@@ -88,7 +91,7 @@ public class InputController : MonoBehaviour
 				// picks up the item under the touch here).
 				button.OnRaycastHit(hit.point);
 			}
-			else if (slider == null && shop != null)
+			else if (shop != null)
 			{
 				scrollPoints[finger] = ray.origin;
 				shop.ScrollStarted();
