@@ -160,14 +160,14 @@ public class GUIAddProfile : GUIWindowBase
 		posWeight = Mathf.Clamp01(posWeight);
 		if (posWeight >= 1.0f)
 		{
-			// Once fully raised, the keyboard reopens if it closed or if the name button opened
-			// it. isKeyboardFromUpdate allows this once per Show.
+			// Once fully raised, the keyboard reopens with the typed text if it closed or if the name
+			// button opened it. isKeyboardFromUpdate allows this once per Show.
 			if (!keyboard.active || openFromName)
 			{
 				if (!isKeyboardFromUpdate)
 				{
 					Debug.Log("OPEN KEYBOARD");
-					keyboard = iPhoneKeyboard.Open(string.Empty);
+					keyboard = iPhoneKeyboard.Open(keyboard.text);
 					openFromName = false;
 					isKeyboardFromUpdate = true;
 				}

@@ -25,7 +25,9 @@ public class MenuTests
 	[Fact]
 	public void FirstProfileIsCleanedSavedAndWelcomed()
 	{
-		FirstProfile("  Ann!! Lee  Smith");
+		// The name button reopens the keyboard, and the raised dialog reopens it again: the name stays.
+		Harness.Start();
+		Harness.Do("type   Ann!! Lee  Smith", "tap GUIAddProfile(Clone)/ButtonName", "wait 1", "tap GUIAddProfile(Clone)/ButtonAdd");
 		Assert.Contains("textWelcome: Welcome, Ann Lee S", Harness.Screen());
 		Assert.Equal("Ann Lee S", CProfileManager.Load(CProfileManager.ConfigPath).GetProfile(0).strName);
 	}
