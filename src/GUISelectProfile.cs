@@ -113,8 +113,8 @@ public class GUISelectProfile : GUIWindowBase
 				
 			}
 			
-			// Slots past the profile count stay active but disabled, keeping the title they had
-			// before.
+			// Slots past the profile count stay active but disabled, with no title, so a removed
+			// profile's name does not stay on its slot.
 			if ( i < profileCountFill )
 			{
 				profileCheckbox[i].gameObject.SetActiveRecursively(true);
@@ -135,6 +135,7 @@ public class GUISelectProfile : GUIWindowBase
 			else
 			{
 				profileCheckbox[i].SetButtonDisabled( true);
+				profileCheckbox[i].SetButtonTitle( string.Empty);
 			}
 		}
 		

@@ -64,6 +64,7 @@ public class MenuTests
 		Harness.Do("tap GUISelectProfile(Clone)/ButtonAdd", "type Bob", "tap GUIAddProfile(Clone)/ButtonAdd", "tap Checkbox1", "tap ButtonRemove");
 		Assert.Contains(LocKit.Get("MUI_TEXTS_DIALOG_DELETE_PROFILE_BODY"), Harness.Screen());
 		Harness.Do("tap GUIWindowMessageBox(Clone)/ButtonOk");
+		Assert.DoesNotContain("Bob", Harness.Screen());
 		Assert.Equal(1, CProfileManager.Load(CProfileManager.ConfigPath).GetProfilesCount());
 		Harness.Do("tap GUISelectProfile(Clone)/ButtonOk");
 		Assert.Contains("textWelcome: Welcome, Ann", Harness.Screen());
