@@ -154,12 +154,13 @@ public class CProfileManager
 	}
 	
 	/// <summary>
-	/// The current index always moves back one, clamped at 0, whichever profile was removed.
+	/// The current index moves back one, clamped at 0, when the removed profile was the current one
+	/// or before it, so that a later profile's removal keeps the current profile selected.
 	/// </summary>
 	public void RemoveProfile( int number ) 
 	{
 		profileList.RemoveAt( number );
-		currentProfile--;
+		if( number <= currentProfile ) currentProfile--;
 		if( currentProfile < 0 ) currentProfile = 0;
 	}
 	
