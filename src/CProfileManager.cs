@@ -83,13 +83,14 @@ public class CProfileManager
 		if(File.Exists(path))
 		{
 			XmlSerializer serializer = new XmlSerializer(typeof(CProfileManager));
-			XmlTextReader reader = new XmlTextReader(path);
-			// No resolver, so external entities and DTDs in the file are not fetched.
-			reader.XmlResolver = null;
+			using(XmlTextReader reader = new XmlTextReader(path))
+			{
+				// No resolver, so external entities and DTDs in the file are not fetched.
+				reader.XmlResolver = null;
 
-			CProfileManager managaer = serializer.Deserialize(reader) as CProfileManager;
-			reader.Close();
-			return managaer;
+				CProfileManager managaer = serializer.Deserialize(reader) as CProfileManager;
+				return managaer;
+			}
 		}
 		return null;
 	}
