@@ -256,7 +256,6 @@ public class PuzzleController : MonoBehaviour
             case TouchPhase.Ended:
                 {
                     if (dictionaryOfDraggedElements.ContainsKey(fingerID))
-                    if (Physics.Raycast(ray, out hit, Camera.main.farClipPlane, 1 << layerBoard))
                     {
                         PuzzleElementBase element = dictionaryOfDraggedElements[fingerID];
                         element.OnTouchUp(puzzleHighlightMaterial);

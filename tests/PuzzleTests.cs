@@ -29,6 +29,12 @@ public class PuzzleTests
 		Harness.Do("drag PuzzleElement_Piece_" + piece + " PuzzleTarget_Target_" + target, "wait 1");
 	}
 
+	static void Touch(Vector2 at, TouchPhase phase)
+	{
+		Input.SetTouches(new Touch(0, at, phase));
+		Player.Frames(1);
+	}
+
 	static Vector3 Piece(int n) { return Harness.Find<Transform>("PuzzleElement_Piece_" + n).position; }
 
 	static Vector3 Target(int n) { return Harness.Find<Transform>("PuzzleTarget_Target_" + n).position; }
@@ -70,6 +76,22 @@ public class PuzzleTests
 		AssertAt(Target(1), Piece(1));
 		Place(1, 2);
 		AssertAt(Target(1), Piece(1));
+	}
+
+	[Fact]
+	public void APieceLetGoOffTheScreenGoesBackToItsPlace()
+	{
+		StartPuzzle();
+		SkipStartDialog();
+		Vector3 start = Piece(1);
+		Vector2 above = new Vector2(512, Screen.height + 40);
+
+		Touch(Player.ScreenPoint(Player.Find("PuzzleElement_Piece_1")), TouchPhase.Began);
+		Touch(new Vector2(512, 384), TouchPhase.Moved);
+		Touch(above, TouchPhase.Moved);
+		Touch(above, TouchPhase.Ended);
+		Harness.Do("wait 1");
+		AssertAt(start, Piece(1));
 	}
 
 	[Fact]
