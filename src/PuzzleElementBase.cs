@@ -215,11 +215,11 @@ public class PuzzleElementBase : MonoBehaviour
             else
                 scaleWeight -= Time.deltaTime * 3;
 
-            // Releasing ends with scaleWeight 1, so the last frame eases to full stopScale.
+            // Grabbing ends at scaleWeight 1 (full stopScale), releasing at 0 (back to startScale).
             if (scaleWeight > 1 || scaleWeight < 0)
             {
                 isAnimScale = false;
-                scaleWeight = 1f;
+                scaleWeight = isAnimUp ? 1f : 0f;
             }
             scaleWeight = Mathf.Clamp01(scaleWeight);
             assignedTransform.localScale = Animator.easeOutBack(startScale, stopScale, scaleWeight);
