@@ -165,6 +165,7 @@ public class PuzzleMinigame : MonoBehaviour
 				// don't open pause menu when animating stars in
 				if(isAnimStars){return;}
 				
+				SetPause(true);
 				// The menu window is created once and reused, so the Resume handler is attached
 				// only once.
 				if(windowOptions == null)
