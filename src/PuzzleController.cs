@@ -230,8 +230,8 @@ public class PuzzleController : MonoBehaviour
                             pe = hit.transform.parent.parent.gameObject.GetComponent<PuzzleElementBase>();
 
                         // Snapped pieces are no longer in the list, so they cannot be grabbed
-                        // again.
-                        if (listOfActivePieces.Contains(pe))
+                        // again; nor can a piece another finger already holds.
+                        if (listOfActivePieces.Contains(pe) && !dictionaryOfDraggedElements.ContainsValue(pe))
                         {
                             // Moves the grabbed piece to the top before the drag starts.
                             ReorderPieces(pe);

@@ -29,11 +29,14 @@ public class PuzzleTests
 		Harness.Do("drag PuzzleElement_Piece_" + piece + " PuzzleTarget_Target_" + target, "wait 1");
 	}
 
-	static void Touch(Vector2 at, TouchPhase phase)
+	/// <summary>One frame with these touches.</summary>
+	static void Touch(params Touch[] touches)
 	{
-		Input.SetTouches(new Touch(0, at, phase));
+		Input.SetTouches(touches);
 		Player.Frames(1);
 	}
+
+	static Vector2 At(string name) { return Player.ScreenPoint(Player.Find(name)); }
 
 	static Vector3 Piece(int n) { return Harness.Find<Transform>("PuzzleElement_Piece_" + n).position; }
 
@@ -86,12 +89,28 @@ public class PuzzleTests
 		Vector3 start = Piece(1);
 		Vector2 above = new Vector2(512, Screen.height + 40);
 
-		Touch(Player.ScreenPoint(Player.Find("PuzzleElement_Piece_1")), TouchPhase.Began);
-		Touch(new Vector2(512, 384), TouchPhase.Moved);
-		Touch(above, TouchPhase.Moved);
-		Touch(above, TouchPhase.Ended);
+		Touch(new Touch(0, At("PuzzleElement_Piece_1"), TouchPhase.Began));
+		Touch(new Touch(0, new Vector2(512, 384), TouchPhase.Moved));
+		Touch(new Touch(0, above, TouchPhase.Moved));
+		Touch(new Touch(0, above, TouchPhase.Ended));
 		Harness.Do("wait 1");
 		AssertAt(start, Piece(1));
+	}
+
+	[Fact]
+	public void APlacedPieceStaysWhenASecondFingerOnItLetsGo()
+	{
+		StartPuzzle();
+		SkipStartDialog();
+		Vector2 from = At("PuzzleElement_Piece_1"), to = At("PuzzleTarget_Target_1");
+
+		Touch(new Touch(0, from, TouchPhase.Began));
+		Touch(new Touch(0, to, TouchPhase.Moved));
+		Touch(new Touch(0, to, TouchPhase.Stationary), new Touch(1, to, TouchPhase.Began));
+		Touch(new Touch(0, to, TouchPhase.Ended), new Touch(1, to, TouchPhase.Stationary));
+		Touch(new Touch(1, to, TouchPhase.Ended));
+		Harness.Do("wait 1");
+		AssertAt(Target(1), Piece(1));
 	}
 
 	[Fact]
