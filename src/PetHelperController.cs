@@ -262,7 +262,7 @@ public class PetHelperController : MonoBehaviour {
 	}
 	bool CheckIfPair(OwenSlotController o, DeskSlotController d)
 	{
-		if (o.GetSlotState() == EOwenState.POTION && 
+		if (o.GetSlotState() == EOwenState.POTION && d.state == EDeskState.CUSTOMER_ORDER && 
 		    o.GetCurrentPotionController().CanGetPotion() && 
 		    o.GetCurrentPotionController().currentBottle.EqualsPotion(d.customer.GetCustomerOrder()))
 		{

@@ -114,6 +114,21 @@ public class BarTests
 		Assert.Equal(EDeskState.CUSTOMER_DRINK, Level.GetDeskSlots()[desk].state);
 	}
 
+	// J15: a desk whose customer has left keeps that customer's order; the pet serves the potion to
+	// the customer who waits with the same order, not to the empty desk before it.
+	[Fact]
+	public void APetServesTheWaitingCustomerNotAnEmptyDeskWithTheSameOldOrder()
+	{
+		Harness.StartBar(1, EPetType.BEAR);
+		for (int frame = 0; frame < 3000 && !(Level.GetDeskSlots()[2].state == EDeskState.EMPTY
+			&& Level.GetDeskSlots()[3].state == EDeskState.CUSTOMER_ORDER && Order(3).EqualsPotion(Order(2))); frame++)
+			Player.Frames(1);
+		Brew(Order(3), Order(3).potionBase, 1);
+		for (int frame = 0; frame < 450 && Oven(1).owenState == EOwenState.POTION; frame++)
+			Player.Frames(1);
+		Assert.Equal(EDeskState.CUSTOMER_DRINK, Level.GetDeskSlots()[3].state);
+	}
+
 	[Fact]
 	public void AnOrderMatchesOnlyThePotionWithItsBaseSpicesAndDecoration()
 	{
