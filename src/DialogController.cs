@@ -362,7 +362,7 @@ public class DialogController : MonoBehaviour
 			{
 				this.faderTrack = false;
 				this.globalFader.Hide();
-				if (this.DialogList[this.conversationSentenceID].bCatHidden)
+				if (this.conversationSentenceID < this.DialogList.Count && this.DialogList[this.conversationSentenceID].bCatHidden)
 				{
 					this.current_cat.SetCatState(ECatState.HIDDEN);
 				}
