@@ -88,6 +88,7 @@ public class OrderGeneratorController : MonoBehaviour
 		}
 		
 		List<int> generated		= new List<int>();
+		List<int> ranks			= new List<int>();
 		
 		int	numberOfAvailableSpices	= 0;
 		int numberOfDecorations		= 0;
@@ -122,9 +123,9 @@ public class OrderGeneratorController : MonoBehaviour
 		
 		for (int counter = 0; counter < numberOfSpices; ++counter)
 		{
-			for (int i = 0; i < generated.Count; ++i)
+			for (int i = 0; i < ranks.Count; ++i)
 			{
-				if (generated[i] == values[counter])
+				if (ranks[i] == values[counter])
 				{
 					values[counter]++;
 					// Setting i = -1 restarts the scan after each bump, so the new value is
@@ -132,6 +133,7 @@ public class OrderGeneratorController : MonoBehaviour
 					i = -1;
 				}
 			}
+			ranks.Add(values[counter]);
 			
 			// Maps a rank among unlocked spices to a slot index in the order Mu 0, Ro 1, Mo 2, BP
 			// 3, SP 4, skipping locked slots. Example: with Mu locked, rank 0 becomes 1 (Ro).

@@ -159,6 +159,25 @@ public class BarTests
 		Assert.False(order.EqualsPotion(null));
 	}
 
+	// With the monsters not bought but both powders bought, an order of up to four spices gets as
+	// many distinct spices as it draws, so about a quarter of the orders have all four.
+	[Fact]
+	public void AnOrderGetsDistinctSpicesAlsoPastASpiceNotBought()
+	{
+		SProfile profile = Harness.StartBar(1);
+		profile.barItemsData.spiceSlot_BP = ESpice_BigPowder.POWDER_BIG_1;
+		profile.barItemsData.spiceSlot_SP = ESpice_SmallPowder.POWDER_SMALL_1;
+		int fourSpices = 0;
+		for (int i = 0; i < 200; i++)
+		{
+			COrder order = OrderGeneratorController.Instance().GetNewOrder(4);
+			if (order.potionSpice1 != ESpice_SmallPowder.NONE && order.potionSpice2 != ESpice_BigPowder.NONE
+				&& order.potionSpice4 != ESpice_Roots.NONE && order.potionSpice5 != ESpice_Mushrooms.NONE)
+				fourSpices++;
+		}
+		Assert.InRange(fourSpices, 25, 75);
+	}
+
 	// The customer refuses a potion with the wrong base, and a right one that is still corked.
 	[Fact]
 	public void AWrongOrUnreadyPotionIsRefused()
