@@ -20,6 +20,8 @@ public class DialogBoxController : MonoBehaviour {
 	public Vector2	sizeCorner;
 	public Vector2 sizeCenter;
 	public string text = "";
+	// The offset the edge and corner pieces already carry; SetCloud moves them only by the change.
+	private Vector2 offsetApplied;
 	
 	//@DebugMargin: Gotowe, ale:B³¹d w infie o 5 teraz: to sporo jak na jeden pixel... o ile dobrze pamiêtam. CharacterSize jest 0.1...
 	void Awake()
@@ -117,6 +119,10 @@ public class DialogBoxController : MonoBehaviour {
 		#region Calculate offsets for central parts
 		//Od 1 linijki, przesuwamy o 0.005
 		Vector2 off = CalcOffset(size);
+		off.x -= offsetApplied.x;
+		off.y -= offsetApplied.y;
+		offsetApplied.x += off.x;
+		offsetApplied.y += off.y;
 		
 		//Na 0,0,0 mamy Bloomr.
 		Vector3 v3 = new Vector3(off.x, 0, 0);

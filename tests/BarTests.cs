@@ -288,4 +288,18 @@ public class BarTests
 		Harness.Do("wait 0.5");
 		Assert.Contains("Cat/DialogSlot/DialogBoxCat(Clone)/Text: " + LocKit.Get("TEXTS_ACHIEVE_MASTER"), Harness.Screen());
 	}
+
+	// The cat's cloud, shown again with its line, keeps its edges where they were.
+	[Fact]
+	public void TheCatsCloudShownAgainKeepsItsShape()
+	{
+		Harness.StartBar(1);
+		Level.OnMoneyTaken(Expert + 1);
+		Harness.Do("wait 0.5");
+		DialogBoxController[] clouds = Harness.Find<Transform>("Cat/DialogSlot").GetComponentsInChildren<DialogBoxController>();
+		DialogBoxController cloud = clouds[clouds.Length - 1];
+		Vector3 right = cloud.db_R.localPosition;
+		cloud.ShowText(LocKit.Get("TEXTS_ACHIEVE_EXPERT"));
+		Assert.Equal(right, cloud.db_R.localPosition);
+	}
 }
