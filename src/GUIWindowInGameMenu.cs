@@ -132,11 +132,13 @@ public class GUIWindowInGameMenu : GUIWindowBase
 	{
 		if ( result == EGUIWindowMessageBoxResult.EGWMBR_Ok )
 		{
-			// Show runs even after Ok, so the menu appears again while the main menu scene is
-			// loading.
+			// As with restart, the menu stays hidden while the main menu scene is loading.
 			Loading.SafeLoad("01_MainMenu");
 		}
-		Show();
+		else
+		{
+			Show();
+		}
 	}
 	
 	//---------------------------------------------------------------------------------------

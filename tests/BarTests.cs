@@ -94,8 +94,11 @@ public class BarTests
 
 		Harness.Do("tap ButtonMenu", "tap ButtonQuit");
 		Assert.Contains("DialogBody: " + LocKit.Get("MUI_TEXTS_DIALOG_BODY_QUIT_TO_MENU"), Harness.Screen());
+		Collider resume = Harness.Find<GUIWindowInGameMenu>("GUIWindowInGameMenu(Clone)").buttonResume.collider;
 		Harness.Do("tap ButtonOk");
 		Assert.Equal("01_MainMenu", Application.loadedLevelName);
+		// The menu stayed hidden (its buttons off) as the bar was left, as on restart.
+		Assert.False(resume.enabled);
 	}
 
 	// J15 in the bar: the pet chosen in the shop sits in the bar and serves a ready potion that
