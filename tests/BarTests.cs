@@ -94,8 +94,11 @@ public class BarTests
 
 		Harness.Do("tap ButtonMenu", "tap ButtonQuit");
 		Assert.Contains("DialogBody: " + LocKit.Get("MUI_TEXTS_DIALOG_BODY_QUIT_TO_MENU"), Harness.Screen());
+		Collider resume = Harness.Find<GUIWindowInGameMenu>("GUIWindowInGameMenu(Clone)").buttonResume.collider;
 		Harness.Do("tap ButtonOk");
 		Assert.Equal("01_MainMenu", Application.loadedLevelName);
+		// The menu stayed hidden (its buttons off) as the bar was left, as on restart.
+		Assert.False(resume.enabled);
 	}
 
 	// J15 in the bar: the pet chosen in the shop sits in the bar and serves a ready potion that
@@ -112,6 +115,21 @@ public class BarTests
 			Player.Frames(1);
 		Assert.Equal(EOwenState.EMPTY, Oven(1).owenState);
 		Assert.Equal(EDeskState.CUSTOMER_DRINK, Level.GetDeskSlots()[desk].state);
+	}
+
+	// J15: a desk whose customer has left keeps that customer's order; the pet serves the potion to
+	// the customer who waits with the same order, not to the empty desk before it.
+	[Fact]
+	public void APetServesTheWaitingCustomerNotAnEmptyDeskWithTheSameOldOrder()
+	{
+		Harness.StartBar(1, EPetType.BEAR);
+		for (int frame = 0; frame < 3000 && !(Level.GetDeskSlots()[2].state == EDeskState.EMPTY
+			&& Level.GetDeskSlots()[3].state == EDeskState.CUSTOMER_ORDER && Order(3).EqualsPotion(Order(2))); frame++)
+			Player.Frames(1);
+		Brew(Order(3), Order(3).potionBase, 1);
+		for (int frame = 0; frame < 450 && Oven(1).owenState == EOwenState.POTION; frame++)
+			Player.Frames(1);
+		Assert.Equal(EDeskState.CUSTOMER_DRINK, Level.GetDeskSlots()[3].state);
 	}
 
 	[Fact]
@@ -142,6 +160,25 @@ public class BarTests
 		potion.potionDecoration = EDecoration.NONE;
 		Assert.False(order.EqualsPotion(potion));
 		Assert.False(order.EqualsPotion(null));
+	}
+
+	// With the monsters not bought but both powders bought, an order of up to four spices gets as
+	// many distinct spices as it draws, so about a quarter of the orders have all four.
+	[Fact]
+	public void AnOrderGetsDistinctSpicesAlsoPastASpiceNotBought()
+	{
+		SProfile profile = Harness.StartBar(1);
+		profile.barItemsData.spiceSlot_BP = ESpice_BigPowder.POWDER_BIG_1;
+		profile.barItemsData.spiceSlot_SP = ESpice_SmallPowder.POWDER_SMALL_1;
+		int fourSpices = 0;
+		for (int i = 0; i < 200; i++)
+		{
+			COrder order = OrderGeneratorController.Instance().GetNewOrder(4);
+			if (order.potionSpice1 != ESpice_SmallPowder.NONE && order.potionSpice2 != ESpice_BigPowder.NONE
+				&& order.potionSpice4 != ESpice_Roots.NONE && order.potionSpice5 != ESpice_Mushrooms.NONE)
+				fourSpices++;
+		}
+		Assert.InRange(fourSpices, 25, 75);
 	}
 
 	// The customer refuses a potion with the wrong base, and a right one that is still corked.
@@ -253,5 +290,19 @@ public class BarTests
 		Level.OnMoneyTaken(Master - Expert);
 		Harness.Do("wait 0.5");
 		Assert.Contains("Cat/DialogSlot/DialogBoxCat(Clone)/Text: " + LocKit.Get("TEXTS_ACHIEVE_MASTER"), Harness.Screen());
+	}
+
+	// The cat's cloud, shown again with its line, keeps its edges where they were.
+	[Fact]
+	public void TheCatsCloudShownAgainKeepsItsShape()
+	{
+		Harness.StartBar(1);
+		Level.OnMoneyTaken(Expert + 1);
+		Harness.Do("wait 0.5");
+		DialogBoxController[] clouds = Harness.Find<Transform>("Cat/DialogSlot").GetComponentsInChildren<DialogBoxController>();
+		DialogBoxController cloud = clouds[clouds.Length - 1];
+		Vector3 right = cloud.db_R.localPosition;
+		cloud.ShowText(LocKit.Get("TEXTS_ACHIEVE_EXPERT"));
+		Assert.Equal(right, cloud.db_R.localPosition);
 	}
 }
