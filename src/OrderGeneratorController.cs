@@ -74,12 +74,12 @@ public class OrderGeneratorController : MonoBehaviour
 		}
 		else
 		{
-			// Draws among the free bases, then steps the value past occupied bits, rechecking once
-			// per desk slot.
+			// Draws a rank among the free bases, then steps the value past each occupied bit at or
+			// below it, so that it lands on that free base.
 			int							tempRandomBase = Random.Range(0, availableBaseCount - allBaseCount);
-			for (int i = 0; i < deskController.Count; ++i)
+			for (int i = 0; i <= tempRandomBase; ++i)
 			{
-				if (((1 << tempRandomBase) & occupiedBase) != 0)
+				if (((1 << i) & occupiedBase) != 0)
 				{
 					tempRandomBase++;
 				}

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -179,6 +181,19 @@ public class BarTests
 				fourSpices++;
 		}
 		Assert.InRange(fourSpices, 25, 75);
+	}
+
+	// With RED on a desk and three bases bought, new orders take the free ones, BLUE as well.
+	[Fact]
+	public void AnOrderTakesAnyFreeBaseAlsoPastOneInUse()
+	{
+		SProfile profile = Harness.StartBar(1);
+		profile.barItemsData.baseSlot2 = EPotionBase.BLUE;
+		Order(WaitForOrder()).potionBase = EPotionBase.RED;
+		HashSet<EPotionBase> bases = new HashSet<EPotionBase>();
+		for (int i = 0; i < 40; i++)
+			bases.Add(OrderGeneratorController.Instance().GetNewOrder(1).potionBase);
+		Assert.Equal(new[] { EPotionBase.VIOLET, EPotionBase.BLUE }, bases.OrderBy(b => b));
 	}
 
 	// The customer refuses a potion with the wrong base, and a right one that is still corked.
