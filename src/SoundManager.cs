@@ -108,7 +108,7 @@ public class SoundManager : MonoBehaviour
 
     public void PlayMusic(AudioClip clip)
     {
-        PlayLoop(clip, musicVolume, true, false, true);
+        PlayLoop(clip, 1f, true, false, true);
         Debug.Log("Play music: " + clip);
     }
 

@@ -71,9 +71,11 @@ public class MenuTests
 	public void OptionsSlidersSetTheVolumesAndPlayerPrefs()
 	{
 		FirstProfile("Ann");
-		Harness.Do("tap ButtonOptions", "drag MusicVolume/Thumb MusicVolume", "tap ButtonClose");
+		Harness.Do("tap ButtonOptions", "drag MusicVolume/Thumb MusicVolume", "tap ButtonClose", "wait 1");
 		Assert.Equal(0.5f, SoundManager.Instance().GetMusicVolume(), 2);
 		Assert.Equal(0.5f, PlayerPrefs.GetFloat("musicVolume", 0f), 2);
+		// The menu music plays at the setting itself.
+		Assert.Equal(0.5f, System.Array.Find(SoundManager.Instance().GetComponentsInChildren<AudioSource>(), s => s.loop).volume, 2);
 		// The closed window's slider takes no drag.
 		Harness.Do("drag MusicVolume TextMusicVolume");
 		Assert.Equal(0.5f, PlayerPrefs.GetFloat("musicVolume", 0f), 2);
