@@ -142,9 +142,14 @@ public class SmileController : MonoBehaviour
 			bOldAnim = true;
 			iNewState = newState;
 			fNewAnim = 0.0f;
+			bNewAnim = false;
 		}
 		else if(iNewState != newState)
 		{
+			if(iNewState >= 0 && iNewState < (int)ECharacterMoodState.LEAVING && iNewState != iOldState)
+			{
+				transform.GetChild(iNewState).gameObject.SetActiveRecursively(false);
+			}
 			fNewAnim = 0.0f;
 			iNewState = newState;
 			bNewAnim = true;

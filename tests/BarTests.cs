@@ -144,6 +144,20 @@ public class BarTests
 		Assert.False(order.EqualsPotion(null));
 	}
 
+	// Two more moods while the old icon still shrinks: only the last one's icon shows.
+	[Fact]
+	public void OnlyTheLastMoodShowsItsIcon()
+	{
+		Harness.StartBar(1);
+		SmileController smile = Level.GetDeskSlots()[3].smile;
+		smile.SetMood(ECharacterMoodState.IDLE);
+		smile.SetMood(ECharacterMoodState.BORED);
+		smile.SetMood(ECharacterMoodState.ANGRY);
+		Harness.Do("wait 1");
+		Assert.Contains("Desk3/Smile/ANGRY/Label: ANGRY", Harness.Screen());
+		Assert.DoesNotContain("Desk3/Smile/BORED", Harness.Screen());
+	}
+
 	// The customer refuses a potion with the wrong base, and a right one that is still corked.
 	[Fact]
 	public void AWrongOrUnreadyPotionIsRefused()
