@@ -40,7 +40,7 @@ public class ColorBlenderController : MonoBehaviour
     public void TweenTo(UnityEngine.Color colorTo)
     {
         baseColor = ren.material.color;
-        orginalMaterial = ren.material;
+        orginalMaterial = new Material(ren.material);
         destinationColor = colorTo;
         bStart = true;
     }

@@ -186,8 +186,14 @@ public class BarTests
 		Harness.Do("wait " + (limit - 1f));
 		PotionController potion = Oven(0).GetCurrentPotionController();
 		Assert.Equal(EPotionBase.RED, potion.currentBottle.potionBase);
+		Renderer liquid = potion.potionBase.GetComponentInChildren<Renderer>();
+		Color red = liquid.material.color;
 		Harness.Do("wait 2");
 		Assert.Equal(EPotionBase.BURNED, potion.currentBottle.potionBase);
+		// It turns black; the blender's reset brings the colour back.
+		Assert.NotEqual(red, liquid.material.color);
+		potion.potionBase.GetComponent<ColorBlenderController>().ResetMaterial();
+		Assert.Equal(red, liquid.material.color);
 		Assert.Contains("Oven0/Potion/Base/Liquid/Label: BURNED", Harness.Screen());
 		Assert.False(potion.CanGetPotion());
 		Harness.Do("drag Spice1 Oven0");
