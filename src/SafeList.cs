@@ -23,8 +23,9 @@ public class SafeList
 
     public void Update()
     {
-        foreach (ISafeListElement adding in elementsToAdd)
+        for (int i = 0; i < elementsToAdd.Count; i++)
         {
+            ISafeListElement adding = elementsToAdd[i];
             adding.Start();
             elementsToUpdate.Add(adding);
         }
@@ -35,7 +36,7 @@ public class SafeList
         foreach (ISafeListElement updating in elementsToUpdate)
         {
             bool result = updating.Update();
-            if (result == true)
+            if (result == true && !elementsToRemove.Contains(updating))
                 elementsToRemove.Add(updating);
         }
 
