@@ -31,9 +31,10 @@ public class ZwoptexSprite
         this.offset = offset;
         size = new Vector3(width * 0.01f, height * 0.01f, 1f);
         Vector3 MeshOffset = Vector3.zero;
-        // Uses only the source size and colour position; sourceColorSize is not used here.
-        MeshOffset.x = (sourceSize.x - sourceColorPos.x) * 0.5f - sourceSize.x;
-        MeshOffset.y = (sourceSize.y - sourceColorPos.y) * 0.5f - sourceSize.y;
+        // The colour rect's centre less the source's centre, so an untrimmed one gives zero; y is
+        // flipped, as the UVs are in LoadSprites, since the file counts it from the top.
+        MeshOffset.x = (sourceColorSize.x - sourceSize.x) * 0.5f + sourceColorPos.x;
+        MeshOffset.y = (sourceSize.y - sourceColorSize.y) * 0.5f - sourceColorPos.y;
         MeshOffset *= 0.01f;
         meshOffset = MeshOffset;
         IsTrimmed = true;
