@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml;
 
 public class ZwoptexSprite
@@ -115,18 +116,18 @@ public class ZwoptexImporter
                         // SPRITE DATA
                         string spriteName = element.Attributes["name"].Value;
                         float x, y, height, width;
-                        // float.Parse uses the current culture, so a comma-decimal locale can
-                        // misread or reject "12.5".
-                        x = float.Parse(element.Attributes["x"].Value);
-                        y = float.Parse(element.Attributes["y"].Value);
-                        height = float.Parse(element.Attributes["height"].Value);
-                        width = float.Parse(element.Attributes["width"].Value);
+                        // Read in the invariant culture, so "12.5" parses the same on a device
+                        // whose culture uses a decimal comma.
+                        x = float.Parse(element.Attributes["x"].Value, CultureInfo.InvariantCulture);
+                        y = float.Parse(element.Attributes["y"].Value, CultureInfo.InvariantCulture);
+                        height = float.Parse(element.Attributes["height"].Value, CultureInfo.InvariantCulture);
+                        width = float.Parse(element.Attributes["width"].Value, CultureInfo.InvariantCulture);
 
                         // TEXTURE DATA
                         float textureWidth;
                         float textureHeight;
-                        textureWidth = float.Parse(element.Attributes["tw"].Value);
-                        textureHeight = float.Parse(element.Attributes["th"].Value);
+                        textureWidth = float.Parse(element.Attributes["tw"].Value, CultureInfo.InvariantCulture);
+                        textureHeight = float.Parse(element.Attributes["th"].Value, CultureInfo.InvariantCulture);
 
                         // TEMPLATES
                         Rect textureRect = new Rect(x, y, width, height);
@@ -142,12 +143,12 @@ public class ZwoptexImporter
                         if (element.Attributes["sw"] != null)
                         {
                             float sw, sh, scx, scy, scw, sch;
-                            sw = float.Parse(element.Attributes["sw"].Value);
-                            sh = float.Parse(element.Attributes["sh"].Value);
-                            scx = float.Parse(element.Attributes["scx"].Value);
-                            scy = float.Parse(element.Attributes["scy"].Value);
-                            scw = float.Parse(element.Attributes["scw"].Value);
-                            sch = float.Parse(element.Attributes["sch"].Value);
+                            sw = float.Parse(element.Attributes["sw"].Value, CultureInfo.InvariantCulture);
+                            sh = float.Parse(element.Attributes["sh"].Value, CultureInfo.InvariantCulture);
+                            scx = float.Parse(element.Attributes["scx"].Value, CultureInfo.InvariantCulture);
+                            scy = float.Parse(element.Attributes["scy"].Value, CultureInfo.InvariantCulture);
+                            scw = float.Parse(element.Attributes["scw"].Value, CultureInfo.InvariantCulture);
+                            sch = float.Parse(element.Attributes["sch"].Value, CultureInfo.InvariantCulture);
                             newRect = new ZwoptexSprite(tilingTemp, tilingOffset, width, height, new Vector2(sw, sh), new Vector2(scx, scy), new Vector2(scw, sch));
                         }
                         else
