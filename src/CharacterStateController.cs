@@ -108,6 +108,7 @@ public class CharacterStateController : MonoBehaviour
             {
                 f.Hide();
             }
+            current = null;
             return;
         }
         if (current != faders[whichOne])
