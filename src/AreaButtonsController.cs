@@ -437,6 +437,7 @@ public class AreaButtonsController : MonoBehaviour
 			SafeProcessUnselect(ref currentClickedBase, ref bBaseSelected);
             SafeProcessUnselect(ref currentAmulet, ref bAmuletSelected);
 			SafeProcessUnselect(ref currentBottle, ref bBottleSelected);
+			UnselectBottleSlotBase();
 
 			// Runs before the pair checks: the first tap highlights the potion, and it stays
 			// selected for a later spice or decoration tap.
@@ -501,6 +502,7 @@ public class AreaButtonsController : MonoBehaviour
 		// unselect
 		SafeProcessUnselect(ref currentClickedBase, ref bBaseSelected);
 		SafeProcessUnselect(ref currentBottle, ref bBottleSelected);
+		UnselectBottleSlotBase();
 		SafeProcessUnselect(ref currentSpice, ref bSpiceSelected);
 		SafeProcessUnselect(ref currentAmulet, ref bAmuletSelected);
 		OnTrashLeave();
@@ -537,6 +539,7 @@ public class AreaButtonsController : MonoBehaviour
 		SafeProcessUnselect(ref currentBottle, ref bBottleSelected);
 		SafeProcessUnselect(ref currentAmulet, ref bAmuletSelected);
 		SafeProcessUnselect(ref currentClickedBase, ref bBaseSelected);
+		UnselectBottleSlotBase();
 		SafeProcessUnselect(ref currentDecoration, ref bDecorSelected);
 		OnTrashLeave();
 
@@ -599,6 +602,7 @@ public class AreaButtonsController : MonoBehaviour
 		// unselect
 		SafeProcessUnselect(ref currentBottle, ref bBottleSelected);
 		SafeProcessUnselect(ref currentClickedBase, ref bBaseSelected);
+		UnselectBottleSlotBase();
 		SafeProcessUnselect(ref currentDecoration, ref bDecorSelected);
 		SafeProcessUnselect(ref currentSpice, ref bSpiceSelected);
 		// An amulet is only paired with a customer, so picking one also drops any selected potion.
