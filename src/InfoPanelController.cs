@@ -12,7 +12,7 @@ public class InfoPanelController : MonoBehaviour {
     public List<Transform> silverList;
     public List<Transform> goldList;
 
-    bool bTimerStarted, bOpen, bShowClose;
+    bool bTimerStarted, bOpen, bShowClose, bTimerPaused;
     float arrowSpeed = 1.0f;
     float time;
     float timer;
@@ -48,7 +48,7 @@ public class InfoPanelController : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
         LevelController lc = LevelController.Instance();
-        if (lc.GetPause()) {
+        if (lc.GetPause() || bTimerPaused) {
             arrow.animation.GetAnim(0).speed = 0;
         } else {
             arrow.animation.GetAnim(0).speed = arrowSpeed;
@@ -114,11 +114,13 @@ public class InfoPanelController : MonoBehaviour {
     }
 
     public void TimerPause() {
+        bTimerPaused = true;
         AnimationState anim = arrow.animation.GetAnim(0);
         anim.speed = 0;
     }
 
     public void TimerResume() {
+        bTimerPaused = false;
         AnimationState anim = arrow.animation.GetAnim(0);
         anim.speed = arrowSpeed;
     }
