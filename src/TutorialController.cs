@@ -87,7 +87,7 @@ public class TutorialController : MonoBehaviour
 				{
 					iTailParticleEmiterStep = 2;
 					tailParticleEmiter.particleEmitter.minSize = 2.0f;
-					tailParticleEmiter.particleEmitter.minSize = 3.0f;
+					tailParticleEmiter.particleEmitter.maxSize = 3.0f;
 					tailParticleEmiter.particleEmitter.minEmission = 200.0f;
 					tailParticleEmiter.particleEmitter.maxEmission = 200.0f;
 					tailParticleEmiter.particleEmitter.rndVelocity = new Vector3(1.5f, 1.0f, 0.0f);
