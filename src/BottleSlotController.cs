@@ -164,19 +164,19 @@ public class BottleSlotController : AreaButtonPointer
         }
 
         int randomValue = Random.Range(0, testValue_4);
-        if (randomValue <= testValue_1)
+        if (randomValue < testValue_1)
         {
             currentBottle = EBootle.CLASSIC;
         }
         else
         {
-            if (randomValue <= testValue_2)
+            if (randomValue < testValue_2)
             {
                 currentBottle = EBootle.MONEY;
             }
             else
             {
-                if (randomValue <= testValue_3)
+                if (randomValue < testValue_3)
                 {
                     currentBottle = EBootle.AUTO;
                 }
