@@ -196,6 +196,20 @@ public class BarTests
 		Assert.Equal(new[] { EPotionBase.VIOLET, EPotionBase.BLUE }, bases.OrderBy(b => b));
 	}
 
+	// Two more moods while the old icon still shrinks: only the last one's icon shows.
+	[Fact]
+	public void OnlyTheLastMoodShowsItsIcon()
+	{
+		Harness.StartBar(1);
+		SmileController smile = Level.GetDeskSlots()[3].smile;
+		smile.SetMood(ECharacterMoodState.IDLE);
+		smile.SetMood(ECharacterMoodState.BORED);
+		smile.SetMood(ECharacterMoodState.ANGRY);
+		Harness.Do("wait 1");
+		Assert.Contains("Desk3/Smile/ANGRY/Label: ANGRY", Harness.Screen());
+		Assert.DoesNotContain("Desk3/Smile/BORED", Harness.Screen());
+	}
+
 	// The customer refuses a potion with the wrong base, and a right one that is still corked.
 	[Fact]
 	public void AWrongOrUnreadyPotionIsRefused()
@@ -224,8 +238,14 @@ public class BarTests
 		Harness.Do("wait " + (limit - 1f));
 		PotionController potion = Oven(0).GetCurrentPotionController();
 		Assert.Equal(EPotionBase.RED, potion.currentBottle.potionBase);
+		Renderer liquid = potion.potionBase.GetComponentInChildren<Renderer>();
+		Color red = liquid.material.color;
 		Harness.Do("wait 2");
 		Assert.Equal(EPotionBase.BURNED, potion.currentBottle.potionBase);
+		// It turns black; the blender's reset brings the colour back.
+		Assert.NotEqual(red, liquid.material.color);
+		potion.potionBase.GetComponent<ColorBlenderController>().ResetMaterial();
+		Assert.Equal(red, liquid.material.color);
 		Assert.Contains("Oven0/Potion/Base/Liquid/Label: BURNED", Harness.Screen());
 		Assert.False(potion.CanGetPotion());
 		Harness.Do("drag Spice1 Oven0");
