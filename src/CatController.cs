@@ -235,6 +235,11 @@ public class CatController : MonoBehaviour
 
     public void CatFlyHide()
     {
+        // Each flight makes its own emitters; the last flight's are done with.
+        if (tailParticleEmiter != null)
+            Destroy(tailParticleEmiter);
+        if (poofParticleEmiter != null)
+            Destroy(poofParticleEmiter);
         tailParticleEmiter = Instantiate(Resources.Load("Prefabs/Particles/Smoke_Tail", typeof(GameObject)) as GameObject) as GameObject;
         tailParticleEmiter.SetActiveRecursively(false);
         poofParticleEmiter = Instantiate(Resources.Load("Prefabs/Particles/Smoke_Boom", typeof(GameObject)) as GameObject) as GameObject;
