@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The bar (03_Location): a chapter played (J11), the pause menu (J12), the pet, and the rules a
+/// The bar (03_Location): a chapter played, the pause menu, the pet, and the rules a
 /// chapter rests on. Each test starts the bar for a new profile at a plain chapter (episode 0,
 /// chapter 1: one spice an order, RED or VIOLET, LILY, GARLIC; expert 120 and master 240 coins).
 /// </summary>
@@ -45,7 +45,7 @@ public class BarTests
 		Harness.Do("wait 2.1");
 	}
 
-	// J11: a customer orders, the player brews and serves the potion, gives the amulet and takes
+	// A customer orders, the player brews and serves the potion, gives the amulet and takes
 	// the coins, which the info panel shows.
 	[Fact]
 	public void ServingACustomerEarnsTheCoinsShownOnTheInfoPanel()
@@ -71,7 +71,7 @@ public class BarTests
 		Assert.Contains("InfoPanel/Panel/Coins: " + price, Harness.Screen());
 	}
 
-	// J12: the menu pauses the chapter (a customer waits for ever); Options and back; Restart asks
+	// The menu pauses the chapter (a customer waits for ever); Options and back; Restart asks
 	// and replays the chapter; Quit asks and goes to the main menu.
 	[Fact]
 	public void TheMenuPausesAndItsButtonsDoWhatTheirBoxesSay()
@@ -103,7 +103,7 @@ public class BarTests
 		Assert.False(resume.enabled);
 	}
 
-	// J15 in the bar: the pet chosen in the shop sits in the bar and serves a ready potion that
+	// The pet chosen in the shop sits in the bar and serves a ready potion that
 	// matches an order by itself.
 	[Fact]
 	public void APetChosenInTheShopServesAMatchingPotion()
@@ -119,7 +119,7 @@ public class BarTests
 		Assert.Equal(EDeskState.CUSTOMER_DRINK, Level.GetDeskSlots()[desk].state);
 	}
 
-	// J15: a desk whose customer has left keeps that customer's order; the pet serves the potion to
+	// A desk whose customer has left keeps that customer's order; the pet serves the potion to
 	// the customer who waits with the same order, not to the empty desk before it.
 	[Fact]
 	public void APetServesTheWaitingCustomerNotAnEmptyDeskWithTheSameOldOrder()
