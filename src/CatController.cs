@@ -240,9 +240,9 @@ public class CatController : MonoBehaviour
             Destroy(tailParticleEmiter);
         if (poofParticleEmiter != null)
             Destroy(poofParticleEmiter);
-        tailParticleEmiter = Instantiate(Resources.Load("Prefabs/Particles/Smoke_Tail", typeof(GameObject)) as GameObject) as GameObject;
+        tailParticleEmiter = Instantiate(Resources.Load("Prefabs/Particles/Smoke_Tail", typeof(GameObject))) as GameObject;
         tailParticleEmiter.SetActiveRecursively(false);
-        poofParticleEmiter = Instantiate(Resources.Load("Prefabs/Particles/Smoke_Boom", typeof(GameObject)) as GameObject) as GameObject;
+        poofParticleEmiter = Instantiate(Resources.Load("Prefabs/Particles/Smoke_Boom", typeof(GameObject))) as GameObject;
         poofParticleEmiter.particleEmitter.emit = false;
 
         SetCatState(ECatState.HIDDEN);

@@ -67,7 +67,7 @@ public class GUIAnchor : MonoBehaviour
 	{
 		bool resize = true;
 		// num is 1024 divided by screen width, e.g. 2 on a 512 px wide screen.
-		float num = 1024f / (float)Screen.width;
+		float num = 1024f / Screen.width;
 		Vector3 zero = Vector3.zero;
 		if (naturalSize)
 		{

@@ -96,7 +96,7 @@ public class GUIAnimationQueue
 			}
 			// Time until the finish callback, e.g. 4 controllers: 4*0.15 + 0.15 = 0.75 s, while
 			// the last fade ends at 0.60 s.
-			timeToDelegate = (float)list.Count * fadeDelta + fadeDuration;
+			timeToDelegate = list.Count * fadeDelta + fadeDuration;
 			shouldLaunchDelegate = true;
 			shouldLanuchDelegateToHide = true;
 		}
