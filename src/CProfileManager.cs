@@ -88,8 +88,7 @@ public class CProfileManager
 				// No resolver, so external entities and DTDs in the file are not fetched.
 				reader.XmlResolver = null;
 
-				CProfileManager managaer = serializer.Deserialize(reader) as CProfileManager;
-				return managaer;
+				return serializer.Deserialize(reader) as CProfileManager;
 			}
 		}
 		return null;

@@ -38,8 +38,7 @@ public class GUIAnchor : MonoBehaviour
 	
 	private void Start()
 	{
-		Transform[] array = listOfElementsToAdd;
-		foreach (Transform child in array)
+		foreach (Transform child in listOfElementsToAdd)
 		{
 			AddChild(child);
 		}
