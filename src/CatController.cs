@@ -144,7 +144,7 @@ public class CatController : MonoBehaviour
                 fTime -= Time.deltaTime;
                 if (fTime < 0)
                 {
-                    if ((int)state == 0)
+                    if (state == ECatState.NORMAL)
                     {
                         ECatState s = (ECatState)(Random.Range(1, 6));
                         SetCatState(s);
