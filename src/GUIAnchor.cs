@@ -65,30 +65,30 @@ public class GUIAnchor : MonoBehaviour
 	public void AddChild(Transform child, bool naturalSize)
 	{
 		bool resize = true;
-		// num is 1024 divided by screen width, e.g. 2 on a 512 px wide screen.
-		float num = 1024f / Screen.width;
-		Vector3 zero = Vector3.zero;
+		// widthRatio is 1024 divided by screen width, e.g. 2 on a 512 px wide screen.
+		float widthRatio = 1024f / Screen.width;
+		Vector3 factor = Vector3.zero;
 		if (naturalSize)
 		{
 			// Natural size halves the scale when the screen is 512 px wide or narrower, and keeps
 			// it otherwise.
-			if (num >= 2.0f)
+			if (widthRatio >= 2.0f)
 			{
 				resize = true;
-				zero = Vector3.one * 0.5f;
+				factor = Vector3.one * 0.5f;
 			}
 			else
 			{
 				resize = true;
-				zero = Vector3.one;
+				factor = Vector3.one;
 			}
 		}
 		else
 		{
 			// Otherwise the scale follows width/1024, e.g. 2 on a 2048 px wide screen.
-			zero.x = 1f / num;
-			zero.y = 1f / num;
-			zero.z = 1f / num;
+			factor.x = 1f / widthRatio;
+			factor.y = 1f / widthRatio;
+			factor.z = 1f / widthRatio;
 		}
 		// The world scale is read before reparenting and becomes the child's local scale times the
 		// factor. A repeated add only logs a warning.
@@ -99,9 +99,9 @@ public class GUIAnchor : MonoBehaviour
 			child.parent = base.transform;
 			if (resize)
 			{
-				lossyScale.x *= zero.x;
-				lossyScale.y *= zero.y;
-				lossyScale.z *= zero.z;
+				lossyScale.x *= factor.x;
+				lossyScale.y *= factor.y;
+				lossyScale.z *= factor.z;
 			}
 			child.localScale = lossyScale;
 		}
