@@ -64,13 +64,13 @@ public class CharacterStateController : MonoBehaviour
 
     void AddFadeControllers(Transform parent, List<FadeController> list)
     {
-        int z = parent.childCount;
-        if (z == 0)
+        int childCount = parent.childCount;
+        if (childCount == 0)
         {
             Debug.LogError("NO CHILDS!!! " + this.name);
             return;
         }
-        for (int i = 0; i < z; i++)
+        for (int i = 0; i < childCount; i++)
         {
             Transform t = parent.GetChild(i);
             FadeController f = t.gameObject.GetComponent<FadeController>();
@@ -100,7 +100,7 @@ public class CharacterStateController : MonoBehaviour
         }
     }
 
-    void FadeConShow(List<FadeController> faders, int whichOne, ref FadeController prev, ref FadeController current, ref float hide)
+    void FadeConShow(List<FadeController> faders, int whichOne, ref FadeController prev, ref FadeController current, ref float hideTimer)
     {
         if (whichOne == -1)
         {
@@ -113,7 +113,7 @@ public class CharacterStateController : MonoBehaviour
         }
         if (current != faders[whichOne])
         {
-            hide = 0.15f;
+            hideTimer = 0.15f;
             if (current != null)
             {
                 current.transform.localPosition += UnityEngine.Vector3.back * 0.01f;
