@@ -52,20 +52,20 @@ public class DialogBoxController : MonoBehaviour {
 	/// </summary>
 	private Vector2 CalcScale(Vector2 calcFrom, Vector2 targetSize)
 	{
-		Vector2 v2 = new Vector2();
-		v2.x = ( targetSize.x - 2 * sizeCorner.x)/calcFrom.x;
-		v2.y = ( targetSize.y - 2 * sizeCorner.y)/calcFrom.y;
-		return v2;
+		Vector2 scale = new Vector2();
+		scale.x = ( targetSize.x - 2 * sizeCorner.x)/calcFrom.x;
+		scale.y = ( targetSize.y - 2 * sizeCorner.y)/calcFrom.y;
+		return scale;
 	}
 	/// <summary>
 	/// 0.005 world units for each size unit beyond sizeGlobal, moving each edge outward.
 	/// </summary>
 	private Vector2 CalcOffset( Vector2 s)
 	{
-		Vector2 v2 = new Vector2();
-		v2.x = 	(s.x - sizeGlobal.x) * 0.005f;
-		v2.y = 	(s.y - sizeGlobal.y) * 0.005f;
-		return v2;
+		Vector2 offset = new Vector2();
+		offset.x = 	(s.x - sizeGlobal.x) * 0.005f;
+		offset.y = 	(s.y - sizeGlobal.y) * 0.005f;
+		return offset;
 	}
 	
 	void Update () {
