@@ -15,7 +15,7 @@ public class SmileController : MonoBehaviour
 	private bool bNewAnim;
 	private bool bOldAnim;
 	private Vector3 velocity;
-	private Vector3 destiny;
+	private Vector3 destination;
 	
 	private int currentFrame;
 	private ECustomerType character;
@@ -75,8 +75,8 @@ public class SmileController : MonoBehaviour
 			}
 		}
 		
-		// Glides toward destiny over about one second; PlaceOnPosition snaps instead.
-		transform.localPosition = Vector3.SmoothDamp(transform.localPosition, destiny, ref velocity, 1.0f);
+		// Glides toward destination over about one second; PlaceOnPosition snaps instead.
+		transform.localPosition = Vector3.SmoothDamp(transform.localPosition, destination, ref velocity, 1.0f);
 	}
 	
 	void OnDrawGizmos ()
@@ -90,8 +90,8 @@ public class SmileController : MonoBehaviour
 		{
 			return;
 		}
-		Vector2 rav = CSmilesPositions.characters[(int)character].positions[currentFrame];
-		Vector3 pos = new Vector3(rav.x, rav.y, 0.0f);
+		Vector2 framePosition = CSmilesPositions.characters[(int)character].positions[currentFrame];
+		Vector3 pos = new Vector3(framePosition.x, framePosition.y, 0.0f);
 		// Positions are in the parent's local space, so gizmos are drawn with the parent's matrix.
 		Gizmos.matrix = transform.parent.localToWorldMatrix;
 		
@@ -105,11 +105,11 @@ public class SmileController : MonoBehaviour
 		{
 			return;
 		}
-		Vector2 rav = CSmilesPositions.characters[(int)character].positions[frame];
-		destiny.x = rav.x;
-		destiny.y = rav.y;
+		Vector2 framePosition = CSmilesPositions.characters[(int)character].positions[frame];
+		destination.x = framePosition.x;
+		destination.y = framePosition.y;
 		// Snaps and clears velocity so SmoothDamp does not carry motion from an earlier glide.
-		transform.localPosition = destiny;
+		transform.localPosition = destination;
 		velocity = Vector3.zero;
 	}
 	
@@ -125,9 +125,9 @@ public class SmileController : MonoBehaviour
 			return ;
 		}
 		currentFrame = frame;
-		Vector2 rav = CSmilesPositions.characters[(int)character].positions[frame];
-		destiny.x = rav.x;
-		destiny.y = rav.y;
+		Vector2 framePosition = CSmilesPositions.characters[(int)character].positions[frame];
+		destination.x = framePosition.x;
+		destination.y = framePosition.y;
 	}
 	public void SetMood(ECharacterMoodState state)
 	{	
