@@ -42,18 +42,18 @@ public class OrderGeneratorController : MonoBehaviour
 		barData = CProfileManager.Instance().CurrentProfile().barItemsData;
 		RecalculateGeneratorRanges();
 		
-		List<DeskSlotController>	deskController = LevelController.Instance().GetDeskSlots();
+		List<DeskSlotController>	deskSlots = LevelController.Instance().GetDeskSlots();
 		int							occupiedBase = 0;
 		int							allBaseCount = 0;
 		
 		// occupiedBase holds one bit per base enum value already on a desk slot; allBaseCount
 		// counts the distinct ones.
-		for (int i = 0; i < deskController.Count; ++i)
+		for (int i = 0; i < deskSlots.Count; ++i)
 		{
-			EPotionBase				obp = deskController[i].GetBase();
-			if (obp != EPotionBase.LOCKED && (occupiedBase & (1 << (int)obp)) == 0)
+			EPotionBase				deskBase = deskSlots[i].GetBase();
+			if (deskBase != EPotionBase.LOCKED && (occupiedBase & (1 << (int)deskBase)) == 0)
 			{
-				occupiedBase |= 1 << (int)obp;
+				occupiedBase |= 1 << (int)deskBase;
 				++allBaseCount;
 			}
 		}
