@@ -49,10 +49,10 @@ public class CatController : MonoBehaviour
 
     void Start()
     {
-        LevelController l_c = LevelController.Instance();
-        l_c.onNotEnoughMoney += OnMoneyNotEnough;
-        l_c.onMoneyExprert += OnMoneyExpert;
-        l_c.onMoneyMaster += OnMoneyMaster;
+        LevelController levelController = LevelController.Instance();
+        levelController.onNotEnoughMoney += OnMoneyNotEnough;
+        levelController.onMoneyExprert += OnMoneyExpert;
+        levelController.onMoneyMaster += OnMoneyMaster;
     }
 
     void PopulateDictonary()
@@ -247,9 +247,9 @@ public class CatController : MonoBehaviour
 
         SetCatState(ECatState.HIDDEN);
         tailParticleEmiter.SetActiveRecursively(true);
-        UnityEngine.Vector3 t = catFigure.transform.position;
-        tailParticleEmiter.transform.position = t;
-        vTailParticleEnd = t;
+        UnityEngine.Vector3 catPosition = catFigure.transform.position;
+        tailParticleEmiter.transform.position = catPosition;
+        vTailParticleEnd = catPosition;
         vTailParticleStart = transform.position + new UnityEngine.Vector3(0.5f, 0,-0.6f);
         vTailParticleControl = (vTailParticleStart + vTailParticleEnd) * 0.5f + UnityEngine.Vector3.up * 2 + UnityEngine.Vector3.left * 1f;
 
