@@ -711,34 +711,34 @@ public class LevelController : MonoBehaviour
     }
 
     /// <summary>
-    /// Only slots 2 to 5 can be unlocked. Any other value leaves transform null and skips the
+    /// Only slots 2 to 5 can be unlocked. Any other value leaves spawnedBase null and skips the
     /// animation and refresh.
     /// </summary>
     public void UnlockPotionBase(int slot)
     {
-        Transform transform = null;
+        Transform spawnedBase = null;
         switch (slot)
         {
             case 2:
                 barData.baseSlot2 = EPotionBase.BLUE;
-                transform = SetPotionbaseSlot(barData.baseSlot2, levelSlots.SlotsPotionBases.slot2);
+                spawnedBase = SetPotionbaseSlot(barData.baseSlot2, levelSlots.SlotsPotionBases.slot2);
                 break;
             case 3:
                 barData.baseSlot3 = EPotionBase.GREEN;
-                transform = SetPotionbaseSlot(barData.baseSlot3, levelSlots.SlotsPotionBases.slot3);
+                spawnedBase = SetPotionbaseSlot(barData.baseSlot3, levelSlots.SlotsPotionBases.slot3);
                 break;
             case 4:
                 barData.baseSlot4 = EPotionBase.WHITE;
-                transform = SetPotionbaseSlot(barData.baseSlot4, levelSlots.SlotsPotionBases.slot4);
+                spawnedBase = SetPotionbaseSlot(barData.baseSlot4, levelSlots.SlotsPotionBases.slot4);
                 break;
             case 5:
                 barData.baseSlot5 = EPotionBase.YELLOW;
-                transform = SetPotionbaseSlot(barData.baseSlot5, levelSlots.SlotsPotionBases.slot5);
+                spawnedBase = SetPotionbaseSlot(barData.baseSlot5, levelSlots.SlotsPotionBases.slot5);
                 break;
         }
-        if (transform != null)
+        if (spawnedBase != null)
         {
-            transform.parent.animation.Play();
+            spawnedBase.parent.animation.Play();
             AreaButtonsController.Instance().AreaBase.RefreshVirtualButtons();
         }
     }
@@ -809,9 +809,9 @@ public class LevelController : MonoBehaviour
         this.SetOwenSlot(this.barData.OwenSlot3, slots.SlotsOwen.slot3);
     }
 
-    public void SetOwenSlot(bool b, Transform slot)
+    public void SetOwenSlot(bool unlocked, Transform slot)
     {
-        slot.GetComponent<OwenSlotController>().SetOwenState((b ? EOwenState.EMPTY : EOwenState.LOCKED));
+        slot.GetComponent<OwenSlotController>().SetOwenState((unlocked ? EOwenState.EMPTY : EOwenState.LOCKED));
     }
 
 
@@ -910,10 +910,10 @@ public class LevelController : MonoBehaviour
     /// </summary>
     private Transform SpawnPrefab(string prefab, Transform slot)
     {
-        Transform transform = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/_BarPrefabs/" + prefab, typeof(Transform))) as Transform;
-        transform.parent = slot;
-        transform.transform.localPosition = Vector3.zero;
-        return transform;
+        Transform spawned = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/_BarPrefabs/" + prefab, typeof(Transform))) as Transform;
+        spawned.parent = slot;
+        spawned.transform.localPosition = Vector3.zero;
+        return spawned;
     }
 
 
@@ -962,8 +962,8 @@ public class LevelController : MonoBehaviour
     private void PetActive()
     {
         this.bPedActive = true;
-        GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/_BarPrefabs/" + this.gameData.GetPet(CProfileManager.Instance().CurrentProfile().barItemsData.currentPet).prefab), this.petSlot.position, Quaternion.identity) as GameObject;
-        this.pet = gameObject.GetComponent<PetHelperController>();
+        GameObject petObject = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/_BarPrefabs/" + this.gameData.GetPet(CProfileManager.Instance().CurrentProfile().barItemsData.currentPet).prefab), this.petSlot.position, Quaternion.identity) as GameObject;
+        this.pet = petObject.GetComponent<PetHelperController>();
         this.pet.transform.parent = this.petSlot;
         this.pet.transform.localPosition = Vector3.zero;
         pet.onFindPotionPair += this.OnPetFindPotionPair;
@@ -1159,8 +1159,8 @@ public class LevelController : MonoBehaviour
                     this.bWantDialogRestartShown = false;
                     if (this.messageBoxRestart == null)
                     {
-                        GameObject gameObject = UnityEngine.Object.Instantiate(GUIWindowStack.Instance().templateGUIWindowMessageBox) as GameObject;
-                        this.messageBoxRestart = gameObject.GetComponent<GUIWindowMessageBox>();
+                        GameObject window = UnityEngine.Object.Instantiate(GUIWindowStack.Instance().templateGUIWindowMessageBox) as GameObject;
+                        this.messageBoxRestart = window.GetComponent<GUIWindowMessageBox>();
                         this.messageBoxRestart.SetDialogBody(LocKit.Instance().Get("MUI_TEXTS_DIALOG_LOST_RESTART", 0));
                         this.messageBoxRestart.SetButtonText(EGUIWindowMessageBoxResult.EGWMBR_Ok, LocKit.Instance().Get("MUI_TEXT_BUTTON_LABEL_RESTART", 0));
                         this.messageBoxRestart.SetButtonText(EGUIWindowMessageBoxResult.EGWMBR_Cancel, LocKit.Instance().Get("MUI_TEXT_BUTTON_LABEL_QUIT", 0));
