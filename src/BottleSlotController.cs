@@ -69,17 +69,17 @@ public class BottleSlotController : AreaButtonPointer
     {
         if (!bBottleActive)
         {
-            bool b1 = false, b2 = false;
+            bool hasPotionDesk = false, hasPotionOwen = false;
             if (potionDesk != null)
             {
-                b1 = true;
+                hasPotionDesk = true;
             }
             if (potionOwen != null)
             {
-                b2 = true;
+                hasPotionOwen = true;
             }
 
-            if (b2 && b1)
+            if (hasPotionOwen && hasPotionDesk)
             {
                 if (potionDesk.CanRefreshBottle() && potionOwen.CanRefreshBottle())
                 {
@@ -90,7 +90,7 @@ public class BottleSlotController : AreaButtonPointer
                     return false;
                 }
             }
-            else if (b2)
+            else if (hasPotionOwen)
             {
                 if (potionOwen.CanRefreshBottle())
                 {
