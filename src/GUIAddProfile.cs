@@ -94,8 +94,8 @@ public class GUIAddProfile : GUIWindowBase
 		// The box is created once and reused, so the click handler is subscribed only once.
 		if (windowMessageBoxProfileExist == null)
 		{
-			GameObject obj2 = Instantiate(templateMessageBoxProfileExist) as GameObject;
-			windowMessageBoxProfileExist = obj2.GetComponent<GUIWindowMessageBox>();
+			GameObject messageBoxObject = Instantiate(templateMessageBoxProfileExist) as GameObject;
+			windowMessageBoxProfileExist = messageBoxObject.GetComponent<GUIWindowMessageBox>();
 			windowMessageBoxProfileExist.OnWindowMessageClicked += OnMessageProfileExistClicked;
 			windowMessageBoxProfileExist.SetDialogBody(LocKit.Instance().Get("MUI_TEXTS_DIALOG_BODY_PROFILE_IS_ALREADY_HAVE"));
 			windowMessageBoxProfileExist.SetButtonText(EGUIWindowMessageBoxResult.EGWMBR_Cancel, string.Empty);
@@ -180,18 +180,18 @@ public class GUIAddProfile : GUIWindowBase
 	{
 		// Keeps ASCII letters, digits and spaces, collapses runs of spaces and drops one leading
 		// space. Caps the result at 9 characters, e.g. "  Ann!!  Lee" becomes "Ann Lee".
-		string obj = System.Text.RegularExpressions.Regex.Replace(keyboard.text, "[^a-zA-Z0-9 ]", string.Empty);
-		obj = System.Text.RegularExpressions.Regex.Replace(obj, "[ ]{2,}", " ");
+		string corrected = System.Text.RegularExpressions.Regex.Replace(keyboard.text, "[^a-zA-Z0-9 ]", string.Empty);
+		corrected = System.Text.RegularExpressions.Regex.Replace(corrected, "[ ]{2,}", " ");
 		// A lone space is left as it is.
-		if (obj.Length > 1 && obj[0] == ' ')
+		if (corrected.Length > 1 && corrected[0] == ' ')
 		{
-			obj = obj.Substring(1);
+			corrected = corrected.Substring(1);
 		}
-		if (obj.Length > 9)
+		if (corrected.Length > 9)
 		{
-			obj = obj.Substring(0, 9);
+			corrected = corrected.Substring(0, 9);
 		}
-		return obj;
+		return corrected;
 	}
 	
 	public delegate void AddProfileDelegate(GUIAddProfile window, EAddProfileResult result);
