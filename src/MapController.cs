@@ -53,8 +53,8 @@ public class MapController : MonoBehaviour
 		Camera.main.transform.localPosition += ResolutionManager.Instance().menuMap_cameraOffset;
 		Camera.main.orthographicSize = ResolutionManager.Instance().puzzle_ortho;
 		
-		Transform xz = transform.FindChild("SphereAnchor");
-		xz.localPosition += ResolutionManager.Instance().menuMap_sphereOffset;	
+		Transform sphereAnchor = transform.FindChild("SphereAnchor");
+		sphereAnchor.localPosition += ResolutionManager.Instance().menuMap_sphereOffset;	
 	}
 	
 	// Use this for initialization
