@@ -31,15 +31,15 @@ public class CShopStandardLabel : MonoBehaviour
 		Transform description = transform.FindChild("Description");
 		
 		wrapperDescription = description.FindChild("DescriptionLabel").GetComponent<TextWrapper>();
-		float f = ResolutionManager.Instance().gameplay_dialogFontSize;
-		wrapperDescription.GetComponent<TextMesh>().characterSize = f;
-		// Scales the wrap width inversely to character size (0.1 is the base size), so with f =
-		// 0.05 the size doubles and the wrap keeps the same visual width.
-		wrapperDescription.size *= 0.1f/f;
+		float fontSize = ResolutionManager.Instance().gameplay_dialogFontSize;
+		wrapperDescription.GetComponent<TextMesh>().characterSize = fontSize;
+		// Scales the wrap width inversely to character size (0.1 is the base size), so with
+		// fontSize = 0.05 the size doubles and the wrap keeps the same visual width.
+		wrapperDescription.size *= 0.1f/fontSize;
 		
 		wrapperCost = description.FindChild("ItemCostLabel").GetComponent<TextWrapper>();
-		wrapperCost.GetComponent<TextMesh>().characterSize = f;
-		wrapperCost.size *= 0.1f/f;
+		wrapperCost.GetComponent<TextMesh>().characterSize = fontSize;
+		wrapperCost.size *= 0.1f/fontSize;
 		
 		checkboxCurrency = description.FindChild("CurrencyCheckbox").GetComponent<Checkbox>();
 		
