@@ -80,15 +80,15 @@ public class GUIWindowStack : MonoBehaviour
 	
 	private void ReorderWindows()
 	{
-		int copyOfNumberOfWindows = 0;
+		int layer = 0;
 		
 		for (int i=0; i<listOfWindows.Count; i++)
 		{
 			Vector3 pos = listOfWindows[i].transform.localPosition;
-			pos.z	= (copyOfNumberOfWindows) * -0.3f;
+			pos.z	= (layer) * -0.3f;
 			listOfWindows[i].transform.localPosition	= pos;
 			
-			copyOfNumberOfWindows++;
+			layer++;
 		}
 	}
 	
