@@ -81,13 +81,13 @@ public class TempMeterController : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// w is the seconds until the brew is ready, t the seconds until overboil. With t=20 the red
-	/// light pulses from 15 s and turns solid at 20 s.
+	/// boilTime is the seconds until the brew is ready, boilLimit the seconds until overboil. With
+	/// boilLimit=20 the red light pulses from 15 s and turns solid at 20 s.
 	/// </summary>
-	public void StartMeter(float w, float t)
+	public void StartMeter(float boilTime, float boilLimit)
 	{
-		overBoilTimeVal = t;
-		boilTimer = time+w;
+		overBoilTimeVal = boilLimit;
+		boilTimer = time+boilTime;
 		overTimer = time+overBoilTimeVal;
 		preOverTimer = overTimer - preOverBoilTimeVal;
 		// Reset clears the bar and lights but not the deadlines set above.
@@ -104,11 +104,11 @@ public class TempMeterController : MonoBehaviour {
 		redLight.SetHighlightState(EHighlightState.OFF);
 	}
 	
-	public void IngredientAdded(float w)
+	public void IngredientAdded(float boilTime)
 	{
 		// Each added ingredient restarts the wait for the green light; the overboil deadline does
 		// not move.
-		boilTimer = time + w;
+		boilTimer = time + boilTime;
 		greenLight.SetHighlightState(EHighlightState.OFF);
 	}
 	
