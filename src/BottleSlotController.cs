@@ -147,8 +147,7 @@ public class BottleSlotController : AreaButtonPointer
         //chance to get new not classic bottle
         if (barData.bottleSlot1 == EBootle.MONEY)
         {
-            int v = testValue_1 + gd.listOfBottles[1].chanceToGet + candlesChanse;
-            testValue_2 = testValue_3 = testValue_4 = v;
+            testValue_2 = testValue_3 = testValue_4 = testValue_1 + gd.listOfBottles[1].chanceToGet + candlesChanse;
         }
 
         //chance to get new not classic bottle
