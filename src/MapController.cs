@@ -157,8 +157,7 @@ public class MapController : MonoBehaviour
 		// treats 4 as the last level index.
 		if (currentLevel < 4 && currentChapter >= CGameData.chaptersPerEpisode)
 		{
-			float x = 0;
-			listOfPhotoControllers[currentLevel + 1].SetSpiralView(x);
+			listOfPhotoControllers[currentLevel + 1].SetSpiralView(0);
 		}
 		
 		sphereReflection.material.mainTexture = sphereTextures[currentLevel];
