@@ -382,7 +382,7 @@ public class AreaButtonsController : MonoBehaviour
 		case EOwenState.POTION:
 			HighlightController hc = cc.GetHighlightController();
 
-			bool stay = ProcessStay(hc, ref currentPotion, ref bPotionSelected, ref bPotionMoved);
+			ProcessStay(hc, ref currentPotion, ref bPotionSelected, ref bPotionMoved);
 
 			break;
 		}
@@ -628,8 +628,7 @@ public class AreaButtonsController : MonoBehaviour
 			return;
 		}
 
-		DeskSlotController cc = (DeskSlotController)pointer;
-		currentDeskSlot = cc;
+		currentDeskSlot = (DeskSlotController)pointer;
 
 		switch(currentDeskSlot.GetSlotState())
 		{
