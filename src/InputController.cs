@@ -61,7 +61,7 @@ public class InputController : MonoBehaviour
 
 	private void HandleTouch(Camera cam, Touch touch)
 	{
-		Ray ray = cam.ScreenPointToRay((Vector3)touch.position);
+		Ray ray = cam.ScreenPointToRay(touch.position);
 		RaycastHit hit;
 		ButtonShared button = null;
 		UISlider slider = null;
