@@ -139,7 +139,7 @@ public class MapController : MonoBehaviour
 
 		for (int i = 0; i < currentLevel; ++i)
 		{
-			listOfPhotoControllers[i].SetStarView(8);
+			listOfPhotoControllers[i].SetStarView(CGameData.chaptersPerEpisode);
 			listOfPhotoControllers[i].SetPhotoView();
 		}
 		listOfPhotoControllers[currentLevel].SetPhotoView();
