@@ -3,8 +3,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The tutorial (J13, episode 0 chapter 0), a trophy won in play (J21) and the bar's debug keys
-/// (J24), each from the bar of a new profile.
+/// The tutorial (episode 0 chapter 0), a trophy won in play and the bar's debug keys, each from
+/// the bar of a new profile.
 /// </summary>
 public class TutorialTests
 {
@@ -20,7 +20,7 @@ public class TutorialTests
 		Assert.Contains(LocKit.Instance().Get("TEXTS_TUTORIAL1", line).Substring(0, 12), Harness.Screen().Replace(" / ", " "));
 	}
 
-	// J13: the cat leads each step, the bar takes only that step's area, the fixed order is served,
+	// The cat leads each step, the bar takes only that step's area, the fixed order is served,
 	// and the tutorial ends with its trophy while the chapter goes on.
 	[Fact]
 	public void TheTutorialPlayedThroughTheBarWinsItsTrophy()
@@ -57,7 +57,7 @@ public class TutorialTests
 		Assert.Equal("03_Location", Application.loadedLevelName);
 	}
 
-	// J13: Skip ends the tutorial at once, without the trophy.
+	// Skip ends the tutorial at once, without the trophy.
 	[Fact]
 	public void SkipEndsTheTutorialWithNoTrophy()
 	{
@@ -70,7 +70,7 @@ public class TutorialTests
 		Assert.DoesNotMatch("UnlockAchievement", Harness.Log.ToString());
 	}
 
-	// J21: a chapter ended with no customer served wins the secret trophy: kept, saved, sent once.
+	// A chapter ended with no customer served wins the secret trophy: kept, saved, sent once.
 	[Fact]
 	public void AChapterEndedWithNoCustomerServedWinsTheSecretTrophy()
 	{
@@ -84,7 +84,7 @@ public class TutorialTests
 		Assert.Single(Regex.Matches(Harness.Log.ToString(), "UnlockAchievement"));
 	}
 
-	// J24: A next episode, Q next chapter (skipping 3), X saves, Z reloads the bar, I ends the
+	// Debug keys: A next episode, Q next chapter (skipping 3), X saves, Z reloads the bar, I ends the
 	// chapter lost (the restart box).
 	[Fact]
 	public void TheDebugKeysMoveSaveReloadAndEndTheChapter()
