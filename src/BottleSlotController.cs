@@ -69,17 +69,17 @@ public class BottleSlotController : AreaButtonPointer
     {
         if (!bBottleActive)
         {
-            bool b1 = false, b2 = false;
+            bool hasPotionDesk = false, hasPotionOwen = false;
             if (potionDesk != null)
             {
-                b1 = true;
+                hasPotionDesk = true;
             }
             if (potionOwen != null)
             {
-                b2 = true;
+                hasPotionOwen = true;
             }
 
-            if (b2 && b1)
+            if (hasPotionOwen && hasPotionDesk)
             {
                 if (potionDesk.CanRefreshBottle() && potionOwen.CanRefreshBottle())
                 {
@@ -90,7 +90,7 @@ public class BottleSlotController : AreaButtonPointer
                     return false;
                 }
             }
-            else if (b2)
+            else if (hasPotionOwen)
             {
                 if (potionOwen.CanRefreshBottle())
                 {
@@ -147,8 +147,7 @@ public class BottleSlotController : AreaButtonPointer
         //chance to get new not classic bottle
         if (barData.bottleSlot1 == EBootle.MONEY)
         {
-            int v = testValue_1 + gd.listOfBottles[1].chanceToGet + candlesChanse;
-            testValue_2 = testValue_3 = testValue_4 = v;
+            testValue_2 = testValue_3 = testValue_4 = testValue_1 + gd.listOfBottles[1].chanceToGet + candlesChanse;
         }
 
         //chance to get new not classic bottle

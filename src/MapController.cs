@@ -53,8 +53,8 @@ public class MapController : MonoBehaviour
 		Camera.main.transform.localPosition += ResolutionManager.Instance().menuMap_cameraOffset;
 		Camera.main.orthographicSize = ResolutionManager.Instance().puzzle_ortho;
 		
-		Transform xz = transform.FindChild("SphereAnchor");
-		xz.localPosition += ResolutionManager.Instance().menuMap_sphereOffset;	
+		Transform sphereAnchor = transform.FindChild("SphereAnchor");
+		sphereAnchor.localPosition += ResolutionManager.Instance().menuMap_sphereOffset;	
 	}
 	
 	// Use this for initialization
@@ -139,7 +139,7 @@ public class MapController : MonoBehaviour
 
 		for (int i = 0; i < currentLevel; ++i)
 		{
-			listOfPhotoControllers[i].SetStarView(8);
+			listOfPhotoControllers[i].SetStarView(CGameData.chaptersPerEpisode);
 			listOfPhotoControllers[i].SetPhotoView();
 		}
 		listOfPhotoControllers[currentLevel].SetPhotoView();
@@ -157,8 +157,7 @@ public class MapController : MonoBehaviour
 		// treats 4 as the last level index.
 		if (currentLevel < 4 && currentChapter >= CGameData.chaptersPerEpisode)
 		{
-			float x = 0;
-			listOfPhotoControllers[currentLevel + 1].SetSpiralView(x);
+			listOfPhotoControllers[currentLevel + 1].SetSpiralView(0);
 		}
 		
 		sphereReflection.material.mainTexture = sphereTextures[currentLevel];
