@@ -53,33 +53,33 @@ public class DialogManager : MonoBehaviour
 		int currentLevel = CProfileManager.Instance().CurrentProfile().currentLevel;
 		// Dialogs live under _Dialogs/Level{level}/Episode{chapter}; with no such node neither
 		// dialog exists.
-		Transform transform = base.transform.FindChild("_Dialogs/Level" + currentLevel + "/Episode" + currentChapter);
-		if (transform == null)
+		Transform episodeDialogs = base.transform.FindChild("_Dialogs/Level" + currentLevel + "/Episode" + currentChapter);
+		if (episodeDialogs == null)
 		{
 			return;
 		}
 		// Name suffix is level*9+chapter, e.g. level 2, chapter 3 gives Dialog_2_01_21.
-		Transform transform2 = transform.FindChild(string.Concat(new object[]
+		Transform dialogBeginingTransform = episodeDialogs.FindChild(string.Concat(new object[]
 		{
 			"Dialog_",
 			currentLevel,
 			"_01_",
 			currentLevel * 9 + currentChapter
 		}));
-		Transform transform3 = transform.FindChild(string.Concat(new object[]
+		Transform dialogEndingTransform = episodeDialogs.FindChild(string.Concat(new object[]
 		{
 			"Dialog_",
 			currentLevel,
 			"_02_",
 			currentLevel * 9 + currentChapter
 		}));
-		if (transform2 != null)
+		if (dialogBeginingTransform != null)
 		{
-			this.dialogBegining = transform2.GetComponent<DialogController>();
+			this.dialogBegining = dialogBeginingTransform.GetComponent<DialogController>();
 		}
-		if (transform3 != null)
+		if (dialogEndingTransform != null)
 		{
-			this.dialogEnding = transform3.GetComponent<DialogController>();
+			this.dialogEnding = dialogEndingTransform.GetComponent<DialogController>();
 		}
 	}
 

@@ -99,14 +99,14 @@ public class FadeController : MonoBehaviour
 	{
 		if (this.isAnimating)
 		{
-			float num = Time.deltaTime * this.fadeSpeed;
+			float step = Time.deltaTime * this.fadeSpeed;
 			if (this.isAnimUp)
 			{
-				this.weight += num;
+				this.weight += step;
 			}
 			else
 			{
-				this.weight -= num;
+				this.weight -= step;
 			}
 			float w = Mathf.Clamp01(this.weight);
 			this.SetColorWeight(w);

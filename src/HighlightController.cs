@@ -77,14 +77,14 @@ public class HighlightController : MonoBehaviour
 	{
 		if (this.isAnimating)
 		{
-			float num = Time.deltaTime * this.animSpeed;
+			float step = Time.deltaTime * this.animSpeed;
 			if (this.isAnimUp)
 			{
-				this.weight += num;
+				this.weight += step;
 			}
 			else
 			{
-				this.weight -= num;
+				this.weight -= step;
 			}
 			float w = Mathf.Clamp01(this.weight);
 			this.SetScaleWeight(w);

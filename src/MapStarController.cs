@@ -64,21 +64,21 @@ public class MapStarController : MonoBehaviour
 		// the way from start to end.
 		controlPoint = startPosition.position * startPositionWage + endPosition.position * endPositionWage;
 		controlPoint /= startPositionWage + endPositionWage;
-		Vector3 temp = endPosition.position - startPosition.position;
-		temp.z = 0;
-		// Both branches give a perpendicular whose y equals |temp.x|, so the arc always bows
+		Vector3 bend = endPosition.position - startPosition.position;
+		bend.z = 0;
+		// Both branches give a perpendicular whose y equals |bend.x|, so the arc always bows
 		// upward. Its length equals the gap, and bendMultiplayer then scales it.
-		if (temp.x < 0)
+		if (bend.x < 0)
 		{
-			temp = Vector3.Cross(temp, Vector3.forward);
+			bend = Vector3.Cross(bend, Vector3.forward);
 		}
 		else
 		{
-			temp = Vector3.Cross(temp, Vector3.back);
+			bend = Vector3.Cross(bend, Vector3.back);
 		}
-		temp.x *= bendMultiplayer.x;
-		temp.y *= bendMultiplayer.y;
-		controlPoint += temp;
+		bend.x *= bendMultiplayer.x;
+		bend.y *= bendMultiplayer.y;
+		controlPoint += bend;
 		isAnimating = true;
 		// The value -1 keeps the star hidden for one duration before it appears and starts moving.
 		currentTime = -1;

@@ -99,10 +99,10 @@ public class PuzzleMinigame : MonoBehaviour
 	
 	void OnDialogStartEnd()
 	{
-		string s = minigameTemplate[minigameToSpawn];
+		string prefabPath = minigameTemplate[minigameToSpawn];
 		
-		s = "Prefabs/Puzzles/"+s;		
-		GameObject g = (GameObject)Instantiate(Resources.Load(s, typeof(GameObject)));
+		prefabPath = "Prefabs/Puzzles/"+prefabPath;		
+		GameObject g = (GameObject)Instantiate(Resources.Load(prefabPath, typeof(GameObject)));
 		
 		g.transform.position = Vector3.zero;
 		puzzleController = g.GetComponent<PuzzleController>();

@@ -570,11 +570,11 @@ public class ShopController : MonoBehaviour
         }
     }
 
-    foreach (CShopStandardLabel temp in this.listOfLabels)
+    foreach (CShopStandardLabel shownLabel in this.listOfLabels)
     {
-      if (temp.GetBase().shopItemType == EShopItem.ESI_Pet)
+      if (shownLabel.GetBase().shopItemType == EShopItem.ESI_Pet)
       {
-        temp.SetShopItem(temp.GetBase());
+        shownLabel.SetShopItem(shownLabel.GetBase());
       }
     }
   }
