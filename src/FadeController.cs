@@ -108,8 +108,7 @@ public class FadeController : MonoBehaviour
 			{
 				this.weight -= step;
 			}
-			float w = Mathf.Clamp01(this.weight);
-			this.SetColorWeight(w);
+			this.SetColorWeight(Mathf.Clamp01(this.weight));
 			if (this.weight > 1f || this.weight < 0f)
 			{
 				if (this.weight < 0f)

@@ -86,8 +86,7 @@ public class HighlightController : MonoBehaviour
 			{
 				this.weight -= step;
 			}
-			float w = Mathf.Clamp01(this.weight);
-			this.SetScaleWeight(w);
+			this.SetScaleWeight(Mathf.Clamp01(this.weight));
 			if (this.weight > 1f || this.weight < 0f)
 			{
 				this.weight = Mathf.Clamp01(this.weight);

@@ -34,8 +34,7 @@ public class MapStarController : MonoBehaviour
 	/// </summary>
 	public static Vector3	Bezier2( Vector3 Start, Vector3 Control, Vector3 End, float t)
 	{
-		Vector3 value = (1.0f - t) * (1.0f - t) * Start + 2.0f * t * (1.0f - t) * Control + t * t * End;
-		return value;
+		return (1.0f - t) * (1.0f - t) * Start + 2.0f * t * (1.0f - t) * Control + t * t * End;
 	}
 	
 	void Awake()
