@@ -86,7 +86,7 @@ public static class Player
 				Frames(1);
 				for (int step = 1; step <= 10; step++)
 				{
-					Input.SetTouches(new Touch(0, (Vector2)Vector3.Lerp(from, to, step / 10f), TouchPhase.Moved));
+					Input.SetTouches(new Touch(0, Vector3.Lerp(from, to, step / 10f), TouchPhase.Moved));
 					Frames(1);
 				}
 				Input.SetTouches(new Touch(0, to, TouchPhase.Ended));
