@@ -184,10 +184,8 @@ public class TrophyController
 	private void ConfigureTrophies()
 	{
 		//fill the initial trophies
-		for (int i = 0; i<17;i++)
+		for (int i = 0; i<(int)ETrophyType.ETT_LAST;i++)
 		{
-			// Assumes the enum's first 17 values are 0..16; a type added beyond 16 is never
-			// registered and GetTrophy would throw for it.
 			templateTrophies[(ETrophyType)i] = CreateTrophy((ETrophyType)i);
 		}
 	}
