@@ -99,17 +99,16 @@ public class FadeController : MonoBehaviour
 	{
 		if (this.isAnimating)
 		{
-			float num = Time.deltaTime * this.fadeSpeed;
+			float step = Time.deltaTime * this.fadeSpeed;
 			if (this.isAnimUp)
 			{
-				this.weight += num;
+				this.weight += step;
 			}
 			else
 			{
-				this.weight -= num;
+				this.weight -= step;
 			}
-			float w = Mathf.Clamp01(this.weight);
-			this.SetColorWeight(w);
+			this.SetColorWeight(Mathf.Clamp01(this.weight));
 			if (this.weight > 1f || this.weight < 0f)
 			{
 				if (this.weight < 0f)

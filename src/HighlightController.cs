@@ -77,17 +77,16 @@ public class HighlightController : MonoBehaviour
 	{
 		if (this.isAnimating)
 		{
-			float num = Time.deltaTime * this.animSpeed;
+			float step = Time.deltaTime * this.animSpeed;
 			if (this.isAnimUp)
 			{
-				this.weight += num;
+				this.weight += step;
 			}
 			else
 			{
-				this.weight -= num;
+				this.weight -= step;
 			}
-			float w = Mathf.Clamp01(this.weight);
-			this.SetScaleWeight(w);
+			this.SetScaleWeight(Mathf.Clamp01(this.weight));
 			if (this.weight > 1f || this.weight < 0f)
 			{
 				this.weight = Mathf.Clamp01(this.weight);
