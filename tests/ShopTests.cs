@@ -49,7 +49,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void J14_AnUpgradeBoughtWithCoinsIsPaidUnlockedAndSaved()
+	public void AnUpgradeBoughtWithCoinsIsPaidUnlockedAndSaved()
 	{
 		CBarItemsData bar = NewProfile(1000);
 		Player.Start("04_Shop");
@@ -128,7 +128,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void J15_TheActivePetIsChosenAmongTheOwnedPets()
+	public void TheActivePetIsChosenAmongTheOwnedPets()
 	{
 		NewProfile(0);
 		CProfileManager.Instance().UnlockPet(EPetType.BEAR);
@@ -152,7 +152,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void J16_RealMoneyItemsAndRestoreGrantNothingUnpaid_QuitAsksForTheMap()
+	public void RealMoneyItemsAndRestoreGrantNothingUnpaid_QuitAsksForTheMap()
 	{
 		CBarItemsData bar = NewProfile(100);
 		Player.Start("04_Shop");
@@ -197,7 +197,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void J17_BuyControllerUnlocksNothingUnpaid_BackAndRestoreLeave()
+	public void BuyControllerUnlocksNothingUnpaid_BackAndRestoreLeave()
 	{
 		NewProfile(0);
 		Player.Start("BuyController");
@@ -219,7 +219,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void J18_BuyScreenBuysAsWritten_BackAndRestore()
+	public void BuyScreenBuysAsWritten_BackAndRestore()
 	{
 		NewProfile(0);
 		Player.Start("BuyScreen");
