@@ -146,10 +146,10 @@ public class DialogController : MonoBehaviour
 	{
 		this.current_cat = CatController.Instance();
 		this.currentDeskSlots = deskSlots;
-		GameObject gameObject = GameObject.Find("/GlobalFader");
-		if (gameObject != null)
+		GameObject globalFaderObject = GameObject.Find("/GlobalFader");
+		if (globalFaderObject != null)
 		{
-			this.globalFader = gameObject.GetComponent<FadeController>();
+			this.globalFader = globalFaderObject.GetComponent<FadeController>();
 			if (this.globalFader != null)
 			{
 				this.globalFader.SetFadeSpeed(0.74f);
@@ -226,35 +226,35 @@ public class DialogController : MonoBehaviour
 		else
 		{
 			this.currentCloudTimer = 15f;
-			Transform transform = null;
+			Transform parent = null;
 			DialogBoxController original = null;
 			SoundListManager.PlaySound(ESoundType.EST_DialogBox, 1f);
 			switch (dialogTextSegment.DialogType)
 			{
 			case DialogController.EDialogType.EDCat:
-				transform = LevelController.Instance().levelSlots.slotCat;
+				parent = LevelController.Instance().levelSlots.slotCat;
 				original = CGameData.Instance().prefabCat;
 				break;
 			case DialogController.EDialogType.EDCustomer:
 			case DialogController.EDialogType.EDCustomerLeft:
 			case DialogController.EDialogType.EDCustomerUp:
 			case DialogController.EDialogType.EDCustomerUpLeft:
-				transform = LevelController.Instance().levelSlots.slotCustomer;
+				parent = LevelController.Instance().levelSlots.slotCustomer;
 				original = CGameData.Instance().prefabCustomer;
 				break;
 			case DialogController.EDialogType.EDPlayer:
-				transform = LevelController.Instance().levelSlots.slotPlayer;
+				parent = LevelController.Instance().levelSlots.slotPlayer;
 				original = CGameData.Instance().prefabPlayer;
 				break;
 			case DialogController.EDialogType.EDGameObject:
-				transform = base.transform;
+				parent = base.transform;
 				original = this.templateDefaultDialogBox;
 				break;
 			}
 			// EDGameObject needs templateDefaultDialogBox set; the other types need a
 			// LevelController in the scene.
 			DialogBoxController dialogBoxController = UnityEngine.Object.Instantiate(original) as DialogBoxController;
-			dialogBoxController.transform.parent = transform;
+			dialogBoxController.transform.parent = parent;
 			dialogBoxController.transform.localPosition = Vector3.zero;
 			switch (dialogTextSegment.DialogType)
 			{
