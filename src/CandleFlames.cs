@@ -60,11 +60,11 @@ public class CandleFlames : MonoBehaviour
 		// Four vertices and two triangles per quad, e.g. one Flame plus one Overlight gives 3
 		// quads, 12 vertices and 18 indices.
 		int vertexCount = flameItemCount * 4;
-		int triCount = flameItemCount * 2 * 3;
+		int indexCount = flameItemCount * 2 * 3;
 		Vector3[] vertices = new Vector3[vertexCount];
 		Color[] colors = new Color[vertexCount];
 		Vector3[] normals = new Vector3[vertexCount];
-		int[] indeces = new int[triCount];
+		int[] indeces = new int[indexCount];
 		Vector2[] uvs = new Vector2[vertexCount];
 		int vertIndex = 0;
 		int indIndex = 0;

@@ -71,10 +71,10 @@ public class UDialogCloud : MonoBehaviour
 	}
 	public void SetText(float alpha, int size, string text)
 	{
-		string lookingText			= GetWrappedText(font, size, text);
-		Vector2 boundaries			= GetTextSize(font, lookingText);
+		string wrappedText			= GetWrappedText(font, size, text);
+		Vector2 boundaries			= GetTextSize(font, wrappedText);
 		//set text values:
-		textMesh.text				= lookingText;
+		textMesh.text				= wrappedText;
 		SetTextSize					(boundaries);
 		textColor.a		= alpha;
 		cloudColor.a	= alpha;

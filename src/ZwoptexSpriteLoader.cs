@@ -137,7 +137,7 @@ public class ZwoptexImporter
                         ZwoptexUVCutter.ConvertRectToUV(textureRect, new Vector2(textureWidth, textureHeight), ref tilingTemp, ref tilingOffset);
 
                         
-                        ZwoptexSprite newRect;
+                        ZwoptexSprite newSprite;
                         // The presence of sw marks a trimmed sprite; then sh, scx, scy, scw and
                         // sch must all exist or the lookup throws.
                         if (element.Attributes["sw"] != null)
@@ -149,25 +149,25 @@ public class ZwoptexImporter
                             scy = float.Parse(element.Attributes["scy"].Value, CultureInfo.InvariantCulture);
                             scw = float.Parse(element.Attributes["scw"].Value, CultureInfo.InvariantCulture);
                             sch = float.Parse(element.Attributes["sch"].Value, CultureInfo.InvariantCulture);
-                            newRect = new ZwoptexSprite(tilingTemp, tilingOffset, width, height, new Vector2(sw, sh), new Vector2(scx, scy), new Vector2(scw, sch));
+                            newSprite = new ZwoptexSprite(tilingTemp, tilingOffset, width, height, new Vector2(sw, sh), new Vector2(scx, scy), new Vector2(scw, sch));
                         }
                         else
                         {
-                            newRect = new ZwoptexSprite(tilingTemp, tilingOffset, width, height); 
+                            newSprite = new ZwoptexSprite(tilingTemp, tilingOffset, width, height); 
                         }
 
                         // uvFrom is the bottom-left and uvTo the top-right after the flip below.
                         // Example: 256 px texture, y=0 h=64 gives uvFrom.y 0.75, uvTo.y 1.
-                        newRect.uvFrom = new Vector2(x / textureWidth, (y + height) / textureHeight);
-                        newRect.uvTo = new Vector2((x + width) / textureWidth, y / textureHeight);
+                        newSprite.uvFrom = new Vector2(x / textureWidth, (y + height) / textureHeight);
+                        newSprite.uvTo = new Vector2((x + width) / textureWidth, y / textureHeight);
 
                         // NEED TO REVERSE THIS TO WORK PROPERLY
-                        newRect.uvFrom.y = 1f - newRect.uvFrom.y;
-                        newRect.uvTo.y = 1f - newRect.uvTo.y;
+                        newSprite.uvFrom.y = 1f - newSprite.uvFrom.y;
+                        newSprite.uvTo.y = 1f - newSprite.uvTo.y;
 
                         // A duplicate sprite name in one file throws ArgumentException and nothing
                         // from that file is stored.
-                        dictionary.Add(spriteName, newRect);
+                        dictionary.Add(spriteName, newSprite);
                     }
                 }
             }
