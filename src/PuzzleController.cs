@@ -201,9 +201,8 @@ public class PuzzleController : MonoBehaviour
 
     private void TestTouch(Vector3 pos, TouchPhase phase, int fingerID)
     {
-        Vector3 cords = pos;
         RaycastHit hit;
-        Ray ray = Camera.main.ScreenPointToRay(cords);
+        Ray ray = Camera.main.ScreenPointToRay(pos);
 
         switch (phase)
         {
@@ -264,7 +263,6 @@ public class PuzzleController : MonoBehaviour
                         if (CheckSnap(element))
                         {
                             listOfActivePieces.Remove(element);
-                            string[] asd = element.name.Split('_');
 
                             // The last placed piece completes the puzzle. The highlight shader
                             // start time is pushed 2.6 s ahead, likely to let the snap animations
@@ -302,7 +300,6 @@ public class PuzzleController : MonoBehaviour
         Vector3 vElementPosition = element.transform.position;
         vElementPosition.z = 0;
         Vector3 vTargetPosition;
-        string[] asd = element.name.Split('_');
         PuzzleTargetBase targetToRemove = null;
         foreach (PuzzleTargetBase target in listOfTargets)
         {

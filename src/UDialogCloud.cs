@@ -170,8 +170,7 @@ public class UDialogCloud : MonoBehaviour
 		{
 			if(text[index] == ' ' || text[index] == '\n')
 			{
-				string strAdd = word;
-				words.Add(strAdd);
+				words.Add(word);
 				wordStart = index + 1;
 				word = string.Empty;
 			}
@@ -216,8 +215,7 @@ public class UDialogCloud : MonoBehaviour
 		{
 			if(text[index] == ' ' || text[index] == '\n')
 			{
-				string strAdd = word;
-				words.Add(strAdd);
+				words.Add(word);
 				wordStart = index + 1;
 				word = string.Empty;
 			}
