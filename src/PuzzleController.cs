@@ -195,7 +195,7 @@ public class PuzzleController : MonoBehaviour
         for (int i = 0; i < Input.touchCount; i++)
         {
             Touch t = Input.GetTouch(i);
-            TestTouch((Vector3)t.position, t.phase, t.fingerId);
+            TestTouch(t.position, t.phase, t.fingerId);
         }
     }
 
