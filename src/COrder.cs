@@ -64,12 +64,11 @@ public class COrder
 		sum += gd.GetBottle( potionBottle ).itemValue;
 		sum += gd.GetPotionBase( potionBase ).itemValue;
 		if( potionDecoration != EDecoration.NONE ) sum += gd.GetDecoration( potionDecoration ).itemValue;
-		// Spices compare against 0, so each spice enum's NONE must be its zero value.
-		if( potionSpice3 !=	0 ) sum +=  gd.GetMonster( potionSpice3 ).itemValue;
-		if( potionSpice5 !=	0 ) sum += gd.GetMushroom( potionSpice5 ).itemValue;
-		if( potionSpice1 !=	0 ) sum += gd.GetSmallPowder( potionSpice1 ).itemValue;
-		if( potionSpice2 !=	0 ) sum += gd.GetBigPowder( potionSpice2 ).itemValue;
-		if( potionSpice4 !=	0 ) sum += gd.GetRoots( potionSpice4 ).itemValue;
+		if( potionSpice3 !=	ESpice_Monsters.NONE ) sum +=  gd.GetMonster( potionSpice3 ).itemValue;
+		if( potionSpice5 !=	ESpice_Mushrooms.NONE ) sum += gd.GetMushroom( potionSpice5 ).itemValue;
+		if( potionSpice1 !=	ESpice_SmallPowder.NONE ) sum += gd.GetSmallPowder( potionSpice1 ).itemValue;
+		if( potionSpice2 !=	ESpice_BigPowder.NONE ) sum += gd.GetBigPowder( potionSpice2 ).itemValue;
+		if( potionSpice4 !=	ESpice_Roots.NONE ) sum += gd.GetRoots( potionSpice4 ).itemValue;
 		if( potionAmulet != EAmulet.NONE) sum += gd.GetAmulet( potionAmulet ).itemValue;
 		
 		return sum;

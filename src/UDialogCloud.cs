@@ -10,7 +10,7 @@ public class UDialogCloud : MonoBehaviour
 	// child 3d models
 	private Transform		meshRoot;
 	private TextMesh		textMesh;
-	private Transform[] 	cloudElements = new Transform[9];
+	private Transform[] 	cloudElements = new Transform[(int)ECloudCorner.ECC_LAST];
 	
 	private Color 			cloudColor = new Color(1, 1, 1, 0);
 	private Color 			textColor = new Color(0, 0, 0, 0);
