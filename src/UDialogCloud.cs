@@ -10,7 +10,7 @@ public class UDialogCloud : MonoBehaviour
 	// child 3d models
 	private Transform		meshRoot;
 	private TextMesh		textMesh;
-	private Transform[] 	cloudElements = new Transform[9];
+	private Transform[] 	cloudElements = new Transform[(int)ECloudCorner.ECC_LAST];
 	
 	private Color 			cloudColor = new Color(1, 1, 1, 0);
 	private Color 			textColor = new Color(0, 0, 0, 0);
@@ -71,10 +71,10 @@ public class UDialogCloud : MonoBehaviour
 	}
 	public void SetText(float alpha, int size, string text)
 	{
-		string lookingText			= GetWrappedText(font, size, text);
-		Vector2 boundaries			= GetTextSize(font, lookingText);
+		string wrappedText			= GetWrappedText(font, size, text);
+		Vector2 boundaries			= GetTextSize(font, wrappedText);
 		//set text values:
-		textMesh.text				= lookingText;
+		textMesh.text				= wrappedText;
 		SetTextSize					(boundaries);
 		textColor.a		= alpha;
 		cloudColor.a	= alpha;
@@ -170,8 +170,7 @@ public class UDialogCloud : MonoBehaviour
 		{
 			if(text[index] == ' ' || text[index] == '\n')
 			{
-				string strAdd = word;
-				words.Add(strAdd);
+				words.Add(word);
 				wordStart = index + 1;
 				word = string.Empty;
 			}
@@ -216,8 +215,7 @@ public class UDialogCloud : MonoBehaviour
 		{
 			if(text[index] == ' ' || text[index] == '\n')
 			{
-				string strAdd = word;
-				words.Add(strAdd);
+				words.Add(word);
 				wordStart = index + 1;
 				word = string.Empty;
 			}
