@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The intro, the map and the hidden-object scene (J9, J10, J20, J23).</summary>
+/// <summary>The intro, the map and the hidden-object scene.</summary>
 public class MapTests
 {
 	/// <summary>A profile at that episode and chapter, past its intro, and the game started on the map.</summary>
@@ -38,7 +38,7 @@ public class MapTests
 	}
 
 	[Fact]
-	public void J9_NewProfilePlaysTheIntroOnceThenGoesStraightToTheMap()
+	public void NewProfilePlaysTheIntroOnceThenGoesStraightToTheMap()
 	{
 		Harness.Start("01_MainMenu");
 		Harness.Do("type Ann", "tap ButtonAdd", "tap ButtonPlay");
@@ -58,7 +58,7 @@ public class MapTests
 	}
 
 	[Fact]
-	public void J10_TheMapShowsTheProgressAndItsButtonsLeadOn()
+	public void TheMapShowsTheProgressAndItsButtonsLeadOn()
 	{
 		StartMap(1, 2);
 		Assert.True(Shown(0, "PhotoColor"));
@@ -94,7 +94,7 @@ public class MapTests
 	[Theory]
 	[InlineData(2, 3, HOBController.EHOBType.EHOB_2)]
 	[InlineData(4, 8, HOBController.EHOBType.EHOB_DAY_OF_POWER)]
-	public void J20_TheHiddenObjectSceneOpensForItsEpisodeAndBoils(int level, int chapter, HOBController.EHOBType type)
+	public void TheHiddenObjectSceneOpensForItsEpisodeAndBoils(int level, int chapter, HOBController.EHOBType type)
 	{
 		StartMap(level, chapter);
 		HOBController.hobType = HOBController.EHOBType.EHOB_0;
@@ -109,7 +109,7 @@ public class MapTests
 	}
 
 	[Fact]
-	public void J23_EachStarWonFliesToItsPlaceAndCountsTheRateCounterDown()
+	public void EachStarWonFliesToItsPlaceAndCountsTheRateCounterDown()
 	{
 		// Chapter 0 of episode 1: the star won is the last one of episode 0.
 		LevelController.chapterCurrentDone = true;

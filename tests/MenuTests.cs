@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Start and the main menu (J1-J8), through DialogWelcome and its windows.</summary>
+/// <summary>Start and the main menu, through DialogWelcome and its windows.</summary>
 public class MenuTests
 {
 	static void FirstProfile(string name)

@@ -1,7 +1,7 @@
 using System.Text.RegularExpressions;
 using Xunit;
 
-/// <summary>The trophy rules (J21): kept per profile, saved, and sent to OpenFeint once.</summary>
+/// <summary>The trophy rules: kept per profile, saved, and sent to OpenFeint once.</summary>
 public class TrophyTests
 {
 	static TrophyController NewProfile()
