@@ -9,7 +9,7 @@ public class DalvetraListener : MonoBehaviour
 		if (instance == null)
 		{
 			GameObject obj = new GameObject("DalvetraListener");
-			instance = (DalvetraListener)obj.AddComponent<DalvetraListener>(); 
+			instance = obj.AddComponent<DalvetraListener>(); 
 		}
 		return instance;
 	}

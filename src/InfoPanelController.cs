@@ -78,14 +78,14 @@ public class InfoPanelController : MonoBehaviour {
 	void CalcMoneySteps() {
 	    // Integer division: an expertVal below 10 gives a step of zero, and SetMoneyView then
 	    // divides by zero. SetMoneyValues must run before any SetEarnedVal.
-	    stepSilver = (int)(expertVal / 10);
-	    stepGold = (int)((masterVal - expertVal) / 10);
+	    stepSilver = expertVal / 10;
+	    stepGold = (masterVal - expertVal) / 10;
 	}
 	
 	void SetMoneyView() {
 	    // Each silver marker stands for one tenth of expertVal. With expertVal 500, stepSilver is
 	    // 50, so earnedVal 170 lights 3 markers. Markers are only switched on here, never off.
-	    int v = (int)(earnedVal / stepSilver);
+	    int v = earnedVal / stepSilver;
         v = Mathf.Clamp(v, 0, 10);
     	for (int i=0; i<v; i++) {
     	    silverList[i].gameObject.SetActiveRecursively(true);
@@ -93,7 +93,7 @@ public class InfoPanelController : MonoBehaviour {
     	
     	// Gold markers count tenths of the gap from expert to master, so they stay unlit until
     	// earnings pass expertVal; a negative quotient clamps to zero.
-    	int vG = (int)((earnedVal - expertVal) / stepGold);
+    	int vG = (earnedVal - expertVal) / stepGold;
     	vG = Mathf.Clamp(vG, 0, 10);
     	
     	if (vG > 0) {
