@@ -38,8 +38,7 @@ public class GUIFadeController : MonoBehaviour
 	private void Start()
 	{
 		renderers = GetComponentsInChildren<MeshRenderer>();
-		MeshRenderer[] array = renderers;
-		foreach (MeshRenderer renderer in array)
+		foreach (MeshRenderer renderer in renderers)
 		{
 			// The shared material is saved first, because writing material.color creates
 			// per-renderer copies. RestoreMaterial puts the shared one back once fully shown.
@@ -142,8 +141,7 @@ public class GUIFadeController : MonoBehaviour
 			{
 				weight -= num;
 			}
-			float w = Mathf.Clamp01(weight);
-			SetColorWeight(w);
+			SetColorWeight(Mathf.Clamp01(weight));
 			// Weight runs one step past 0 or 1 to mark the end, and is clamped afterwards.
 			if (weight > 1f || weight < 0f)
 			{
@@ -185,8 +183,7 @@ public class GUIFadeController : MonoBehaviour
 		if (renderersEnabled != enabled)
 		{
 			renderersEnabled = enabled;
-			MeshRenderer[] array = renderers;
-			foreach (MeshRenderer renderer in array)
+			foreach (MeshRenderer renderer in renderers)
 			{
 				renderer.enabled = renderersEnabled;
 			}
@@ -195,8 +192,7 @@ public class GUIFadeController : MonoBehaviour
 	
 	private void SetColorWeight(float w)
 	{
-		MeshRenderer[] array = renderers;
-		foreach (MeshRenderer renderer in array)
+		foreach (MeshRenderer renderer in renderers)
 		{
 			Color color = renderer.material.color;
 			color.a = w;
@@ -206,11 +202,9 @@ public class GUIFadeController : MonoBehaviour
 	
 	private void RestoreMaterial()
 	{
-		MeshRenderer[] array = renderers;
-		foreach (MeshRenderer renderer in array)
+		foreach (MeshRenderer renderer in renderers)
 		{
-			Material material = dictionaryOfMaterials[renderer];
-			renderer.material = material;
+			renderer.material = dictionaryOfMaterials[renderer];
 		}
 	}
 }

@@ -100,8 +100,7 @@ public class PetHelperController : MonoBehaviour {
 			frame++;
 			nextFrameTimer = nextFrameDuration + Random.value * nextFrameDurationRandom;
 
-			FadeController f = GetNewFrame(frame);
-			Show(f);
+			Show(GetNewFrame(frame));
 			if (frame > 5) frame =0;
 		}
 	}

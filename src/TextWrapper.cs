@@ -153,8 +153,7 @@ public class TextWrapper : MonoBehaviour
             if (text[i] == ' ' || text[i] == '\n') // IF SPACE FOUND  
             {
                 // ADD CURRENT WORD TO COLLECTION
-                string s = currentWord;
-                words.Add(s);
+                words.Add(currentWord);
                 // BEGIN TO READ NEW WORD
                 currentWord = string.Empty;
             }
@@ -214,8 +213,7 @@ public class TextWrapper : MonoBehaviour
             if (text[i] == ' ' || text[i] == '\n') // IF SPACE FOUND  
             {
                 // ADD CURRENT WORD TO COLLECTION
-                string s = currentWord;
-                words.Add(s);
+                words.Add(currentWord);
                 // BEGIN TO READ NEW WORD
                 currentWord = string.Empty;
             }
