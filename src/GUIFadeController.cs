@@ -132,14 +132,14 @@ public class GUIFadeController : MonoBehaviour
 		{
 			// The step is dt/duration, so a full fade takes duration seconds. duration must not be
 			// zero.
-			float num = Time.deltaTime / duration;
+			float step = Time.deltaTime / duration;
 			if (isAnimUp)
 			{
-				weight += num;
+				weight += step;
 			}
 			else
 			{
-				weight -= num;
+				weight -= step;
 			}
 			SetColorWeight(Mathf.Clamp01(weight));
 			// Weight runs one step past 0 or 1 to mark the end, and is clamped afterwards.

@@ -170,18 +170,18 @@ public class PetHelperController : MonoBehaviour {
 				else if (castingState == 2 && castingAnimation < 1.5f)
 				{
 					
-					Object cube = Instantiate(Resources.Load("Prefabs/Particles/Smoke_Boom"), findedOwen.potion.transform.position, Quaternion.identity);
-					GameObject cube2 = cube as GameObject;
-					cube2.transform.position += new Vector3(0.0f, 0.0f, -3.0f);
-					Destroy(cube, 1.0f);
+					Object smoke = Instantiate(Resources.Load("Prefabs/Particles/Smoke_Boom"), findedOwen.potion.transform.position, Quaternion.identity);
+					GameObject smokeObject = smoke as GameObject;
+					smokeObject.transform.position += new Vector3(0.0f, 0.0f, -3.0f);
+					Destroy(smoke, 1.0f);
 					castingState++;
 				}
 				else if (castingState == 3 && castingAnimation < 1.2f) 
 				{
-					Object cube = Instantiate(Resources.Load("Prefabs/Particles/Smoke_Boom"), findedDesk.potion.transform.position, Quaternion.identity);
-					GameObject cube2 = cube as GameObject;
-					cube2.transform.position += new Vector3(0.0f, 0.0f, -3.0f);
-					Destroy(cube, 1.0f);
+					Object smoke = Instantiate(Resources.Load("Prefabs/Particles/Smoke_Boom"), findedDesk.potion.transform.position, Quaternion.identity);
+					GameObject smokeObject = smoke as GameObject;
+					smokeObject.transform.position += new Vector3(0.0f, 0.0f, -3.0f);
+					Destroy(smoke, 1.0f);
 					castingState++;
 				}
 				else if (castingState == 4 && castingAnimation < 0.9f) 
