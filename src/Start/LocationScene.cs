@@ -81,7 +81,7 @@ public static partial class Scenes
 	static FadeController Door(string name, Vector3 position)
 	{
 		GameObject door = Node(name, null, position);
-		for (int i = 0; i < 5; i++)
+		for (int i = 0; i < CGameData.totalEpisodes; i++)
 			Sprite("Episode0" + (i + 1), door.transform, Vector3.zero);
 		return door.AddComponent<FadeController>();
 	}
@@ -205,7 +205,7 @@ public static partial class Scenes
 		// The trash: child 0 holds the sink of each episode, then its one slot.
 		AreaButton areaTrash = Area("AreaTrash", bar, new Vector3(4.55f, -0.6f, 0f), new Vector3(0.9f, 1f, 0.1f));
 		GameObject sinks = Node("Sinks", areaTrash.transform, new Vector3(4.55f, -0.6f, 0f));
-		for (int i = 0; i < 5; i++)
+		for (int i = 0; i < CGameData.totalEpisodes; i++)
 			Sprite("Episode0" + (i + 1), sinks.transform, Vector3.zero);
 		GameObject sink = Node("Trash", areaTrash.transform, new Vector3(4.55f, -0.6f, -0.1f));
 		sink.AddComponent<BoxCollider>().size = new Vector3(0.9f, 1f, 0.1f);

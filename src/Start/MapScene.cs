@@ -23,14 +23,14 @@ public static partial class Scenes
 
 		List<MapPhotoController> photos = new List<MapPhotoController>();
 		List<Texture> sphereTextures = new List<Texture>();
-		for (int level = 0; level < 5; level++)
+		for (int level = 0; level < CGameData.totalEpisodes; level++)
 		{
 			Transform photo = Node("Photo" + level, t, new Vector3(-4f + 2f * level, 1.8f, 0.5f)).transform;
 			MapPhotoController controller = photo.gameObject.AddComponent<MapPhotoController>();
 			controller.photoGray = Text("PhotoGray", photo, Vector3.zero, "[episode " + (level + 1) + ", grey]").transform;
 			controller.photoColor = Text("PhotoColor", photo, Vector3.zero, "[episode " + (level + 1) + ", colour]").transform;
 			controller.stars = new List<Transform>();
-			for (int chapter = 0; chapter < 8; chapter++)
+			for (int chapter = 0; chapter < CGameData.chaptersPerEpisode; chapter++)
 			{
 				string name = chapter == 3 ? "Botle" : "Star" + chapter;
 				Vector3 at = new Vector3(-0.7f + 0.2f * chapter, -0.9f, -0.1f);
