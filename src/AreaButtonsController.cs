@@ -1115,7 +1115,7 @@ public class AreaButtonsController : MonoBehaviour
 	/// <summary>
 	/// Returns true when the last touched oven slot is not empty.
 	/// </summary>
-	public bool IsTutorialOwenSlotEmpty()
+	public bool IsTutorialOwenSlotFilled()
 	{
 		if(currentOwen != null)
 		{

@@ -310,7 +310,7 @@ public class TutorialController : MonoBehaviour
 	}
 	public void OnOwenSlotUP()
 	{
-		if(area.IsTutorialOwenSlotEmpty())
+		if(area.IsTutorialOwenSlotFilled())
 		{
 			cat.SayThis(LocKit.Instance().Get("TEXTS_TUTORIAL1", 4));
 			// Waits one classic bottle boil time before the next line.
