@@ -24,14 +24,14 @@ public class InAPPController : MonoBehaviour
 		this.wraper = this.description.GetComponent<TextWrapper>();
 	}
 
-	public void SetItemView(CInAPP i)
+	public void SetItemView(CInAPP item)
 	{
-		this.shopItem = i;
+		this.shopItem = item;
 		this.button_buy.OnButtonClicked = new ButtonShared.OnButtonClickedDelegate(this.OnUnlock);
-		this.price.text = i.shopValue.ToString();
-		this.wraper.SetAndWrapText(i.description);
+		this.price.text = item.shopValue.ToString();
+		this.wraper.SetAndWrapText(item.description);
 		// Setting material rather than sharedMaterial gives this renderer its own material copy.
-		this.image.material.mainTexture = i.icon;
+		this.image.material.mainTexture = item.icon;
 	}
 
 	public void OnUnlock(ButtonShared b)

@@ -23,10 +23,10 @@ public class ShopItemController : MonoBehaviour {
 	
 	}
 
-	public void SetItemView(CShopItem i)
+	public void SetItemView(CShopItem item)
 	{
-		shopItem = i;
-		if (i.bUnlocked)
+		shopItem = item;
+		if (item.bUnlocked)
 		{
 			BG_off.gameObject.SetActiveRecursively(false);
 			button.gameObject.SetActiveRecursively(false);
@@ -35,9 +35,9 @@ public class ShopItemController : MonoBehaviour {
 			button.OnButtonClicked = OnUnlock;
 		}
 		description_on.gameObject.SetActiveRecursively(true);
-		price.text = i.price.ToString();
-		wraper.SetAndWrapText(i.description);
-		image.material.mainTexture = i.icon;
+		price.text = item.price.ToString();
+		wraper.SetAndWrapText(item.description);
+		image.material.mainTexture = item.icon;
 	}
 
 	public void OnUnlock(ButtonShared b)
