@@ -2,13 +2,13 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-	static GameObject dialogBox;
+	static DialogBoxController dialogBox;
 
 	/// <summary>The speech bubble of the intro's and the puzzle's dialogs, built once.</summary>
-	public static GameObject DialogBox()
+	public static DialogBoxController DialogBox()
 	{
 		if (dialogBox == null)
-			dialogBox = DialogBoxPrefab("DialogBox").gameObject;
+			dialogBox = DialogBoxPrefab("DialogBox");
 		return dialogBox;
 	}
 }

@@ -11,15 +11,11 @@ using UnityEngine;
 /// </summary>
 public static partial class Scenes
 {
-	static bool prefabsRegistered;
 	static JsonSerializerOptions jsonOptions;
 
-	/// <summary>The prefabs the game loads through Resources: registered once a process.</summary>
+	/// <summary>The prefabs the game loads through Resources.</summary>
 	public static void RegisterPrefabs()
 	{
-		if (prefabsRegistered)
-			return;
-		prefabsRegistered = true;
 		Resources.Prefab("_GameData", GameDataPrefab);
 		RegisterBarPrefabs();
 	}

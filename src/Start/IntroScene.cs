@@ -18,7 +18,7 @@ public static partial class Scenes
 
 		DialogController dialog = Node("IntroDialog", null, new Vector3(0f, 2.2f, -2f)).AddComponent<DialogController>();
 		dialog.isCutscene = true;
-		dialog.templateDefaultDialogBox = DialogBox().GetComponent<DialogBoxController>();
+		dialog.templateDefaultDialogBox = DialogBox();
 		dialog.defaultNullClicker = nullClicker;
 		for (int i = 0; i < LocKit.Instance().GetGroupLength("INTRO_TEXT"); i++)
 		{

@@ -29,8 +29,7 @@ public static partial class Scenes
 		MainCamera();
 		GuiRoot();
 		Object.Instantiate(Resources.Load("_GameData"));
-		if (catDialogBox == null)
-			catDialogBox = DialogBoxPrefab("DialogBoxCat");
+		catDialogBox = ((CGameData)Resources.Load("_GameData", typeof(CGameData))).prefabCat;
 
 		MeshRenderer background = Sprite("Background", null, new Vector3(0f, 0f, 5f));
 		background.transform.localScale = new Vector3(10.24f, 7.68f, 1f);
@@ -435,7 +434,7 @@ public static partial class Scenes
 	/// <summary>Where each customer's mood icon sits for each of its poses (x, y from the desk).</summary>
 	static void SmilesPositions()
 	{
-		int count = System.Enum.GetValues(typeof(ECustomerType)).Length - 1;
+		int count = (int)ECustomerType.NONE;
 		SSmilePositions[] characters = new SSmilePositions[count];
 		for (int i = 0; i < count; i++)
 		{

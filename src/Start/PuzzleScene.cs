@@ -55,7 +55,7 @@ public static partial class Scenes
 	{
 		DialogController dialog = Node(name, parent, new Vector3(0f, 0f, -2f)).AddComponent<DialogController>();
 		dialog.DialogList = new List<DialogController.DialogTextSegment>();
-		dialog.templateDefaultDialogBox = DialogBox().GetComponent<DialogBoxController>();
+		dialog.templateDefaultDialogBox = DialogBox();
 		dialog.defaultNullClicker = nullClicker;
 		return dialog;
 	}

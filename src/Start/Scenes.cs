@@ -75,10 +75,10 @@ public static partial class Scenes
 	}
 
 	/// <summary>
-	/// GUIWindowStack (with the four window templates) and GUIAnchor, with the elements the
-	/// anchor takes in at its Start.
+	/// GUIWindowStack (with the four window templates) and GUIAnchor, with no elements for the
+	/// anchor to take in at its Start.
 	/// </summary>
-	public static void GuiRoot(params Transform[] elementsToAdd)
+	public static void GuiRoot()
 	{
 		GUIWindowStack stack = Node("GUIWindowStack", null, Vector3.zero).AddComponent<GUIWindowStack>();
 		stack.templateGUIWindowInGameMenu = WindowInGameMenu();
@@ -87,7 +87,7 @@ public static partial class Scenes
 		stack.templateGUIWindowShopMessage = WindowShopMessage();
 
 		GUIAnchor anchor = Node("GUIAnchor", null, new Vector3(0f, 0f, -5f)).AddComponent<GUIAnchor>();
-		anchor.listOfElementsToAdd = elementsToAdd;
+		anchor.listOfElementsToAdd = new Transform[0];
 	}
 
 	// ---------------- window templates (prefabs, built once)

@@ -75,16 +75,15 @@ public static partial class Scenes
 	{
 		foreach (CShopItemBase item in items)
 		{
-			CShopItemBase shopItem = item;
-			shopItem.templateGameObject = Resources.Prefab(null, delegate
+			item.templateGameObject = Resources.Prefab(null, delegate
 			{
-				GameObject picture = Node(shopItem.name, null, Vector3.zero);
-				Sprite("Icon", picture.transform, Vector3.zero).sharedMaterial.mainTexture = Resources.Load("ShopIcons/" + shopItem.name, typeof(Texture2D)) as Texture2D;
-				if (shopItem.shopItemType == EShopItem.ESI_Spice)
+				GameObject picture = Node(item.name, null, Vector3.zero);
+				Sprite("Icon", picture.transform, Vector3.zero).sharedMaterial.mainTexture = Resources.Load("ShopIcons/" + item.name, typeof(Texture2D)) as Texture2D;
+				if (item.shopItemType == EShopItem.ESI_Spice)
 				{
-					Text("Caption", picture.transform, new Vector3(0f, 0.3f, -0.01f), LocKit.Get(shopItem.name));
+					Text("Caption", picture.transform, new Vector3(0f, 0.3f, -0.01f), LocKit.Get(item.name));
 				}
-				if (shopItem.shopItemType == EShopItem.ESI_Unlocker)
+				if (item.shopItemType == EShopItem.ESI_Unlocker)
 				{
 					Sprite("Locked", picture.transform, new Vector3(0f, 0f, -0.01f));
 					Sprite("Unlocked", picture.transform, new Vector3(0f, 0f, -0.01f));
