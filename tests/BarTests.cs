@@ -292,7 +292,7 @@ public class BarTests
 		Assert.Contains("end result :" + result, Harness.Log.ToString());
 		Assert.Equal(coins, profile.barItemsData.money);
 		Assert.Equal(2, profile.currentChapter);
-		SProfile saved = CProfileManager.Load(CProfileManager.ConfigPath).CurrentProfile();
+		SProfile saved = Harness.Saved().CurrentProfile();
 		Assert.Equal(coins, saved.barItemsData.money);
 		Assert.Equal(2, saved.currentChapter);
 		Assert.Contains("02_Map", Harness.Log.ToString());

@@ -39,13 +39,25 @@ public static class Harness
 		}
 	}
 
+	/// <summary>A new empty save folder with one profile, Ann, the current one.</summary>
+	public static SProfile NewProfile()
+	{
+		Fresh();
+		CProfileManager.Instance().CreateProfileName("Ann");
+		return CProfileManager.Instance().CurrentProfile();
+	}
+
+	/// <summary>The profiles as the save file holds them.</summary>
+	public static CProfileManager Saved()
+	{
+		return CProfileManager.Load(CProfileManager.ConfigPath);
+	}
+
 	/// <summary>A new profile at that chapter of episode 0 (with that pet), and the game started in the bar.</summary>
 	public static SProfile StartBar(int chapter, EPetType pet = EPetType.NONE)
 	{
-		Fresh();
+		SProfile profile = NewProfile();
 		UnityEngine.Random.seed = 7;
-		CProfileManager.Instance().CreateProfileName("Ann");
-		SProfile profile = CProfileManager.Instance().CurrentProfile();
 		profile.currentChapter = chapter;
 		if (pet != EPetType.NONE)
 		{

@@ -1,4 +1,3 @@
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -8,9 +7,7 @@ public class MapTests
 	/// <summary>A profile at that episode and chapter, past its intro, and the game started on the map.</summary>
 	static SProfile StartMap(int level, int chapter)
 	{
-		Harness.Fresh();
-		CProfileManager.Instance().CreateProfileName("Ann");
-		SProfile profile = CProfileManager.Instance().CurrentProfile();
+		SProfile profile = Harness.NewProfile();
 		profile.currentLevel = level;
 		profile.currentChapter = chapter;
 		profile.introPlayed = true;
@@ -50,7 +47,7 @@ public class MapTests
 			Harness.Do("tap NullClicker");
 		Harness.Do("wait 1");
 		Assert.Equal("02_Map", Application.loadedLevelName);
-		Assert.True(CProfileManager.Load(CProfileManager.ConfigPath).CurrentProfile().introPlayed);
+		Assert.True(Harness.Saved().CurrentProfile().introPlayed);
 
 		Harness.Do("tap ButtonMenu", "tap ButtonPlay");
 		Assert.Equal("02_Map", Application.loadedLevelName);

@@ -1,4 +1,3 @@
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -29,7 +28,7 @@ public class MenuTests
 		Harness.Start();
 		Harness.Do("type   Ann!! Lee  Smith", "tap GUIAddProfile(Clone)/ButtonName", "wait 1", "tap GUIAddProfile(Clone)/ButtonAdd");
 		Assert.Contains("textWelcome: Welcome, Ann Lee S", Harness.Screen());
-		Assert.Equal("Ann Lee S", CProfileManager.Load(CProfileManager.ConfigPath).GetProfile(0).strName);
+		Assert.Equal("Ann Lee S", Harness.Saved().GetProfile(0).strName);
 	}
 
 	[Fact]
@@ -49,10 +48,10 @@ public class MenuTests
 		FirstProfile("Ann");
 		Harness.Do("tap ButtonChangeProfile", "tap GUISelectProfile(Clone)/ButtonAdd", "type Bob", "tap GUIAddProfile(Clone)/ButtonAdd");
 		Assert.Contains("Checkbox1/Title: Bob", Harness.Screen());
-		Assert.Equal("Bob", CProfileManager.Load(CProfileManager.ConfigPath).CurrentProfile().strName);
+		Assert.Equal("Bob", Harness.Saved().CurrentProfile().strName);
 		Harness.Do("tap Checkbox1", "tap GUISelectProfile(Clone)/ButtonOk");
 		Assert.Contains("textWelcome: Welcome, Bob", Harness.Screen());
-		Assert.Equal(2, CProfileManager.Load(CProfileManager.ConfigPath).GetProfilesCount());
+		Assert.Equal(2, Harness.Saved().GetProfilesCount());
 	}
 
 	[Fact]
@@ -65,7 +64,7 @@ public class MenuTests
 		Assert.Contains(LocKit.Get("MUI_TEXTS_DIALOG_DELETE_PROFILE_BODY"), Harness.Screen());
 		Harness.Do("tap GUIWindowMessageBox(Clone)/ButtonOk");
 		Assert.DoesNotContain("Bob", Harness.Screen());
-		Assert.Equal(1, CProfileManager.Load(CProfileManager.ConfigPath).GetProfilesCount());
+		Assert.Equal(1, Harness.Saved().GetProfilesCount());
 		Harness.Do("tap GUISelectProfile(Clone)/ButtonOk");
 		Assert.Contains("textWelcome: Welcome, Ann", Harness.Screen());
 	}

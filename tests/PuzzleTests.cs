@@ -9,9 +9,7 @@ public class PuzzleTests
 {
 	static void StartPuzzle()
 	{
-		Harness.Fresh();
-		CProfileManager.Instance().CreateProfileName("Ann");
-		CProfileManager.Instance().CurrentProfile().currentChapter = 8;
+		Harness.NewProfile().currentChapter = 8;
 		CProfileManager.Instance().Save();
 		PuzzleMinigame.minigameToSpawn = 0;
 		Player.Start("06_minigame_puzzle");
@@ -58,7 +56,7 @@ public class PuzzleTests
 		Harness.Do("wait 6");
 
 		Assert.Contains("DialogEnd/DialogBox(Clone)/Text", Harness.Screen());
-		SProfile saved = CProfileManager.Load(CProfileManager.ConfigPath).CurrentProfile();
+		SProfile saved = Harness.Saved().CurrentProfile();
 		Assert.Equal(1, saved.currentLevel);
 		Assert.Equal(0, saved.currentChapter);
 		Assert.DoesNotContain("02_Map", Harness.Log.ToString());

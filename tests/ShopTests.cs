@@ -9,17 +9,10 @@ public class ShopTests
 	/// <summary>A fresh save with one profile holding that many coins (a new profile has none).</summary>
 	static CBarItemsData NewProfile(int coins)
 	{
-		Harness.Fresh();
-		CProfileManager.Instance().CreateProfileName("Ann");
-		CBarItemsData bar = CProfileManager.Instance().CurrentProfile().barItemsData;
+		CBarItemsData bar = Harness.NewProfile().barItemsData;
 		bar.money = coins;
 		CProfileManager.Instance().Save();
 		return bar;
-	}
-
-	static SProfile Saved()
-	{
-		return CProfileManager.Load(CProfileManager.ConfigPath).CurrentProfile();
 	}
 
 	/// <summary>The label (standard or spice tier) that shows that item.</summary>
@@ -62,8 +55,8 @@ public class ShopTests
 		Assert.True(bar.IsBottle(EBootle.MONEY));
 		Assert.Contains("MoneyLabel: 400", Harness.Screen());
 		Assert.False(BuyButton("SHOP_ITEM_BOTTLE_MONEY").collider.enabled);
-		Assert.Equal(400, Saved().barItemsData.money);
-		Assert.Equal(EBootle.MONEY, Saved().barItemsData.bottleSlot1);
+		Assert.Equal(400, Harness.Saved().CurrentProfile().barItemsData.money);
+		Assert.Equal(EBootle.MONEY, Harness.Saved().CurrentProfile().barItemsData.bottleSlot1);
 	}
 
 	[Fact]
@@ -86,7 +79,7 @@ public class ShopTests
 		Harness.Do("tap ButtonCancel");
 		Assert.Equal(600, bar.money);
 		Assert.False(bar.IsBottle(EBootle.MONEY));
-		Assert.Equal(599, Saved().barItemsData.money);
+		Assert.Equal(599, Harness.Saved().CurrentProfile().barItemsData.money);
 	}
 
 	[Fact]
@@ -130,11 +123,10 @@ public class ShopTests
 	[Fact]
 	public void TheActivePetIsChosenAmongTheOwnedPets()
 	{
-		NewProfile(0);
+		CBarItemsData bar = NewProfile(0);
 		CProfileManager.Instance().UnlockPet(EPetType.BEAR);
 		Player.Start("04_Shop");
 		Harness.Do("tap 05_CategoryOther");
-		CBarItemsData bar = CProfileManager.Instance().CurrentProfile().barItemsData;
 
 		Tap(Label("SHOP_ITEM_PET_DOLL").Find("Checkbox"));
 		Assert.Equal(EPetType.NONE, bar.currentPet);
@@ -193,7 +185,7 @@ public class ShopTests
 		Assert.Equal(100, bar.money);
 		Assert.False(BuyButton("SHOP_ITEM_PET_BEAR").collider.enabled);
 		Assert.True(Label("SHOP_ITEM_PET_BEAR").Find("Checkbox").collider.enabled);
-		Assert.True(CProfileManager.Load(CProfileManager.ConfigPath).bPetBearBought);
+		Assert.True(Harness.Saved().bPetBearBought);
 	}
 
 	[Fact]

@@ -6,8 +6,7 @@ public class TrophyTests
 {
 	static TrophyController NewProfile()
 	{
-		Harness.Fresh();
-		CProfileManager.Instance().CreateProfileName("Ann");
+		Harness.NewProfile();
 		return TrophyController.Instance();
 	}
 
@@ -19,7 +18,7 @@ public class TrophyTests
 		trophies.TrophyObtained(ETrophyType.ETT_Tutorial);
 		Assert.Single(trophies.unlockedTrophies);
 		Assert.Single(Regex.Matches(Harness.Log.ToString(), "UnlockAchievement 1628232"));
-		Assert.Contains(ETrophyType.ETT_Tutorial, CProfileManager.Load(CProfileManager.ConfigPath).CurrentProfile().trophyController.unlockedTrophies);
+		Assert.Contains(ETrophyType.ETT_Tutorial, Harness.Saved().CurrentProfile().trophyController.unlockedTrophies);
 	}
 
 	[Fact]

@@ -78,7 +78,7 @@ public class TutorialTests
 		Harness.Do("key O", "wait 60");
 		Assert.Equal("02_Map", Application.loadedLevelName);
 		Assert.Contains(ETrophyType.ETT_Secret, profile.trophyController.unlockedTrophies);
-		SProfile saved = CProfileManager.Load(CProfileManager.ConfigPath).CurrentProfile();
+		SProfile saved = Harness.Saved().CurrentProfile();
 		Assert.Contains(ETrophyType.ETT_Secret, saved.trophyController.unlockedTrophies);
 		Assert.Equal(2, saved.currentChapter);
 		Assert.Single(Regex.Matches(Harness.Log.ToString(), "UnlockAchievement"));
@@ -91,7 +91,7 @@ public class TutorialTests
 	{
 		Harness.StartBar(2);
 		Harness.Do("key A", "key Q", "key X");
-		SProfile saved = CProfileManager.Load(CProfileManager.ConfigPath).CurrentProfile();
+		SProfile saved = Harness.Saved().CurrentProfile();
 		Assert.Equal(1, saved.currentLevel);
 		Assert.Equal(4, saved.currentChapter);
 		LevelController before = LevelController.Instance();
