@@ -163,18 +163,22 @@ public static class Player
 	/// <summary>Where that object's collider centre is on the screen, for the orthographic camera.</summary>
 	public static Vector2 ScreenPoint(GameObject target)
 	{
+		return ScreenPoint(Centre(target));
+	}
+
+	/// <summary>Where that world point is on the screen: the inverse of Camera.ScreenToWorldPoint.</summary>
+	static Vector2 ScreenPoint(Vector3 position)
+	{
 		Camera camera = Camera.main;
-		Vector3 offset = Quaternion.Inverse(camera.transform.rotation) * (Centre(target) - camera.transform.position);
+		Vector3 offset = Quaternion.Inverse(camera.transform.rotation) * (position - camera.transform.position);
 		float aspect = (float)Screen.width / Screen.height;
 		return new Vector2((offset.x / (2f * camera.orthographicSize * aspect) + 0.5f) * Screen.width, (offset.y / (2f * camera.orthographicSize) + 0.5f) * Screen.height);
 	}
 
 	static bool OnScreen(Vector3 position)
 	{
-		Camera camera = Camera.main;
-		Vector3 offset = position - camera.transform.position;
-		float height = camera.orthographicSize, width = height * Screen.width / Screen.height;
-		return offset.x >= -width && offset.x <= width && offset.y >= -height && offset.y <= height;
+		Vector2 point = ScreenPoint(position);
+		return point.x >= 0f && point.x <= Screen.width && point.y >= 0f && point.y <= Screen.height;
 	}
 
 	/// <summary>The scene's name and the texts on screen.</summary>

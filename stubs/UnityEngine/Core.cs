@@ -156,10 +156,7 @@ namespace UnityEngine
 
 		public T GetComponent<T>() where T : Component
 		{
-			foreach (Component c in components)
-				if (c is T && c)
-					return (T)c;
-			return null;
+			return (T)GetComponent(typeof(T));
 		}
 
 		internal Component GetComponent(Type type)
@@ -439,23 +436,22 @@ namespace UnityEngine
 					Wake(mb);
 		}
 
-		static Dictionary<string, MethodInfo> methodCache = new Dictionary<string, MethodInfo>();
+		static Dictionary<(Type, string), MethodInfo> methodCache = new Dictionary<(Type, string), MethodInfo>();
 
-		internal static void Call(MonoBehaviour mb, string method, params object[] args)
+		internal static void Call(MonoBehaviour mb, string method)
 		{
-			string key = mb.GetType().FullName + "." + method;
 			MethodInfo m;
-			if (!methodCache.TryGetValue(key, out m))
+			if (!methodCache.TryGetValue((mb.GetType(), method), out m))
 			{
 				for (Type t = mb.GetType(); m == null && t != typeof(MonoBehaviour); t = t.BaseType)
-					m = t.GetMethod(method, BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-				methodCache[key] = m;
+					m = t.GetMethod(method, BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+				methodCache[(mb.GetType(), method)] = m;
 			}
-			if (m == null || m.GetParameters().Length != args.Length)
+			if (m == null)
 				return;
 			try
 			{
-				m.Invoke(mb, args);
+				m.Invoke(mb, null);
 			}
 			catch (TargetInvocationException e)
 			{
@@ -639,10 +635,8 @@ namespace UnityEngine
 			}
 			if (type.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(type))
 			{
-				copy = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
 				ConstructorInfo ctor = type.GetConstructor(Type.EmptyTypes);
-				if (ctor != null)
-					copy = ctor.Invoke(null);
+				copy = ctor != null ? ctor.Invoke(null) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
 				CopyFields(v, copy, map);
 				return true;
 			}
@@ -679,11 +673,11 @@ namespace UnityEngine
 					dataPath = Environment.GetEnvironmentVariable("PERSISTENT_DATA_PATH");
 					if (string.IsNullOrEmpty(dataPath))
 						dataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "game-saves");
+					Directory.CreateDirectory(dataPath);
 				}
-				Directory.CreateDirectory(dataPath);
 				return dataPath;
 			}
-			set { dataPath = value; }
+			set { dataPath = value; Directory.CreateDirectory(value); }
 		}
 
 		/// <summary>The game's list of levels, in build order.</summary>
@@ -992,7 +986,7 @@ namespace UnityEngine
 
 		internal override float Intersect(Ray ray)
 		{
-			Vector3 c = transform.TransformPoint(center), s = lossy(), half = new Vector3(Math.Abs(s.x * size.x) / 2, Math.Abs(s.y * size.y) / 2, Math.Abs(s.z * size.z) / 2);
+			Vector3 c = transform.TransformPoint(center), s = transform.lossyScale, half = new Vector3(Math.Abs(s.x * size.x) / 2, Math.Abs(s.y * size.y) / 2, Math.Abs(s.z * size.z) / 2);
 			float near = float.NegativeInfinity, far = float.PositiveInfinity;
 			float[] o = { ray.origin.x, ray.origin.y, ray.origin.z }, d = { ray.direction.x, ray.direction.y, ray.direction.z };
 			float[] min = { c.x - half.x, c.y - half.y, c.z - half.z }, max = { c.x + half.x, c.y + half.y, c.z + half.z };
@@ -1010,8 +1004,6 @@ namespace UnityEngine
 			}
 			return near <= far && near >= 0f ? near : -1f;
 		}
-
-		Vector3 lossy() { return transform.lossyScale; }
 	}
 
 	public class SphereCollider : Collider
